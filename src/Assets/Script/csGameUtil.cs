@@ -1,0 +1,5 @@
+using ICSharpCode.SharpZipLib.GZip;
+
+public class csGameUtil : object {
+
+}

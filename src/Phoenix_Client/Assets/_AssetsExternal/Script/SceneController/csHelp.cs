@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class csHelp : csSceneBase 
+{
+    protected override void Start()
+    {
+        base.Start();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class csRegist : csSceneBase 
+{
+    protected override void Start()
+    {
+        base.Start();
+    }
+}

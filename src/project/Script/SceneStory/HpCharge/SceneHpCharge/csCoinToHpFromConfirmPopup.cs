@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class csCoinToHpFromConfirmPopup : csHpChargePopupBase {
+	
+	protected override void Awake ()
+	{
+		base.Awake ();
+	}
+
+}

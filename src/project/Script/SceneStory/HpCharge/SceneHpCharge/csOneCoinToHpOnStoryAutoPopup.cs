@@ -1,0 +1,36 @@
+using UnityEngine;
+using System;
+
+public class csOneCoinToHpOnStoryAutoPopup : csHpChargePopupBase {
+
+	[SerializeField]
+	private UILabel _labelTicket;
+
+	[SerializeField]
+	private UILabel _labelCoin;
+
+	[SerializeField]
+	private UILabel _labelMessage;
+	
+	private int _needHp;
+	
+
+	protected override void Awake (){
+		
+		base.Awake ();
+	}
+	
+	protected override void Start (){
+
+		base.Start ();
+
+		_labelTicket.text = csGameManager.GetString("IT000012").Replace("@d",GM.GameInfo.StatusInfo.HP.ToString());
+		_labelCoin.text = csGameManager.GetString("IT000013").Replace("@d",GM.GameInfo.StatusInfo.Coin.ToString());
+		_labelMessage.text = csGameManager.GetString("HP000009").Replace("@d",_needHp.ToString());
+	}
+	
+	public void OnCharge()
+	{
+		sendChargeHp(_needHp);
+	}
+}
