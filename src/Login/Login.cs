@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Text;
 
-using BestHTTP;
-using P31RestKit;
 
 public class csLoginPage : csFullSCComponentBase
 {

@@ -3,7 +3,6 @@ using System;
 
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
-using P31RestKit;
 
 public class csLoadStoryMoneyPage : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
 
-using P31RestKit;
 
 public class csLoadStoryPage : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using System.Text;
 
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
-using P31RestKit;
 
 public class csReadyStoryKaitouInvestigation : csFullSCComponentBase
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
-using P31RestKit;
 
 /// <summary>
 /// csStoryDatas.cs

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
-using P31RestKit;
 
 /// <summary>
 /// csStoryDatasMoney.cs

@@ -4,8 +4,6 @@ using System.Text;
 
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
-using BestHTTP;
-using P31RestKit;
 
 public class csMissionKaitouType1 : csFullSCComponentBase
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
-using BestHTTP;
-using P31RestKit;
 
 public class csMissionKaitouType2 : csFullSCComponentBase
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZENROLIA;
 
 public class csBannerImage : MonoBehaviour {
 

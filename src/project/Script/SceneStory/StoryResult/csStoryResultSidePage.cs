@@ -1,8 +1,4 @@
 using UnityEngine;
-using DetectSaga;
-using DetectSaga.App;
-using jp.or.crossroad.p31.DTO;
-using DetectSaga.Detect.Scene.Story;
 
 public class csStoryResultSidePage : csStoryResultBase {
 

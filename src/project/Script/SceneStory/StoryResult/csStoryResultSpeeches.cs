@@ -1,5 +1,3 @@
-using DetectSaga.App;
-using jp.or.crossroad.p31.DTO;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

@@ -1,0 +1,216 @@
+// Stand-in for UnityEngine's built-in components (audio, camera, renderers, colliders, legacy Animation) and for
+// Input, GUI and the Android bridge: they keep their state; nothing is drawn or heard.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public float length { get; set; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool mute;
+        public bool playOnAwake = true;
+        public bool isPlaying { get; private set; }
+        public float time { get; set; }
+        public void Play() { isPlaying = clip != null; }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static float volume = 1f;
+    }
+
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public class Camera : Behaviour
+    {
+        public float depth;
+        public float orthographicSize = 1f;
+        public bool orthographic;
+        public float fieldOfView = 60f;
+        public int cullingMask = -1;
+        public Color backgroundColor;
+        public CameraClearFlags clearFlags;
+        public RenderTexture targetTexture;
+        public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera") is GameObject g ? g.GetComponent<Camera>() : null; } }
+        public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
+        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
+        public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public void Release() { }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material material { get; set; }
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+        public Material[] materials { get { return material == null ? new Material[0] : new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
+        public int sortingOrder { get; set; }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size;
+        public bool isTrigger;
+    }
+
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+    public class AnimationState
+    {
+        public string name;
+        public float speed = 1f;
+        public float time;
+        public float length = 1f;
+        public float normalizedTime;
+        public bool enabled;
+        public WrapMode wrapMode;
+    }
+
+    // Legacy Animation: named clips that "play" for their length in game time.
+    public class Animation : Behaviour
+    {
+        private readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
+        private string _playing;
+        private float _until;
+        public AnimationClip clip;
+        public bool playAutomatically = true;
+        public WrapMode wrapMode;
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState s;
+                if (!_states.TryGetValue(name, out s)) _states[name] = s = new AnimationState { name = name };
+                return s;
+            }
+        }
+        public bool Play() { return Play(clip != null ? clip.name : ""); }
+        public bool Play(string name)
+        {
+            AnimationState s = this[name];
+            _playing = name;
+            _until = Time.time + s.length / Math.Max(0.0001f, Math.Abs(s.speed));
+            return true;
+        }
+        public bool isPlaying { get { return _playing != null && (Time.time < _until || this[_playing].wrapMode == WrapMode.Loop); } }
+        public bool IsPlaying(string name) { return _playing == name && isPlaying; }
+        public void Stop() { _playing = null; }
+        public void Stop(string name) { if (_playing == name) _playing = null; }
+        public void Sample() { }
+        public AnimationClip GetClip(string name) { return this[name] == null ? null : new AnimationClip { name = name, length = this[name].length }; }
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+    }
+
+    public class Light : Behaviour
+    {
+        public Color color = Color.white;
+        public float intensity = 1f;
+    }
+
+    public class Mesh : Object { }
+
+    public static class Profiler
+    {
+        public static uint usedHeapSize { get { return (uint)System.GC.GetTotalMemory(false); } }
+    }
+
+    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Alpha0 = 48, Alpha1 = 49, A = 97, D = 100, S = 115, W = 119, Mouse0 = 323 }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position;
+        public Vector2 deltaPosition;
+        public TouchPhase phase;
+    }
+
+    public class Gyroscope
+    {
+        public bool enabled { get; set; }
+        public Quaternion attitude { get { return Quaternion.identity; } }
+        public Vector3 gravity { get { return new Vector3(0, -1, 0); } }
+        public Vector3 rotationRate { get { return Vector3.zero; } }
+    }
+
+    // No keys, mouse or touches reach the game: the Host's commands call the handlers the buttons are wired to.
+    public static class Input
+    {
+        private static readonly Gyroscope _gyro = new Gyroscope();
+        public static bool multiTouchEnabled { get; set; }
+        public static Touch[] touches { get { return new Touch[0]; } }
+        public static int touchCount { get { return 0; } }
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 acceleration { get { return new Vector3(0, -1, 0); } }
+        public static Gyroscope gyro { get { return _gyro; } }
+        public static bool GetKey(KeyCode key) { return false; }
+        public static bool GetKey(string name) { return false; }
+        public static bool GetKeyDown(string name) { return false; }
+        public static bool GetKeyUp(string name) { return false; }
+        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool GetMouseButton(int button) { return false; }
+        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return false; }
+        public static Touch GetTouch(int index) { return touches[index]; }
+    }
+
+    // Immediate-mode GUI (debug menus only): nothing is drawn and no button is ever pressed.
+    public static class GUI
+    {
+        public static Color color = Color.white;
+        public static int depth;
+        public static bool Button(Rect position, string text) { return false; }
+        public static void Label(Rect position, string text) { }
+        public static void Box(Rect position, string text) { }
+    }
+
+    // Android Java bridge: this is a PC player, so calls answer plain values.
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { }
+        public void Call(string methodName, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) { return default(T); }
+        public void CallStatic(string methodName, params object[] args) { }
+        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+        public T GetStatic<T>(string fieldName) { return default(T); }
+        public T Get<T>(string fieldName) { return default(T); }
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}
