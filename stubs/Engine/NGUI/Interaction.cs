@@ -73,7 +73,8 @@ public class UIGrid : MonoBehaviour
         return list;
     }
     public Transform GetChild(int index) { BetterList<Transform> l = GetChildList(); return index < l.size ? l[index] : null; }
-    public void AddChild(Transform t) { t.parent = transform; Reposition(); }
+    public void AddChild(Transform t) { AddChild(t, true); }
+    public void AddChild(Transform t, bool sort) { t.parent = transform; Reposition(); }
     public bool RemoveChild(Transform t)
     {
         if (t.parent != transform) return false;
