@@ -25,7 +25,6 @@ public class csDebugPopup : MonoBehaviour { }
 public class csFileManager : MonoBehaviour { }
 public class csOrientChekcer : MonoBehaviour { }
 public class csTimeChecker : MonoBehaviour { }
-public class iTweenManager : MonoBehaviour { }
 public class jsoUtil : MonoBehaviour { }
 public class ItemInfoDetect : MonoBehaviour { }
 public class ItemInfoKaitou : MonoBehaviour { }
