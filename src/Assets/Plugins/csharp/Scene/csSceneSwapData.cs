@@ -605,6 +605,7 @@ public class csStoryMapDetectSwapData : csSceneSwapData
 /// </summary>
 public class csStoryMapMoneySwapData : csSceneSwapData
 {
+    public enum SceneType { Money, Advice = 2 }
 
     string   _jumpSceneId;
 
