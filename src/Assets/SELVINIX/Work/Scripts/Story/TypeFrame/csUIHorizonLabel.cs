@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// 横書きのメッセージラベル.
+public class csUIHorizonLabel : UILabel
+{
+}
