@@ -74,6 +74,7 @@ public class UIGrid : MonoBehaviour
     }
     public Transform GetChild(int index) { BetterList<Transform> l = GetChildList(); return index < l.size ? l[index] : null; }
     public void AddChild(Transform t) { t.parent = transform; Reposition(); }
+    public void AddChild(Transform t, bool sort) { AddChild(t); }
     public bool RemoveChild(Transform t)
     {
         if (t.parent != transform) return false;
