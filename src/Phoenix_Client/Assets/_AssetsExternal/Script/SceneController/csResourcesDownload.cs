@@ -165,7 +165,7 @@ public class csResourcesDownload : csSceneBase
 
     void evReloadScene( string key )
     {
-        GM.MoveSceneNoStack( csGameManager.SceneState.LOGIN, new csSceneSwapData( csGameManager.SceneState.OPENING ) );
+        GM.MoveSceneNoStack( csGameManager.SceneState.LOGIN, new csSceneSwapData( csGameManager.SceneState.OPENING, 0, 0 ) );
     }
 
     void NextScene(ResourceFileManager.Phase phase)
