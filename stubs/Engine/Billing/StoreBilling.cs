@@ -1,0 +1,20 @@
+// Stand-in for the app store's billing plug-in (in-app purchases of coins): every purchase ends unpaid (cancelled) and the
+// store never holds a pending purchase. Only a test's own call may make a purchase succeed, by setting TestReceipt.
+using System;
+
+public static class StoreBilling
+{
+    // Set by a test only: the receipt the next purchase is paid with (used once). Null: the purchase is cancelled.
+    public static string TestReceipt;
+
+    // A purchase paid at the store and not yet consumed: never.
+    public static bool HasPendingPurchase { get { return false; } }
+
+    public static void Purchase(string productId, Action<string> paid, Action cancelled)
+    {
+        string receipt = TestReceipt;
+        TestReceipt = null;
+        if (receipt == null) cancelled();
+        else paid(receipt);
+    }
+}
