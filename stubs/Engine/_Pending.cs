@@ -8,7 +8,6 @@ public class SsSprite : MonoBehaviour { public delegate void AnimationCallback(S
 public class SsPart : MonoBehaviour { }
 public class SsAnimation : MonoBehaviour { }
 public class SelectiveBlurEffect : MonoBehaviour { }
-public class JSONObject : MonoBehaviour { }
 public class SsImageFile : MonoBehaviour { }
 public class UIUnityRenderer : MonoBehaviour { }
 public class XMLParser : MonoBehaviour { }

@@ -585,7 +585,7 @@ public class csNetManager : MonoBehaviour {
 	}
 
 	private void evMoveStore(string key) {
-		string url = SchemeCreater.stringEncodeUTF8(key);
+		string url = csSchemeCreater.stringEncodeUTF8(key);
 		Application.OpenURL(url);
 		Application.Quit();
 	}

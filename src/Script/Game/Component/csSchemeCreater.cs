@@ -9,7 +9,7 @@ public class csSchemeCreater : MonoBehaviour
 	private const string KEY_ANDROID	= "A";
 	private const string KEY_PC			= "P";
 
-	private static string stringEncodeUTF8(string str)
+	public static string stringEncodeUTF8(string str)
 	{
 		UTF8Encoding encoding = new UTF8Encoding();
 		byte[] buf = encoding.GetBytes(str);

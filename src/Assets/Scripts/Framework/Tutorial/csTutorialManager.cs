@@ -121,7 +121,7 @@ public class csTutorialManager : MonoBehaviour
 
 		var copy = new List<csTutorialMasterInfo> (list);
 
-		for (int i = 0; i < 18; ++i) {
+		for (int i = 0; i < (int)csTutorialMasterInfo.StartType.Max; ++i) {
 			var type = (csTutorialMasterInfo.StartType)i;
 
 			var matches = copy.FindAll (x => x.StartTutorialType == type);

@@ -20,6 +20,14 @@ public class csTutorialMasterInfo : csRedmineInfo
         MyPageAfterChapter,                 // マイページ_第1章クリア直後
 		Unit,								// キャラ一覧
 		Item,								// アイテム一覧
+		Network,								// 通信完了時
+		Popup,								// ポップアップ表示時
+		Doubt,								// 疑い時
+		ScenarioActionId,					// シナリオのアクションID
+		ScenarioPage,						// シナリオのページ
+		HPZero,								// HPがなくなったとき
+		ScenarioEnd,						// シナリオ終了時
+		ReinvestigationZero,				// 再調査回数がなくなったとき
 		Max,
     }
 

@@ -1,0 +1,5 @@
+public enum ePOPUP_TYPE
+{
+    OK,
+    YESNO,
+}

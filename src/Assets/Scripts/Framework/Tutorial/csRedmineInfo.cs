@@ -1,0 +1,6 @@
+/// <summary>
+/// マスター情報の基底
+/// </summary>
+public class csRedmineInfo
+{
+}

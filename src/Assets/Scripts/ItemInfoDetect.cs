@@ -1,0 +1,4 @@
+public class ItemInfoDetect : ItemInfo
+{
+    public int Rupe { get; set; }
+}

@@ -1,0 +1,6 @@
+public enum MaketType
+{
+    ANDROID,
+    IPHONE,
+    PC,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class csOrientChekcer
+{
+	public static bool IsPortrait { get { return Screen.height >= Screen.width; } }
+}
