@@ -2,4 +2,3 @@
 // Each line goes when its real type lands; this folder is deleted before the build issue is resolved.
 using UnityEngine;
 
-public class iTweenManager : MonoBehaviour { }
