@@ -2096,7 +2096,7 @@ public class csStory : csSceneBase {
 
 	public void evSuperJumpToIdx(int idx) {
 		if (idx < Row.Idx) {
-			csPopup.showPopupOK(string.Empty, "DEBUG", "選択したIdxを既に通り過ぎています ...");
+			csPopup.showPopupOK(string.Empty, "DEBUG", "選択したIdxを既に通り過ぎています ...", null);
 		} else {
 			_isSuperSkip = true;
 			_superSkipTargetIdx = idx;
