@@ -43,6 +43,6 @@ public static class csStoryHistoryConverter
 	/// </summary>
 	public static string DecodeHistory(string history)
 	{
-		return Regex.Replace(history, "@[f:][0-9]+@|@d:@", string.Empty);
+		return Regex.Replace(history, "@f?:?[0-9]+@|@d:@", string.Empty);
 	}
 }
