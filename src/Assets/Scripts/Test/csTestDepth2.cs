@@ -140,7 +140,7 @@ public class csTestDepth2 : csSceneBase {
 		// MOUTH
 		if ( animM != null )
 		{
-			imgChar.showAnimationM(animM, false, data.shader);
+			imgChar.showAnimationM(animM, false, data.shader, false);
 			imgChar.playAnimationM(5, 100);
 			
 			float mouthFrame = GM.StrMgr.Imgs.getMouthFrame(data.imgKey);
