@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+public class csDetectParser : csXmlParserBase
+{
+	public Dictionary<string, Dictionary<string, string>> Dic { get { return _dualDic; } set { _dualDic = value; } }
+
+	protected override bool isDual()
+	{
+		return true;
+	}
+
+	protected override string getXmlFileName()
+	{
+		return "XML/t_detect";
+	}
+}
