@@ -17,6 +17,8 @@ namespace UnityEngine
         public static Func<string, bool> SceneBuilder;
         // Set by the Host: a prefab path that breaks the naming rule -> the component its root carries (null: an empty object).
         public static readonly Dictionary<string, Type> PrefabTable = new Dictionary<string, Type>();
+        // Set by the Host: a prefab path -> what its prefab holds beyond the root component (children, references).
+        public static readonly Dictionary<string, Action<GameObject>> PrefabBuilders = new Dictionary<string, Action<GameObject>>();
         // Set by the Host: "ComponentType.field" -> length of that serialized array in the prefab.
         public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
         // Every exception a script threw during a frame (Unity logs them and goes on).
@@ -230,7 +232,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) yield return f;
                 }
             }
@@ -271,6 +273,7 @@ namespace UnityEngine
         private static void Wire(GameObject root, int depth)
         {
             if (depth > 6) return;
+            foreach (Transform child in root.transform.children.ToList()) Wire(child.gameObject, depth);
             foreach (Component c in root.components.ToList())
             {
                 if (!(c is MonoBehaviour) || c.GetType().Assembly == typeof(Player).Assembly) continue;
@@ -326,6 +329,8 @@ namespace UnityEngine
             {
                 prefab = new GameObject(last);
                 if (type != null) prefab.AddComponent(type);
+                Action<GameObject> build;
+                if (PrefabBuilders.TryGetValue(path, out build)) build(prefab);
                 Wire(prefab);
             }
             finally { BuildingAsset = was; }
@@ -336,7 +341,7 @@ namespace UnityEngine
         internal static bool HasPrefab(string path)
         {
             string last = path.Substring(path.LastIndexOf('/') + 1);
-            return PrefabTable.ContainsKey(path) || FindType("cs" + last) != null || path.StartsWith("Prefabs/") || path.Contains("/Prefabs/");
+            return PrefabTable.ContainsKey(path) || PrefabBuilders.ContainsKey(path) || FindType("cs" + last) != null || path.StartsWith("Prefabs/") || path.Contains("/Prefabs/");
         }
 
         private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
