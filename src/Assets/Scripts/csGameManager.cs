@@ -143,7 +143,7 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
 
     private void InitDic()
     {
-        this.dic.Add(SceneState.LANNELIA, "01Lannelia");
+        this.dic.Add(SceneState.LANNELIA, "01_Lannelia");
         this.dic.Add(SceneState.OPENING, "Opening");
         this.dic.Add(SceneState.LOGIN, "Login");
         this.dic.Add(SceneState.TITLE, "Title");
