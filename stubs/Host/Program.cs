@@ -1,0 +1,30 @@
+// Stands in for the Unity player app on a phone: starts the game and takes the user's commands, one a line.
+//   dotnet run --project stubs/Host [-- --data DIR] [--scene NAME] [--offline]
+using System;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        string data = null, scene = null;
+        bool offline = false;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+            else if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
+            else if (args[i] == "--offline") offline = true;
+            else { Console.Error.WriteLine("usage: Host [--data DIR] [--scene NAME] [--offline]"); return 2; }
+        }
+        GameHost host = new GameHost(data, offline);
+        host.Boot(scene);
+        string line;
+        while (!host.Quit && (line = Console.ReadLine()) != null)
+        {
+            if (line.Trim().Length == 0) continue;
+            Console.Write(host.Run(line));
+            Console.Out.Flush();
+        }
+        host.Stop();
+        return 0;
+    }
+}

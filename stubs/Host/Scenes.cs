@@ -1,0 +1,145 @@
+// Stands in for the game's Unity scenes and the prefabs that break the naming rule: what each scene of
+// csGameManager.InitDic holds (an NGUI root tagged "MainRoot" with a UICamera, the scene's controller and its page).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scenes
+{
+    // --scene NAME: the boot scene then does not move on to the Opening.
+    public static string StartScene;
+
+    // scene name -> { controller, page } (null: the scene has none).
+    private static readonly Dictionary<string, Type[]> Table = new Dictionary<string, Type[]>
+    {
+        { "Opening", new[] { typeof(csOpening), null } },
+        { "Title", new[] { null, typeof(csTitlePage) } },
+        { "Toppage", new[] { null, typeof(csTopDetectTopPage) } },
+        { "Regist", new[] { typeof(csRegist), typeof(csRegistPage) } },
+        { "ResourcesDownload", new[] { typeof(csResourcesDownload), typeof(csResourcesDownloadPage) } },
+        { "LoadStory", new[] { typeof(csLoadStory), typeof(csLoadStoryPage) } },
+        { "ReadyStory", new[] { typeof(csReadyStory), null } },
+        { "Story", new[] { typeof(csStory), typeof(csStoryUserStatusView) } },
+        { "StoryResult", new[] { typeof(csStoryResult), null } },
+        { "StoryMap", new[] { null, typeof(csStoryMapFieldGenerator) } },
+        { "Help", new[] { typeof(csHelp), null } },
+        { "StaffRoll", new[] { typeof(csStaffRoll), typeof(csStaffRollPage) } },
+        { "Shop", new[] { typeof(csShop), typeof(csShopPage) } },
+        { "Mission", new[] { typeof(csMission), null } },
+        { "testSound", new Type[] { null, null } },
+        { "test3DRoom", new Type[] { null, null } },
+        { "testSS", new Type[] { null, null } },
+        { "testDoubtAnimation", new[] { null, typeof(csTestDoubtAnimation) } },
+        { "testAnimation", new Type[] { null, null } },
+        { "testStoryBlur", new[] { typeof(csStory), typeof(csStoryUserStatusView) } },
+        { "testStoryBlur2", new[] { typeof(csStory), typeof(csStoryUserStatusView) } },
+        { "testStoryPosTestMove", new Type[] { null, null } },
+        { "testDataUpdate", new[] { null, typeof(csTestDataUpdate) } },
+        { "MockToppage", new[] { null, typeof(csTopDetectTopPage) } },
+        { "testDepth2", new[] { typeof(csTestDepth2), null } },
+    };
+
+    public static void Register()
+    {
+        Player.SceneBuilder = Build;
+        Player.PrefabTable["Project/Detect/Prefabs/Common/LoadingMessage"] = typeof(UILabel);
+        Player.PrefabTable["Project/Detect/Prefabs/TopPage"] = typeof(csTopDetectTopPage);
+        foreach (string popup in new[] { "Popup", "PopupL", "PopupLScroll" })
+        {
+            Player.PrefabTable["Project/Detect/Prefabs/Common/" + popup] = typeof(csPopup);
+            Player.PrefabBuilders["Project/Detect/Prefabs/Common/" + popup] = Popup;
+        }
+    }
+
+    // A popup: a panel with a title and a message label, and OK / Yes / No buttons that Init shows as needed.
+    private static void Popup(GameObject root)
+    {
+        csPopup popup = root.GetComponent<csPopup>();
+        root.AddComponent<UIPanel>();
+        popup.lbTitle = Hidden(Child(root, "lbTitle", typeof(UILabel)));
+        popup.lbMessage = Hidden(Child(root, "lbMessage", typeof(UILabel)));
+        popup.imgbtnOk = Hidden(new GameObject("imgbtnOk"));
+        popup.imgbtnYes = Hidden(new GameObject("imgbtnYes"));
+        popup.imgbtnNo = Hidden(new GameObject("imgbtnNo"));
+        foreach (GameObject button in new[] { popup.imgbtnOk, popup.imgbtnYes, popup.imgbtnNo }) button.transform.parent = root.transform;
+        popup._btnOk = Child(popup.imgbtnOk, "btnOk", typeof(UILabel)).GetComponent<UILabel>();
+        popup._btnYes = Child(popup.imgbtnYes, "btnYes", typeof(UILabel)).GetComponent<UILabel>();
+        popup._btnNo = Child(popup.imgbtnNo, "btnNo", typeof(UILabel)).GetComponent<UILabel>();
+    }
+
+    private static GameObject Hidden(GameObject go)
+    {
+        go.SetActive(false);
+        return go;
+    }
+
+    private static bool Build(string name)
+    {
+        if (name == "01_Lannelia") { BuildBoot(); return true; }
+        if (name == "Login") { BuildLogin(); return true; }
+        Type[] parts;
+        if (!Table.TryGetValue(name, out parts)) return false;
+        GameObject root = MainRoot();
+        GameObject page = parts[1] == null ? null : Child(root, parts[1].Name.Substring(2), parts[1]);
+        if (parts[0] != null)
+        {
+            GameObject controller = new GameObject(name);
+            SetPage(controller.AddComponent(parts[0]), page);
+            Player.Wire(controller);
+        }
+        Player.Wire(root);
+        return true;
+    }
+
+    // The boot scene: the GameManager (kept across scenes, with the "Loading" object under it) and the boot controller.
+    private static void BuildBoot()
+    {
+        GameObject gm = new GameObject("GameManager");
+        gm.tag = "GameManager";
+        gm.AddComponent<csGameManager>();
+        gm.AddComponent<csGameInfo>();
+        gm.AddComponent<csNetManager>();
+        gm.AddComponent<csSoundManager>();
+        GameObject loading = new GameObject("Loading");
+        loading.tag = "Loading";
+        loading.transform.parent = gm.transform;
+        MainRoot();
+        if (StartScene == null) new GameObject("Lannelia").AddComponent<csLannelia>();
+    }
+
+    // The Login scene: its page carries the download controller, which the page starts itself.
+    private static void BuildLogin()
+    {
+        GameObject root = MainRoot();
+        GameObject page = Child(root, "LoginPage", typeof(csLoginPage));
+        csResourcesDownload download = page.AddComponent<csResourcesDownload>();
+        download.playAutomatically = false;
+        SetPage(download, Child(page, "DownloadPage", typeof(csResourcesDownloadPage)));
+        GameObject controller = new GameObject("Login");
+        SetPage(controller.AddComponent<csLogin>(), page);
+        Player.Wire(root);
+    }
+
+    private static GameObject MainRoot()
+    {
+        GameObject root = new GameObject("MainRoot");
+        root.tag = "MainRoot";
+        GameObject camera = Child(root, "Camera", typeof(Camera));
+        camera.AddComponent<UICamera>();
+        return root;
+    }
+
+    private static GameObject Child(GameObject parent, string name, Type component)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        go.AddComponent(component);
+        return go;
+    }
+
+    private static void SetPage(Component controller, GameObject page)
+    {
+        typeof(csSceneBase).GetField("_objectPage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, page);
+    }
+}
