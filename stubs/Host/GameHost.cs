@@ -15,6 +15,8 @@ public sealed class GameHost
     public const string ServerHost = "api.example";
 
     public bool Quit { get; private set; }
+    // The game server stand-in (null with --offline).
+    public GameServer Server { get; private set; }
 
     public GameHost(string dataFolder, bool offline)
     {
@@ -24,6 +26,11 @@ public sealed class GameHost
         Application.QuitRequested = false;
         Resources.Root = Path.Combine(RepositoryRoot(), "src", "Assets", "Resources");
         WWW.HostMap.Clear();
+        if (!offline)
+        {
+            Server = new GameServer(Application.DataFolder, Path.Combine(RepositoryRoot(), "stubs", "Server", "data"));
+            WWW.HostMap[ServerHost] = "127.0.0.1:" + Server.Port;
+        }
         Scenes.Register();
     }
 
@@ -55,6 +62,7 @@ public sealed class GameHost
     public void Stop()
     {
         Player.Reset();
+        if (Server != null) Server.Dispose();
     }
 
     public string Run(string line)

@@ -1,0 +1,119 @@
+// Stand-in for the game server's API: the answers to the client's requests (request fields -> res_data), applying
+// the plain rules the client expects and nothing more.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+
+public sealed class ServerState
+{
+    public int NextUserId { get; set; } = 100001;
+    public Dictionary<string, UserState> Users { get; set; } = new Dictionary<string, UserState>();
+}
+
+public sealed class UserState
+{
+    public string UserId { get; set; }
+    public int Hp { get; set; } = MaxHp;
+    public int Coin { get; set; }
+    public int FreeCoin { get; set; }
+    public string SceMasterId { get; set; }
+    public List<string> FinishedTutorials { get; set; } = new List<string>();
+    public string RegistName { get; set; } = "N";
+    public string FirstName { get; set; } = "";
+    public string LastName { get; set; } = "";
+    public int Level { get; set; } = 1;
+
+    public const int MaxHp = 5;
+}
+
+public sealed partial class GameServer
+{
+    private Dictionary<string, Func<Dictionary<string, string>, object>> Handlers()
+    {
+        return new Dictionary<string, Func<Dictionary<string, string>, object>>
+        {
+            { "/apiResource/lastVersion", f => new { last_resource_res_id = ResourceId } },
+            { "/apiResource/lastResId", f => new { last_resource_res_id = ResourceId } },
+            { "/apiResource/lastResource", LastResource },
+            { "/apiResource/lastFiles", LastFiles },
+            { "/apiUser/loginWithoutId", LoginWithoutId },
+            { "/apiUser/setActiveLog", f => { User(f); return null; } },
+            { "/apiTracking/doTrack", f => null },
+            { "/apiPayment/coinBeforeRecord", f => null },
+            { "/apiMy/endTutorial", EndTutorial },
+            { "/apiMy/getUserState", GetUserState },
+        };
+    }
+
+    // The files to download: each XML table under data/resources, encrypted as the game's .zxt text.
+    private Dictionary<string, byte[]> ResourceFiles()
+    {
+        string root = Path.Combine(_contentFolder, "resources");
+        return Directory.GetFiles(root, "*.xml", SearchOption.AllDirectories).OrderBy(p => p, StringComparer.Ordinal).ToDictionary(
+            p => Path.ChangeExtension(Path.GetRelativePath(root, p), ".zxt").Replace('\\', '/'),
+            p => System.Text.Encoding.UTF8.GetBytes(csFileManager.EncriptString(File.ReadAllText(p))));
+    }
+
+    private object LastResource(Dictionary<string, string> form)
+    {
+        var files = ResourceFiles().Select(kv => new { name = kv.Key, hash = Convert.ToHexString(MD5.HashData(kv.Value)).ToLowerInvariant(), size = kv.Value.Length }).ToList();
+        return new { file_cnt = files.Count, files };
+    }
+
+    private object LastFiles(Dictionary<string, string> form)
+    {
+        byte[] data;
+        if (!ResourceFiles().TryGetValue(form["name"], out data)) throw new ServerError(404, "No such file");
+        return new { name = form["name"], data = Convert.ToBase64String(data) };
+    }
+
+    // A new account, starting at the first scene of the master table.
+    private object LoginWithoutId(Dictionary<string, string> form)
+    {
+        UserState user = new UserState { UserId = (_state.NextUserId++).ToString(), SceMasterId = Table("t_sce_master")[0]["sce_master_id"] };
+        _state.Users[user.UserId] = user;
+        return new { user_id = user.UserId, new_id = "Y", unread_flag = "N", push_status = "1", last_purchase_date = "" };
+    }
+
+    // The tutorials the client finished while offline ("id:id:...").
+    private object EndTutorial(Dictionary<string, string> form)
+    {
+        UserState user = User(form);
+        foreach (string id in form["tutorial_master_ids"].Split(new[] { ':' }, StringSplitOptions.RemoveEmptyEntries))
+            if (!user.FinishedTutorials.Contains(id)) user.FinishedTutorials.Add(id);
+        return new { tutorial_master_ids = form["tutorial_master_ids"] };
+    }
+
+    private object GetUserState(Dictionary<string, string> form)
+    {
+        UserState user = User(form);
+        Dictionary<string, string> scene = Table("t_sce_master").First(r => r["sce_master_id"] == user.SceMasterId);
+        Dictionary<string, string> stage = Table("t_sce_stage").FirstOrDefault(r => user.SceMasterId.StartsWith(r["sce_stage_id"])) ?? new Dictionary<string, string>();
+        Dictionary<string, string> route = Table("t_sce_route").FirstOrDefault(r => user.SceMasterId.StartsWith(r["sce_route_id"])) ?? new Dictionary<string, string>();
+        List<string> unfinished = Table("t_tutorial_master").Select(r => r["tutorial_master_id"]).Where(id => !user.FinishedTutorials.Contains(id)).ToList();
+        return new Dictionary<string, object>
+        {
+            { "user_id", user.UserId }, { "coin", user.Coin.ToString() }, { "free_coin", user.FreeCoin.ToString() },
+            { "hp", user.Hp.ToString() }, { "ticket_update_time", "0" }, { "ticket_update_max_time", "0" },
+            { "age", "" }, { "paypossible", 0 }, { "level", user.Level },
+            { "unfinished_tutorial_cnt", unfinished.Count }, { "unfinished_tutorial", string.Join(":", unfinished) },
+            { "regist_name", user.RegistName }, { "first_name", user.FirstName }, { "last_name", user.LastName },
+            { "sce_master_id", user.SceMasterId },
+            { "route_title", Get(route, "route_title") }, { "route_sub_title", Get(route, "route_sub_title") },
+            { "stage_title", Get(stage, "stage_title") }, { "stage_sub_title", Get(stage, "stage_sub_title") },
+            { "scene_title", scene["scene_title"] }, { "scene_sub_title", scene["scene_sub_title"] },
+            { "consumed_hp", Get(scene, "consumed_hp") }, { "scene_thumbnail", Get(scene, "thumbnail") },
+            { "scene_thumbnail_url", "" }, { "scene_thumbnail_ver", 0 },
+            { "loginbonus_bonus_id", "" }, { "loginbonus_complete", "N" },
+            { "pt", 0 }, { "item_cnt", 0 },
+        };
+    }
+
+    private static string Get(Dictionary<string, string> row, string column)
+    {
+        string value;
+        return row.TryGetValue(column, out value) ? value : "";
+    }
+}
