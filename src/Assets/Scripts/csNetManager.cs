@@ -112,7 +112,7 @@ public class csNetManager : MonoBehaviour {
 		_proccessorType = csAssistFunc.getDicObject(dicSysInfo, "processorType");
 		
 		gm = GameObject.FindGameObjectWithTag("GameManager").GetComponent<csGameManager>();
-		gi = gm.GameInfo;
+		gi = gm.GetComponent<csGameInfo>();
 	}
 	
 	// Use this for initialization
@@ -328,7 +328,7 @@ public class csNetManager : MonoBehaviour {
 			}
 		}
 		
-		if (isSuccess == false && isTimeOut == false) {
+		if (isSuccess == false && isTimeOut == false && w.error == null) {
 			if (funcError != null) {
 				funcError(type, string.Empty);
 			}
