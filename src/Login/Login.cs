@@ -146,6 +146,7 @@ public class csLoginPage : csFullSCComponentBase
 
                         GM.GameInfo.UserInfo.IsFirstTimePlay = (isNew || isUnread);
                         GM.GameInfo.UserInfo.UserID = userID;
+                        GM.SaveUserData(userID, GM.GameInfo.UserInfo.NickName, GM.GameInfo.UserInfo.LoginPW);
 
                         bool   push     = jsoUtil.jsoStringRead (json, "res_data", "push_status"  ).Equals("1") ? true : false;
 
