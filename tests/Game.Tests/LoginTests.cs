@@ -26,6 +26,7 @@ public class LoginTests
         string screen = host.Run("show");
         Assert.Contains("button MainRoot/TopPage(Clone)/buttonTapToStart", screen);
         Assert.DoesNotContain("popup", screen);
+        Assert.Empty(Player.Exceptions);
         string userId = csGameManager.getInstance.GameInfo.UserInfo.UserID;
         Assert.Contains("\"" + userId + "\"", File.ReadAllText(Path.Combine(data, "server.json")));
         Assert.Equal("新しいデータがあります。\nもう一度ダウンロードします。", csGameManager.GetString("CM000032"));
