@@ -20,7 +20,6 @@ public class UIButton : MonoBehaviour
     // The button whose click is being handled.
     public static UIButton current;
     public string normalSprite;
-    public bool isEnabled { get { return enabled; } set { enabled = value; } }
 
     void OnClick() { current = this; }
 }
@@ -109,8 +108,6 @@ public class UIWrapContent : MonoBehaviour
     public delegate void OnStartProcFinished();
 
     public int itemSize = 100;
-    public int minIndex;
-    public int maxIndex;
     public OnInitializeItem onInitializeItem;
     public OnStartProcFinished onStartProcFinished;
     protected List<Transform> mChildren = new List<Transform>();

@@ -19,11 +19,9 @@ public class UIWidget : MonoBehaviour
     public int depth { get { return mDepth; } set { mDepth = value; } }
     public virtual int width { get { return mWidth; } set { mWidth = value; ResizeCollider(); } }
     public virtual int height { get { return mHeight; } set { mHeight = value; ResizeCollider(); } }
-    public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
 
     public void SetDimensions(int w, int h) { mWidth = w; mHeight = h; ResizeCollider(); }
     public virtual void MakePixelPerfect() { }
-    public void MarkAsChanged() { }
 
     private void ResizeCollider()
     {
@@ -37,7 +35,6 @@ public class UILabel : UIWidget
 {
     [SerializeField] private string mText = "";
     public int fontSize = 20;
-    public int maxLineCount;
 
     public string text { get { return mText; } set { mText = value ?? ""; } }
 }
@@ -87,5 +84,4 @@ public class UIPanel : MonoBehaviour
     public float width { get { return baseClipRegion.z; } }
     public float height { get { return baseClipRegion.w; } }
     public void RebuildAllDrawCalls() { }
-    public void Refresh() { }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         public bool isPlaying { get; private set; }
         public float time { get; set; }
         public void Play() { isPlaying = clip != null; }
@@ -32,37 +30,25 @@ namespace UnityEngine
         public static float volume = 1f;
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         public float depth;
-        public float orthographicSize = 1f;
-        public bool orthographic;
         public float fieldOfView = 60f;
-        public int cullingMask = -1;
-        public Color backgroundColor;
-        public CameraClearFlags clearFlags;
         public RenderTexture targetTexture;
         public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera") is GameObject g ? g.GetComponent<Camera>() : null; } }
-        public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
-        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
         public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
     }
 
     public class RenderTexture : Texture
     {
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-        public void Release() { }
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public Material material { get; set; }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return material == null ? new Material[0] : new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-        public int sortingOrder { get; set; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -76,7 +62,6 @@ namespace UnityEngine
     {
         public Vector3 center;
         public Vector3 size;
-        public bool isTrigger;
     }
 
     public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -87,7 +72,6 @@ namespace UnityEngine
         public float speed = 1f;
         public float time;
         public float length = 1f;
-        public float normalizedTime;
         public bool enabled;
         public WrapMode wrapMode;
     }
@@ -123,7 +107,6 @@ namespace UnityEngine
         public bool IsPlaying(string name) { return _playing == name && isPlaying; }
         public void Stop() { _playing = null; }
         public void Stop(string name) { if (_playing == name) _playing = null; }
-        public void Sample() { }
         public AnimationClip GetClip(string name) { return this[name] == null ? null : new AnimationClip { name = name, length = this[name].length }; }
     }
 
@@ -132,27 +115,17 @@ namespace UnityEngine
         public float length = 1f;
     }
 
-    public class Light : Behaviour
-    {
-        public Color color = Color.white;
-        public float intensity = 1f;
-    }
-
-    public class Mesh : Object { }
-
     public static class Profiler
     {
         public static uint usedHeapSize { get { return (uint)System.GC.GetTotalMemory(false); } }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Alpha0 = 48, Alpha1 = 49, A = 97, D = 100, S = 115, W = 119, Mouse0 = 323 }
+    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
     }
 
@@ -160,8 +133,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; }
         public Quaternion attitude { get { return Quaternion.identity; } }
-        public Vector3 gravity { get { return new Vector3(0, -1, 0); } }
-        public Vector3 rotationRate { get { return Vector3.zero; } }
     }
 
     // No keys, mouse or touches reach the game: the Host's commands call the handlers the buttons are wired to.
@@ -170,9 +141,6 @@ namespace UnityEngine
         private static readonly Gyroscope _gyro = new Gyroscope();
         public static bool multiTouchEnabled { get; set; }
         public static Touch[] touches { get { return new Touch[0]; } }
-        public static int touchCount { get { return 0; } }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static Vector3 acceleration { get { return new Vector3(0, -1, 0); } }
         public static Gyroscope gyro { get { return _gyro; } }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKey(string name) { return false; }
@@ -180,10 +148,7 @@ namespace UnityEngine
         public static bool GetKeyUp(string name) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
-        public static Touch GetTouch(int index) { return touches[index]; }
     }
 
     // Immediate-mode GUI (debug menus only): nothing is drawn and no button is ever pressed.
@@ -193,7 +158,6 @@ namespace UnityEngine
         public static int depth;
         public static bool Button(Rect position, string text) { return false; }
         public static void Label(Rect position, string text) { }
-        public static void Box(Rect position, string text) { }
     }
 
     // Android Java bridge: this is a PC player, so calls answer plain values.

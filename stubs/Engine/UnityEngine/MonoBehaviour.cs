@@ -11,8 +11,6 @@ namespace UnityEngine
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal readonly List<Player.InvokeEntry> invokes = new List<Player.InvokeEntry>();
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
@@ -38,6 +36,7 @@ namespace UnityEngine
         public bool IsInvoking() { return invokes.Count > 0; }
 
         public static void print(object message) { Debug.Log(message); }
+
     }
 
     public class YieldInstruction { }
@@ -118,14 +117,11 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public int priority { get; set; }
-        public bool allowSceneActivation { get; set; }
-        public AsyncOperation() { allowSceneActivation = true; }
     }
 }

@@ -36,7 +36,6 @@ namespace UnityEngine
         }
         public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
         public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Player.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
@@ -75,19 +74,11 @@ namespace UnityEngine
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
-
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture2D : Texture
     {
         public Texture2D() { width = 2; height = 2; }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         // Reads the size of a PNG or JPEG; the pixels themselves are never drawn.
         public bool LoadImage(byte[] data)
         {
@@ -128,15 +119,12 @@ namespace UnityEngine
     public class Material : Object
     {
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; foreach (var kv in source._values) _values[kv.Key] = kv.Value; }
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public Color color { get; set; }
         public void SetFloat(string property, float value) { _values[property] = value; }
         public float GetFloat(string property) { object v; return _values.TryGetValue(property, out v) && v is float ? (float)v : 0f; }
         public void SetColor(string property, Color value) { _values[property] = value; }
-        public void SetTexture(string property, Texture value) { _values[property] = value; }
         public void SetVector(string property, Vector4 value) { _values[property] = value; }
         public bool HasProperty(string property) { return _values.ContainsKey(property); }
     }

@@ -36,6 +36,5 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
-        public static void UnloadAsset(Object asset) { }
     }
 }

@@ -20,14 +20,12 @@ namespace UnityEngine
         public string error { get; private set; }
         public byte[] bytes { get; private set; }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return isDone ? 1f : 0f; } }
         public Dictionary<string, string> responseHeaders { get; private set; }
         public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture
         {
             get { Texture2D t = new Texture2D(); t.name = url; t.LoadImage(bytes); return t; }
         }
-        public AssetBundle assetBundle { get { return new AssetBundle { name = url }; } }
 
         public WWW(string url) : this(url, (byte[])null) { }
         public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data) { }
