@@ -93,6 +93,8 @@ public static class Scenes
     }
 
     // The boot scene: the GameManager (kept across scenes, with the "Loading" object under it) and the boot controller.
+    // The GameManager is not wired: its components take each other in Awake, and its string manager stays empty
+    // until loadStrings makes it after the download.
     private static void BuildBoot()
     {
         GameObject gm = new GameObject("GameManager");
