@@ -169,7 +169,7 @@ public static class csAssistFunc
 
     public static int getForegroundDepth()
     {
-        return getForcegroundDepth(null);
+        return csPopup.getForegroundDepth();
     }
 
     // the highest UIPanel depth in the scene, leaving out the given object

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
-using UnityEngine;
 
 // The game's cipher (network form fields and replies, saved files): AES-256-CBC with a fixed key and IV, as Base64 text.
 public static class csFileManager
@@ -41,7 +40,7 @@ public static class csFileManager
 
     private static string FilePath(string name)
     {
-        return Path.Combine(Application.persistentDataPath, name);
+        return ResourcesLoadFromLocal.pathForDocumentsFile(name);
     }
 
     public static string readFile(string name)

@@ -50,7 +50,7 @@ public class csTimeChecker
     public static string GetDateTimeAddHour(string dateTime, int hour)
     {
         DateTime date;
-        return TryParse(dateTime, out date) ? date.AddHours(hour).ToString(kDATE_FORMAT) : string.Empty;
+        return TryParse(dateTime, out date) ? date.AddHours(hour).ToString(kDATE_FORMAT, CultureInfo.InvariantCulture) : string.Empty;
     }
 
     // how much of the period before the target has passed (0..1)

@@ -8,7 +8,7 @@ public class JSONObject
 
     public JSONObject(string str)
     {
-        try { _element = JsonDocument.Parse(str).RootElement; }
+        try { using (JsonDocument doc = JsonDocument.Parse(str)) _element = doc.RootElement.Clone(); }
         catch (JsonException) { }
     }
 

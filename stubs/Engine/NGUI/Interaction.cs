@@ -112,7 +112,7 @@ public class UIWrapContent : MonoBehaviour
     public OnStartProcFinished onStartProcFinished;
     protected List<Transform> mChildren = new List<Transform>();
 
-    // Lays the children out one itemSize apart (top to bottom) and reports each one's real index.
+    // Lays the children out one itemSize apart (top to bottom) and reports each one's real index (0, -1, -2 ... downwards).
     protected virtual void Start()
     {
         SortBasedOnScrollMovement();
@@ -136,7 +136,7 @@ public class UIWrapContent : MonoBehaviour
     protected virtual void UpdateItem(Transform item, int index)
     {
         if (onInitializeItem == null) return;
-        int realIndex = Mathf.RoundToInt(-item.localPosition.y / itemSize);
+        int realIndex = Mathf.RoundToInt(item.localPosition.y / itemSize);
         onInitializeItem(item.gameObject, index, realIndex);
     }
 }
@@ -174,8 +174,6 @@ public class BetterList<T> : IEnumerable<T>
     public int size { get { return _items.Count; } }
     public T this[int i] { get { return _items[i]; } set { _items[i] = value; } }
     public void Add(T item) { _items.Add(item); }
-    public bool Remove(T item) { return _items.Remove(item); }
-    public void Clear() { _items.Clear(); }
     public T[] ToArray() { return _items.ToArray(); }
     public IEnumerator<T> GetEnumerator() { return _items.GetEnumerator(); }
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return _items.GetEnumerator(); }
@@ -217,10 +215,8 @@ public static class NGUITools
 
     public static T[] FindActive<T>() where T : Component { return Object.FindObjectsOfType<T>(); }
 
-    public static T FindInParents<T>(GameObject go) where T : Component { return go == null ? null : go.GetComponentInParent<T>(); }
     public static T FindInParents<T>(Transform t) where T : Component { return t == null ? null : t.gameObject.GetComponentInParent<T>(); }
 
     public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
     public static bool GetActive(Behaviour mb) { return mb != null && mb.enabled && mb.gameObject.activeInHierarchy; }
-    public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
 }

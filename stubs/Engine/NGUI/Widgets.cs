@@ -81,7 +81,6 @@ public class UIPanel : MonoBehaviour
 
     public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
     public int depth { get { return mDepth; } set { mDepth = value; } }
-    public float width { get { return baseClipRegion.z; } }
     public float height { get { return baseClipRegion.w; } }
     public void RebuildAllDrawCalls() { }
 }

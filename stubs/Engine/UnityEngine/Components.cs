@@ -15,13 +15,9 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
         public bool isPlaying { get; private set; }
-        public float time { get; set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { }
         public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
@@ -32,16 +28,9 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float depth;
         public float fieldOfView = 60f;
-        public RenderTexture targetTexture;
         public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera") is GameObject g ? g.GetComponent<Camera>() : null; } }
         public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-    }
-
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     public class Renderer : Component
@@ -104,9 +93,6 @@ namespace UnityEngine
             return true;
         }
         public bool isPlaying { get { return _playing != null && (Time.time < _until || this[_playing].wrapMode == WrapMode.Loop); } }
-        public bool IsPlaying(string name) { return _playing == name && isPlaying; }
-        public void Stop() { _playing = null; }
-        public void Stop(string name) { if (_playing == name) _playing = null; }
         public AnimationClip GetClip(string name) { return this[name] == null ? null : new AnimationClip { name = name, length = this[name].length }; }
     }
 
@@ -144,7 +130,6 @@ namespace UnityEngine
         public static Gyroscope gyro { get { return _gyro; } }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKey(string name) { return false; }
-        public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyUp(string name) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
@@ -166,10 +151,7 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return default(T); }
-        public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
         public T GetStatic<T>(string fieldName) { return default(T); }
-        public T Get<T>(string fieldName) { return default(T); }
         public void Dispose() { }
     }
 

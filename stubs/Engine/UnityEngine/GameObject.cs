@@ -40,7 +40,6 @@ namespace UnityEngine
         {
             get { return _activeSelf && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
         }
-        [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
@@ -50,7 +49,6 @@ namespace UnityEngine
             if (was != activeInHierarchy) Player.ActiveChanged(this, !was);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -175,7 +173,6 @@ namespace UnityEngine
         public Transform transform { get { return _gameObject.transform; } }
         public override string name { get { return _gameObject == null ? "" : _gameObject.name; } set { _gameObject.name = value; } }
         public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
-        public bool CompareTag(string t) { return _gameObject.tag == t; }
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
@@ -257,7 +254,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
-        public Transform GetChild(int index) { return _children[index]; }
         public IEnumerator GetEnumerator() { return _children.ToList().GetEnumerator(); }
         internal List<Transform> children { get { return _children; } }
 

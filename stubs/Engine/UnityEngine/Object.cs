@@ -29,13 +29,12 @@ namespace UnityEngine
         public override int GetHashCode() { return _id; }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
         public static void Destroy(Object obj, float t)
         {
             if (IsNull(obj)) return;
             Player.QueueDestroy(obj, Time.time + t);
         }
-        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
@@ -100,7 +99,6 @@ namespace UnityEngine
             }
             return data[0] == 0xFF && data[1] == 0xD8;
         }
-        public void Apply() { }
     }
 
     public class TextAsset : Object
@@ -123,7 +121,6 @@ namespace UnityEngine
         public Texture mainTexture { get; set; }
         public Color color { get; set; }
         public void SetFloat(string property, float value) { _values[property] = value; }
-        public float GetFloat(string property) { object v; return _values.TryGetValue(property, out v) && v is float ? (float)v : 0f; }
         public void SetColor(string property, Color value) { _values[property] = value; }
         public void SetVector(string property, Vector4 value) { _values[property] = value; }
         public bool HasProperty(string property) { return _values.ContainsKey(property); }

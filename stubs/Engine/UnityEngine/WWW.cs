@@ -2,7 +2,6 @@
 // (to the server stand-in on 127.0.0.1) are reached; any other URL fails as on a phone with no network.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -19,7 +18,6 @@ namespace UnityEngine
         public bool isDone { get; private set; }
         public string error { get; private set; }
         public byte[] bytes { get; private set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public Dictionary<string, string> responseHeaders { get; private set; }
         public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture
@@ -42,11 +40,6 @@ namespace UnityEngine
         {
             Uri uri = new Uri(url);
             string target;
-            if (uri.IsFile)
-            {
-                bytes = File.ReadAllBytes(uri.LocalPath);
-                return;
-            }
             if (!HostMap.TryGetValue(uri.Host, out target))
             {
                 error = "Could not resolve host: " + uri.Host;
@@ -57,7 +50,7 @@ namespace UnityEngine
             string[] hp = target.Split(':');
             b.Host = hp[0];
             b.Port = int.Parse(hp[1]);
-            HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, b.Uri);
+            using HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, b.Uri);
             if (postData != null)
             {
                 req.Content = new ByteArrayContent(postData);
@@ -91,7 +84,6 @@ namespace UnityEngine
 
     public class AssetBundle : Object
     {
-        public Object Load(string name) { return Resources.Load(name); }
         public Object Load(string name, Type type) { return Resources.Load(name, type); }
         public void Unload(bool unloadAllLoadedObjects) { }
     }

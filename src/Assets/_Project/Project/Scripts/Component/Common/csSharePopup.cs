@@ -1,11 +1,10 @@
 using UnityEngine;
 
-// The share popup: the share plug-ins are not on a PC, so it is only logged.
+// The share popup of the option page.
 public class csSharePopup : MonoBehaviour
 {
 	public static csSharePopup showPopup(string key, csPlatformSharePlugin.CLIENT_SHARE_TYPE type, bool isShow)
 	{
-		Debug.Log("csSharePopup.showPopup " + type);
-		return null;
+		throw new System.NotImplementedException("shows the popup that shares the game (KAKAOLINK) or opens the store's review page (REVIEW) (option page job)");
 	}
 }
