@@ -97,7 +97,8 @@ public sealed class GameHost
         return result;
     }
 
-    // What the screen shows: the scene, every active label with text, the buttons that take a touch, the open popups.
+    // What the screen shows: the scene, every active label with text, the buttons that take a touch, the open pages and popups,
+    // the page of the web view when it is shown.
     public string Show()
     {
         StringBuilder sb = new StringBuilder();
@@ -108,6 +109,9 @@ public sealed class GameHost
             sb.Append("button ").Append(PathOf(button.transform)).Append('\n');
         foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>())
             if (mb is csPopup || mb is csPopupComponentBase) sb.Append("popup ").Append(mb.GetType().Name).Append(' ').Append(PathOf(mb.transform)).Append('\n');
+            else if (mb is csFullSCComponentBase) sb.Append("page ").Append(mb.GetType().Name).Append(' ').Append(PathOf(mb.transform)).Append('\n');
+        if (WebMediator.isShowWebview())
+            sb.Append("webview ").Append(typeof(WebMediator).GetField("lastRequestedUrl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(WebMediator.instance)).Append('\n');
         return sb.ToString();
     }
 

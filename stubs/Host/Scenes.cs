@@ -43,6 +43,8 @@ public static class Scenes
     public static void Register()
     {
         Player.SceneBuilder = Build;
+        // A popup's root carries the panel that sets its depth.
+        Player.PrefabRootBuilder = go => { if (go.GetComponent<csPopupComponentBase>() != null) go.AddComponent<UIPanel>(); };
         Player.PrefabTable["Project/Detect/Prefabs/Common/LoadingMessage"] = typeof(UILabel);
         Player.PrefabTable["Project/Detect/Prefabs/TopPage"] = typeof(csTopDetectTopPage);
         foreach (string popup in new[] { "Popup", "PopupL", "PopupLScroll" })

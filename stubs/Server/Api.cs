@@ -24,6 +24,9 @@ public sealed class UserState
     public string FirstName { get; set; } = "";
     public string LastName { get; set; } = "";
     public int Level { get; set; } = 1;
+    public Dictionary<string, int> Items { get; set; } = new Dictionary<string, int>();
+    public int LoginBonusDays { get; set; }
+    public string LoginBonusDate { get; set; }
 
     public const int MaxHp = 5;
 }
@@ -44,16 +47,18 @@ public sealed partial class GameServer
             { "/apiPayment/coinBeforeRecord", f => null },
             { "/apiMy/endTutorial", EndTutorial },
             { "/apiMy/getUserState", GetUserState },
+            { "/apiNotice/getNotice", f => { var notices = Rows("notices.xml"); return new { notice_list_cnt = notices.Count, notice_list = notices }; } },
         };
     }
 
-    // The files to download: each XML table under data/resources, encrypted as the game's .zxt text.
+    // The files to download: each XML table under data/resources, encrypted as the game's .zxt text, and the images
+    // (.zmg) as they are.
     private Dictionary<string, byte[]> ResourceFiles()
     {
         string root = Path.Combine(_contentFolder, "resources");
-        return Directory.GetFiles(root, "*.xml", SearchOption.AllDirectories).OrderBy(p => p, StringComparer.Ordinal).ToDictionary(
-            p => Path.ChangeExtension(Path.GetRelativePath(root, p), ".zxt").Replace('\\', '/'),
-            p => System.Text.Encoding.UTF8.GetBytes(csFileManager.EncriptString(File.ReadAllText(p))));
+        return Directory.GetFiles(root, "*.*", SearchOption.AllDirectories).OrderBy(p => p, StringComparer.Ordinal).ToDictionary(
+            p => (p.EndsWith(".xml") ? Path.ChangeExtension(Path.GetRelativePath(root, p), ".zxt") : Path.GetRelativePath(root, p)).Replace('\\', '/'),
+            p => p.EndsWith(".xml") ? System.Text.Encoding.UTF8.GetBytes(csFileManager.EncriptString(File.ReadAllText(p))) : File.ReadAllBytes(p));
     }
 
     private object LastResource(Dictionary<string, string> form)
@@ -89,6 +94,7 @@ public sealed partial class GameServer
     private object GetUserState(Dictionary<string, string> form)
     {
         UserState user = User(form);
+        Dictionary<string, object> bonus = LoginBonus(user);
         Dictionary<string, string> scene = Table("t_sce_master").First(r => r["sce_master_id"] == user.SceMasterId);
         Dictionary<string, string> stage = Table("t_sce_stage").FirstOrDefault(r => user.SceMasterId.StartsWith(r["sce_stage_id"])) ?? new Dictionary<string, string>();
         Dictionary<string, string> route = Table("t_sce_route").FirstOrDefault(r => user.SceMasterId.StartsWith(r["sce_route_id"])) ?? new Dictionary<string, string>();
@@ -106,8 +112,30 @@ public sealed partial class GameServer
             { "scene_title", scene["scene_title"] }, { "scene_sub_title", scene["scene_sub_title"] },
             { "consumed_hp", Get(scene, "consumed_hp") }, { "scene_thumbnail", Get(scene, "thumbnail") },
             { "scene_thumbnail_url", "" }, { "scene_thumbnail_ver", 0 },
-            { "loginbonus_bonus_id", "" }, { "loginbonus_complete", "N" },
-            { "pt", 0 }, { "item_cnt", 0 },
+            { "pt", 0 }, { "item_cnt", user.Items.Count }, { "items", user.Items.Select(kv => new { item_id = kv.Key, cnt = kv.Value }) },
+        }.Concat(bonus).ToDictionary(kv => kv.Key, kv => kv.Value);
+    }
+
+    // The first state of a day gives the next day's bonus of data/loginbonus.xml (free coins, or an item by its id),
+    // starting over after the last day; later ones give none.
+    private Dictionary<string, object> LoginBonus(UserState user)
+    {
+        string today = DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+        if (user.LoginBonusDate == today) return new Dictionary<string, object> { { "loginbonus_bonus_id", "" }, { "loginbonus_complete", "N" } };
+        List<Dictionary<string, string>> days = Rows("loginbonus.xml");
+        Dictionary<string, string> day = days[user.LoginBonusDays % days.Count];
+        user.LoginBonusDate = today;
+        user.LoginBonusDays = user.LoginBonusDays % days.Count + 1;
+        int before = day["item_id"] == "" ? user.FreeCoin : (user.Items.ContainsKey(day["item_id"]) ? user.Items[day["item_id"]] : 0);
+        int after = before + int.Parse(day["cnt"]);
+        if (day["item_id"] == "") user.FreeCoin = after;
+        else user.Items[day["item_id"]] = after;
+        return new Dictionary<string, object>
+        {
+            { "loginbonus_bonus_id", day["bonus_id"] }, { "loginbonus_daydiff", days.Count - user.LoginBonusDays },
+            { "loginbonus_dayscount", user.LoginBonusDays }, { "loginbonus_content", day["content"] },
+            { "loginbonus_thumbnail", day["thumbnail"] }, { "loginbonus_complete", user.LoginBonusDays == days.Count ? "Y" : "N" },
+            { "loginbonus_itemscount", after }, { "loginbonus_itemscount_before", before },
         };
     }
 

@@ -5,12 +5,12 @@ using Xunit;
 
 public class LoginTests
 {
-    private static string NewDataFolder()
+    internal static string NewDataFolder()
     {
         return Path.Combine(Path.GetTempPath(), "logintest-" + Path.GetRandomFileName());
     }
 
-    private static GameHost Start(string data)
+    internal static GameHost Start(string data)
     {
         GameHost host = new GameHost(data, false);
         host.Boot(null);

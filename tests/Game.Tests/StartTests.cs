@@ -9,10 +9,12 @@ public class StartTests
         host.Boot(null);
 
         host.Run("wait 3");
-        Assert.Equal("scene: Login\n", host.Run("show"));
+        string screen = host.Run("show");
+        Assert.StartsWith("scene: Login\n", screen);
+        Assert.DoesNotContain("popup", screen);
 
         host.Run("wait 5");
-        string screen = host.Run("show");
+        screen = host.Run("show");
         Assert.Contains("lbMessage: 通信エラーが発生しました。", screen);
         Assert.Contains("popup csPopup", screen);
 

@@ -1,11 +1,14 @@
 using UnityEngine;
 
-// The in-app web view (native plug-in): on a PC nothing is shown.
+// The in-app web view: pages open in the native web view through WebMediator, which tells the GameManager's
+// WebviewEvent when it is closed.
 public class csWebView : MonoBehaviour
 {
-    // Opens the terms of use page: the game has no URL for it here.
+    // Opens the terms of use page (its URL is the KeyItems entry "url_terms").
     public static void ShowTerms()
     {
-        Debug.Log("csWebView.ShowTerms");
+        WebMediator.Install("GameManager", "WebviewEvent");
+        WebMediator.LoadUrl(C.GM().StrMgr.KeyItems.getString("url_terms"));
+        WebMediator.Show();
     }
 }

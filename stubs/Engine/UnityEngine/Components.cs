@@ -151,7 +151,8 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return default(T); }
-        public T GetStatic<T>(string fieldName) { return default(T); }
+        // A Java object field (e.g. the player's "currentActivity") is a plain object whose calls do nothing.
+        public T GetStatic<T>(string fieldName) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default(T); }
         public void Dispose() { }
     }
 

@@ -64,7 +64,11 @@ namespace UnityEngine
                 foreach (Component c in go.components)
                     if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)) found.Add(c);
             }
-            return found.ToArray();
+            // As in Unity, the array is of the type asked for (callers cast it with "as T[]").
+            if (!type.IsSubclassOf(typeof(Object))) return found.ToArray();
+            Array typed = Array.CreateInstance(type, found.Count);
+            Array.Copy(found.ToArray(), typed, found.Count);
+            return (Object[])typed;
         }
     }
 

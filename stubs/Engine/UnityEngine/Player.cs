@@ -19,6 +19,8 @@ namespace UnityEngine
         public static readonly Dictionary<string, Type> PrefabTable = new Dictionary<string, Type>();
         // Set by the Host: a prefab path -> what its prefab holds beyond the root component (children, references).
         public static readonly Dictionary<string, Action<GameObject>> PrefabBuilders = new Dictionary<string, Action<GameObject>>();
+        // Set by the Host: what every prefab's root holds beside its component (e.g. a popup's panel).
+        public static Action<GameObject> PrefabRootBuilder;
         // Set by the Host: "ComponentType.field" -> length of that serialized array in the prefab.
         public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
         // Every exception a script threw during a frame (Unity logs them and goes on).
@@ -329,6 +331,7 @@ namespace UnityEngine
             {
                 prefab = new GameObject(last);
                 if (type != null) prefab.AddComponent(type);
+                if (PrefabRootBuilder != null) PrefabRootBuilder(prefab);
                 Action<GameObject> build;
                 if (PrefabBuilders.TryGetValue(path, out build)) build(prefab);
                 Wire(prefab);

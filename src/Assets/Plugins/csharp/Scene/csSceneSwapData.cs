@@ -44,7 +44,7 @@ public class csSceneSwapData
 public class csReadyStorySwapData : csSceneSwapData
 {
     Kaitou      _kaitou;
-    Money       _money;
+    Money       _money    = new Money();
     Detect      _detect   = new Detect();
 
     public csReadyStorySwapData( csGameManager.SceneState prev, byte initType, byte prevInitType ):

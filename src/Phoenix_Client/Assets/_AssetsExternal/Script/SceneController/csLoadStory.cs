@@ -50,7 +50,7 @@ public class csLoadStory : csSceneBase
 		switch (_swapData.SceneInitType) {
 			case (int)InitType.MoneyReadyPage:
 				if (_swapData.MoneyReadySwapData != null) {
-					csReadyStoryMoneyPage moneyReadyPage = csAssistFunc.LoadTargetProjectPrefab<csReadyStoryMoneyPage>(C.MAINROOT(),"ReadyStory","ReadyStoryPage");
+					csReadyStoryMoneyPage moneyReadyPage = csAssistFunc.LoadTargetProjectPrefab<csReadyStoryMoneyPage>(C.MAINROOT(),"ReadyStory","ReadyStoryMoneyPage");
 					moneyReadyPage.Init(_swapData.MoneyReadySwapData);
 				}
 				break;
