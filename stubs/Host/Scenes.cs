@@ -50,6 +50,8 @@ public static class Scenes
             Player.PrefabTable["Project/Detect/Prefabs/Common/" + popup] = typeof(csPopup);
             Player.PrefabBuilders["Project/Detect/Prefabs/Common/" + popup] = Popup;
         }
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePopup"] = MoveDevice;
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePage"] = MoveDevice;
     }
 
     // A popup: a panel with a title and a message label, and OK / Yes / No buttons that Init shows as needed.
@@ -66,6 +68,16 @@ public static class Scenes
         popup._btnOk = Child(popup.imgbtnOk, "btnOk", typeof(UILabel)).GetComponent<UILabel>();
         popup._btnYes = Child(popup.imgbtnYes, "btnYes", typeof(UILabel)).GetComponent<UILabel>();
         popup._btnNo = Child(popup.imgbtnNo, "btnNo", typeof(UILabel)).GetComponent<UILabel>();
+    }
+
+    // The device-transfer popup and page: a panel whose code, password and alert texts are labels.
+    private static void MoveDevice(GameObject root)
+    {
+        csMoveDevicePopup popup = root.GetComponent<csMoveDevicePopup>();
+        root.AddComponent<UIPanel>();
+        popup.lbAuthCode = Child(root, "lbAuthCode", typeof(UILabel));
+        popup.lbAuthPass = Child(root, "lbAuthPass", typeof(UILabel));
+        popup.lbAlert = Child(root, "lbAlert", typeof(UILabel));
     }
 
     private static GameObject Hidden(GameObject go)
