@@ -10,6 +10,8 @@ public sealed class ServerState
 {
     public int NextUserId { get; set; } = 100001;
     public Dictionary<string, UserState> Users { get; set; } = new Dictionary<string, UserState>();
+    // device (_uuid) -> user id
+    public Dictionary<string, string> Devices { get; set; } = new Dictionary<string, string>();
 }
 
 public sealed class UserState
@@ -24,6 +26,8 @@ public sealed class UserState
     public string FirstName { get; set; } = "";
     public string LastName { get; set; } = "";
     public int Level { get; set; } = 1;
+    public string AuthCode { get; set; }
+    public string AuthPass { get; set; }
 
     public const int MaxHp = 5;
 }
@@ -44,6 +48,8 @@ public sealed partial class GameServer
             { "/apiPayment/coinBeforeRecord", f => null },
             { "/apiMy/endTutorial", EndTutorial },
             { "/apiMy/getUserState", GetUserState },
+            { "/apiMy/registMoveDevice", f => { UserState u = User(f); u.AuthCode = f["auth_code"]; u.AuthPass = f["auth_pass"]; return null; } },
+            { "/apiUser/tryMoveDevice", TryMoveDevice },
         };
     }
 
@@ -69,12 +75,24 @@ public sealed partial class GameServer
         return new { name = form["name"], data = Convert.ToBase64String(data) };
     }
 
-    // A new account, starting at the first scene of the master table.
+    // The account of this device (_uuid), else a new one starting at the first scene of the master table.
     private object LoginWithoutId(Dictionary<string, string> form)
     {
-        UserState user = new UserState { UserId = (_state.NextUserId++).ToString(), SceMasterId = Table("t_sce_master")[0]["sce_master_id"] };
+        string id;
+        bool isNew = !_state.Devices.TryGetValue(form["_uuid"], out id);
+        UserState user = isNew ? new UserState { UserId = (_state.NextUserId++).ToString(), SceMasterId = Table("t_sce_master")[0]["sce_master_id"] } : _state.Users[id];
         _state.Users[user.UserId] = user;
-        return new { user_id = user.UserId, new_id = "Y", unread_flag = "N", push_status = "1", last_purchase_date = "" };
+        _state.Devices[form["_uuid"]] = user.UserId;
+        return new { user_id = user.UserId, new_id = isNew ? "Y" : "N", unread_flag = "N", push_status = "1", last_purchase_date = "" };
+    }
+
+    // Device transfer: the account whose registered code and (encrypted) password match moves to this device (_uuid).
+    private object TryMoveDevice(Dictionary<string, string> form)
+    {
+        UserState user = _state.Users.Values.FirstOrDefault(u => u.AuthCode == form["auth_code"] && u.AuthPass == form["auth_pass"]);
+        if (user == null) throw new ServerError(9301, "引き継ぎIDまたはパスワードが違います。");
+        _state.Devices[form["_uuid"]] = user.UserId;
+        return null;
     }
 
     // The tutorials the client finished while offline ("id:id:...").
