@@ -63,6 +63,7 @@ public class TapToStartTests
         host.Run("tap csPopup.OnBack");
         host.Run("wait 3");
         Assert.StartsWith("scene: StoryMap", host.Run("show"));
+        Assert.Empty(Player.Exceptions);
         host.Stop();
     }
 }
