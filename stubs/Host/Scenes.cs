@@ -50,6 +50,7 @@ public static class Scenes
             Player.PrefabTable["Project/Detect/Prefabs/Common/" + popup] = typeof(csPopup);
             Player.PrefabBuilders["Project/Detect/Prefabs/Common/" + popup] = Popup;
         }
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
     }
 
     // A popup: a panel with a title and a message label, and OK / Yes / No buttons that Init shows as needed.
@@ -66,6 +67,20 @@ public static class Scenes
         popup._btnOk = Child(popup.imgbtnOk, "btnOk", typeof(UILabel)).GetComponent<UILabel>();
         popup._btnYes = Child(popup.imgbtnYes, "btnYes", typeof(UILabel)).GetComponent<UILabel>();
         popup._btnNo = Child(popup.imgbtnNo, "btnNo", typeof(UILabel)).GetComponent<UILabel>();
+    }
+
+    // The name popup: a panel, the two name inputs, each showing its text on its label (lbFirstName, lbLastName), the alert.
+    private static void RegistNamePopup(GameObject root)
+    {
+        csRegistNamePopup popup = root.GetComponent<csRegistNamePopup>();
+        root.AddComponent<UIPanel>();
+        popup.inputFirstName = Child(root, "inputFirstName", typeof(UIInput)).GetComponent<UIInput>();
+        popup.inputLastName = Child(root, "inputLastName", typeof(UIInput)).GetComponent<UIInput>();
+        popup.lbFirstName = Child(popup.inputFirstName.gameObject, "lbFirstName", typeof(UILabel));
+        popup.lbLastName = Child(popup.inputLastName.gameObject, "lbLastName", typeof(UILabel));
+        popup.inputFirstName.label = popup.lbFirstName.GetComponent<UILabel>();
+        popup.inputLastName.label = popup.lbLastName.GetComponent<UILabel>();
+        popup.lbAlert = Child(root, "lbAlert", typeof(UILabel));
     }
 
     private static GameObject Hidden(GameObject go)

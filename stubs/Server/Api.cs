@@ -44,6 +44,7 @@ public sealed partial class GameServer
             { "/apiPayment/coinBeforeRecord", f => null },
             { "/apiMy/endTutorial", EndTutorial },
             { "/apiMy/getUserState", GetUserState },
+            { "/apiMy/registUserName", RegistUserName },
         };
     }
 
@@ -84,6 +85,16 @@ public sealed partial class GameServer
         foreach (string id in form["tutorial_master_ids"].Split(new[] { ':' }, StringSplitOptions.RemoveEmptyEntries))
             if (!user.FinishedTutorials.Contains(id)) user.FinishedTutorials.Add(id);
         return new { tutorial_master_ids = form["tutorial_master_ids"] };
+    }
+
+    // The player's name: kept, and the name counts as registered.
+    private object RegistUserName(Dictionary<string, string> form)
+    {
+        UserState user = User(form);
+        user.FirstName = form["first_name"];
+        user.LastName = form["last_name"];
+        user.RegistName = "Y";
+        return new { first_name = user.FirstName, last_name = user.LastName };
     }
 
     private object GetUserState(Dictionary<string, string> form)
