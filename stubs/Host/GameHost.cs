@@ -1,5 +1,5 @@
 // Stands in for the Unity player: sets up the data folder, the Resources folder and the network map, builds the boot
-// scene, runs frames and carries out the commands (wait, show, tap, click, input, pause, resume, quit).
+// scene, runs frames and carries out the commands (wait, show, tap, click, input, pause, resume [S], quit).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -80,9 +80,9 @@ public sealed class GameHost
                 case "click": result = Click(arg); break;
                 case "input": result = Input(arg); break;
                 case "pause": Player.Pause(true); result = ""; break;
-                case "resume": Player.Pause(false); result = ""; break;
+                case "resume": Resume(arg); result = ""; break;
                 case "quit": Quit = true; result = ""; break;
-                default: result = "unknown command: " + parts[0] + " (wait S, show, tap Type.Method [args], click Name, input Name text, pause, resume, quit)\n"; break;
+                default: result = "unknown command: " + parts[0] + " (wait S, show, tap Type.Method [args], click Name, input Name text, pause, resume [S], quit)\n"; break;
             }
         }
         catch (Exception e)
@@ -163,6 +163,18 @@ public sealed class GameHost
         if (go == null) return "no active object " + name + "\n";
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         return "";
+    }
+
+    // Back from the background after S seconds (none: at once): the game measures the gap from the time it kept at the
+    // pause (DateTime.UtcNow), which therefore goes S seconds back.
+    private static void Resume(string arg)
+    {
+        if (arg.Length > 0)
+        {
+            FieldInfo paused = typeof(csGameManager).GetField("_fApplicationOnPauseTime", BindingFlags.Instance | BindingFlags.NonPublic);
+            paused.SetValue(csGameManager.getInstance, (double)paused.GetValue(csGameManager.getInstance) - double.Parse(arg, CultureInfo.InvariantCulture));
+        }
+        Player.Pause(false);
     }
 
     private string Input(string arg)

@@ -24,6 +24,7 @@ public sealed class UserState
     public string FirstName { get; set; } = "";
     public string LastName { get; set; } = "";
     public int Level { get; set; } = 1;
+    public string LastActiveLog { get; set; }
 
     public const int MaxHp = 5;
 }
@@ -39,7 +40,7 @@ public sealed partial class GameServer
             { "/apiResource/lastResource", LastResource },
             { "/apiResource/lastFiles", LastFiles },
             { "/apiUser/loginWithoutId", LoginWithoutId },
-            { "/apiUser/setActiveLog", f => { User(f); return null; } },
+            { "/apiUser/setActiveLog", f => { User(f).LastActiveLog = f["active_type"]; return null; } },
             { "/apiTracking/doTrack", f => null },
             { "/apiPayment/coinBeforeRecord", f => null },
             { "/apiMy/endTutorial", EndTutorial },
