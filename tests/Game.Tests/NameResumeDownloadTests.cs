@@ -3,14 +3,14 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class NameAndResumeTests
+public class NameResumeDownloadTests
 {
-    private static GameHost Start(out string serverJson)
+    private static GameHost Start(out string serverJson, string scene = null)
     {
         string data = Path.Combine(Path.GetTempPath(), "nametest-" + Path.GetRandomFileName());
         serverJson = Path.Combine(data, "server.json");
         GameHost host = new GameHost(data, false);
-        host.Boot(null);
+        host.Boot(scene);
         host.Run("wait 8");
         return host;
     }
@@ -64,6 +64,15 @@ public class NameAndResumeTests
         host.Run("wait 2");
         Assert.Contains("lbMessage: " + csGameManager.GetString("CM000032").Replace("\n", "\\n"), host.Run("show"));
         Debug.Output = Console.Error;
+        host.Stop();
+    }
+
+    [Fact]
+    public void TheDownloadSceneOnItsOwnDownloadsAndMovesToTheLoginScene()
+    {
+        GameHost host = Start(out _, "ResourcesDownload");
+        Assert.Contains("buttonTapToStart", host.Run("show"));
+        Assert.Empty(Player.Exceptions);
         host.Stop();
     }
 }
