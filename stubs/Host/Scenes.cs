@@ -54,6 +54,7 @@ public static class Scenes
         }
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePopup"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePage"] = MoveDevice;
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
     }
 
     // A popup: a panel with a title and a message label, and OK / Yes / No buttons that Init shows as needed.
@@ -79,6 +80,20 @@ public static class Scenes
         root.AddComponent<UIPanel>();
         popup.lbAuthCode = Child(root, "lbAuthCode", typeof(UILabel));
         popup.lbAuthPass = Child(root, "lbAuthPass", typeof(UILabel));
+        popup.lbAlert = Child(root, "lbAlert", typeof(UILabel));
+    }
+
+    // The name popup: a panel, the two name inputs, each showing its text on its label (lbFirstName, lbLastName), the alert.
+    private static void RegistNamePopup(GameObject root)
+    {
+        csRegistNamePopup popup = root.GetComponent<csRegistNamePopup>();
+        root.AddComponent<UIPanel>();
+        popup.inputFirstName = Child(root, "inputFirstName", typeof(UIInput)).GetComponent<UIInput>();
+        popup.inputLastName = Child(root, "inputLastName", typeof(UIInput)).GetComponent<UIInput>();
+        popup.lbFirstName = Child(popup.inputFirstName.gameObject, "lbFirstName", typeof(UILabel));
+        popup.lbLastName = Child(popup.inputLastName.gameObject, "lbLastName", typeof(UILabel));
+        popup.inputFirstName.label = popup.lbFirstName.GetComponent<UILabel>();
+        popup.inputLastName.label = popup.lbLastName.GetComponent<UILabel>();
         popup.lbAlert = Child(root, "lbAlert", typeof(UILabel));
     }
 

@@ -31,6 +31,7 @@ public sealed class UserState
     public string LoginBonusDate { get; set; }
     public string AuthCode { get; set; }
     public string AuthPass { get; set; }
+    public string LastActiveLog { get; set; }
 
     public const int MaxHp = 5;
 }
@@ -46,7 +47,7 @@ public sealed partial class GameServer
             { "/apiResource/lastResource", LastResource },
             { "/apiResource/lastFiles", LastFiles },
             { "/apiUser/loginWithoutId", LoginWithoutId },
-            { "/apiUser/setActiveLog", f => { User(f); return null; } },
+            { "/apiUser/setActiveLog", f => { User(f).LastActiveLog = f["active_type"]; return null; } },
             { "/apiTracking/doTrack", f => null },
             { "/apiPayment/coinBeforeRecord", f => null },
             { "/apiMy/endTutorial", EndTutorial },
@@ -54,6 +55,7 @@ public sealed partial class GameServer
             { "/apiNotice/getNotice", f => { var notices = Rows("notices.xml"); return new { notice_list_cnt = notices.Count, notice_list = notices }; } },
             { "/apiMy/registMoveDevice", f => { UserState u = User(f); u.AuthCode = f["auth_code"]; u.AuthPass = f["auth_pass"]; return null; } },
             { "/apiUser/tryMoveDevice", TryMoveDevice },
+            { "/apiMy/registUserName", RegistUserName },
         };
     }
 
@@ -107,6 +109,16 @@ public sealed partial class GameServer
         foreach (string id in form["tutorial_master_ids"].Split(new[] { ':' }, StringSplitOptions.RemoveEmptyEntries))
             if (!user.FinishedTutorials.Contains(id)) user.FinishedTutorials.Add(id);
         return new { tutorial_master_ids = form["tutorial_master_ids"] };
+    }
+
+    // The player's name: kept, and the name counts as registered.
+    private object RegistUserName(Dictionary<string, string> form)
+    {
+        UserState user = User(form);
+        user.FirstName = form["first_name"];
+        user.LastName = form["last_name"];
+        user.RegistName = "Y";
+        return new { first_name = user.FirstName, last_name = user.LastName };
     }
 
     private object GetUserState(Dictionary<string, string> form)
