@@ -13,6 +13,8 @@ using Object = UnityEngine.Object;
 public sealed class GameHost
 {
     public const string ServerHost = "api.example";
+    // The push server's host (csGameManager.sendPushAddUser); the server stand-in answers it too.
+    public const string PushHost = "push.example";
 
     public bool Quit { get; private set; }
     // The game server stand-in (null with --offline).
@@ -29,7 +31,7 @@ public sealed class GameHost
         if (!offline)
         {
             Server = new GameServer(Application.DataFolder, Path.Combine(RepositoryRoot(), "stubs", "Server", "data"));
-            WWW.HostMap[ServerHost] = "127.0.0.1:" + Server.Port;
+            WWW.HostMap[ServerHost] = WWW.HostMap[PushHost] = "127.0.0.1:" + Server.Port;
         }
         Scenes.Register();
     }
@@ -118,7 +120,8 @@ public sealed class GameHost
         return path;
     }
 
-    // Calls the handler that a prefab's button is wired to, on the newest active component of that type.
+    // Calls the handler that a prefab's button is wired to, on the newest active component of that type ("" is an empty
+    // argument).
     private string Tap(string arg)
     {
         string[] words = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -126,7 +129,7 @@ public sealed class GameHost
         if (dot <= 0) return "usage: tap Type.Method [args]\n";
         Type type = FindType(words[0].Substring(0, dot));
         string name = words[0].Substring(dot + 1);
-        string[] args = words.Skip(1).ToArray();
+        string[] args = words.Skip(1).Select(a => a == "\"\"" ? "" : a).ToArray();
         if (type == null) return "no type " + words[0].Substring(0, dot) + "\n";
         MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy)
             .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);

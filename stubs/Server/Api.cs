@@ -24,6 +24,8 @@ public sealed class UserState
     public string FirstName { get; set; } = "";
     public string LastName { get; set; } = "";
     public int Level { get; set; } = 1;
+    public string PushToken { get; set; } = "";
+    public List<string> TrackingTags { get; set; } = new List<string>();
 
     public const int MaxHp = 5;
 }
@@ -40,11 +42,21 @@ public sealed partial class GameServer
             { "/apiResource/lastFiles", LastFiles },
             { "/apiUser/loginWithoutId", LoginWithoutId },
             { "/apiUser/setActiveLog", f => { User(f); return null; } },
-            { "/apiTracking/doTrack", f => null },
+            { "/apiTracking/doTrack", f => { User(f).TrackingTags.Add(f["tag"]); return null; } },
+            { PushAddUser, PushAddUserToken },
             { "/apiPayment/coinBeforeRecord", f => null },
             { "/apiMy/endTutorial", EndTutorial },
             { "/apiMy/getUserState", GetUserState },
         };
+    }
+
+    // The push server's: the device token of the user (an empty one is refused).
+    private const string PushAddUser = "/apiPush/addUser";
+    private object PushAddUserToken(Dictionary<string, string> form)
+    {
+        if (form["token"] == "") throw new ServerError(400, "No token");
+        User(form).PushToken = form["token"];
+        return null;
     }
 
     // The files to download: each XML table under data/resources, encrypted as the game's .zxt text.
