@@ -5,21 +5,15 @@ public class csBannerManager : MonoBehaviour
 	[SerializeField]
 	private UIGrid _grid;
 
-	// 有効なバナーを並べ、画像をダウンロードして表示する (受け取りは csBannerImage)
+	// 有効なバナーを並べる (画像のダウンロードと表示は csBannerImage が url から行う)
 	public void showBanner()
 	{
 		foreach( csBannerInfo info in C.GM().StrMgr.Banner.getList() )
 		{
 			GameObject obj = NGUITools.AddChild( _grid.gameObject );
 			obj.AddComponent<UITexture>();
-			obj.AddComponent<csBannerImage>();
-			obj.AddComponent<csDownloadManager>().addDownloadTexture(
-				info.BannerPath,
-				csAssistFunc.ConvertUrlImageToFilename( info.BannerPath ),
-				(int)obj.transform.localScale.x,
-				(int)obj.transform.localScale.y,
-				obj,
-				"finishedDownloadImage" );
+			obj.AddComponent<csDownloadManager>();
+			obj.AddComponent<csBannerImage>().url = info.BannerPath;
 		}
 		_grid.Reposition();
 	}

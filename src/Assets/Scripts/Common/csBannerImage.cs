@@ -3,7 +3,7 @@ using UnityEngine;
 public class csBannerImage : MonoBehaviour {
 
 	[SerializeField]
-	string url;
+	public string url;
 	private csDownloadManager _downloadManager;
 
 	// Use this for initialization
