@@ -45,6 +45,7 @@ public static class Scenes
         Player.SceneBuilder = Build;
         Player.PrefabTable["Project/Detect/Prefabs/Common/LoadingMessage"] = typeof(UILabel);
         Player.PrefabTable["Project/Detect/Prefabs/TopPage"] = typeof(csTopDetectTopPage);
+        Player.PrefabTable["Prefabs/TopPage/TopPageOld"] = typeof(csTopProjectTopPage);
         foreach (string popup in new[] { "Popup", "PopupL", "PopupLScroll" })
         {
             Player.PrefabTable["Project/Detect/Prefabs/Common/" + popup] = typeof(csPopup);

@@ -25,7 +25,7 @@ public static class csFileManager
     {
         using (Aes aes = CreateAes())
         {
-            return Convert.ToBase64String(aes.EncryptCbc(encoding.GetBytes(str), kIV));
+            return Convert.ToBase64String(aes.EncryptCbc(encoding.GetBytes(str ?? string.Empty), kIV));
         }
     }
 
