@@ -32,6 +32,8 @@ public sealed class UserState
     public string AuthCode { get; set; }
     public string AuthPass { get; set; }
     public string LastActiveLog { get; set; }
+    public string PushToken { get; set; } = "";
+    public List<string> TrackingTags { get; set; } = new List<string>();
 
     public const int MaxHp = 5;
 }
@@ -48,7 +50,8 @@ public sealed partial class GameServer
             { "/apiResource/lastFiles", LastFiles },
             { "/apiUser/loginWithoutId", LoginWithoutId },
             { "/apiUser/setActiveLog", f => { User(f).LastActiveLog = f["active_type"]; return null; } },
-            { "/apiTracking/doTrack", f => null },
+            { "/apiTracking/doTrack", f => { User(f).TrackingTags.Add(f["tag"]); return null; } },
+            { PushAddUser, PushAddUserToken },
             { "/apiPayment/coinBeforeRecord", f => null },
             { "/apiMy/endTutorial", EndTutorial },
             { "/apiMy/getUserState", GetUserState },
@@ -57,6 +60,15 @@ public sealed partial class GameServer
             { "/apiUser/tryMoveDevice", TryMoveDevice },
             { "/apiMy/registUserName", RegistUserName },
         };
+    }
+
+    // The push server's: the device token of the user (an empty one is refused).
+    private const string PushAddUser = "/apiPush/addUser";
+    private object PushAddUserToken(Dictionary<string, string> form)
+    {
+        if (form["token"] == "") throw new ServerError(400, "No token");
+        User(form).PushToken = form["token"];
+        return null;
     }
 
     // The files to download: each XML table under data/resources, encrypted as the game's .zxt text, and the images
