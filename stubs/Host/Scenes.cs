@@ -22,7 +22,7 @@ public static class Scenes
         { "ReadyStory", new[] { typeof(csReadyStory), null } },
         { "Story", new[] { typeof(csStory), typeof(csStoryUserStatusView) } },
         { "StoryResult", new[] { typeof(csStoryResult), null } },
-        { "StoryMap", new[] { null, typeof(csStoryMapFieldGenerator) } },
+        { "StoryMap", new[] { typeof(csStoryMap), typeof(csStoryMapFieldGenerator) } },
         { "Help", new[] { typeof(csHelp), null } },
         { "StaffRoll", new[] { typeof(csStaffRoll), typeof(csStaffRollPage) } },
         { "Shop", new[] { typeof(csShop), typeof(csShopPage) } },
