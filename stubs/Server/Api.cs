@@ -34,6 +34,7 @@ public sealed class UserState
     public string LastActiveLog { get; set; }
     public string PushToken { get; set; } = "";
     public List<string> TrackingTags { get; set; } = new List<string>();
+    public List<string> ClearedStages { get; set; } = new List<string>();
 
     public const int MaxHp = 5;
 }
@@ -59,6 +60,7 @@ public sealed partial class GameServer
             { "/apiMy/registMoveDevice", f => { UserState u = User(f); u.AuthCode = f["auth_code"]; u.AuthPass = f["auth_pass"]; return null; } },
             { "/apiUser/tryMoveDevice", TryMoveDevice },
             { "/apiMy/registUserName", RegistUserName },
+            { "/apiMy/getMapUserState", GetMapUserState },
         };
     }
 
@@ -131,6 +133,15 @@ public sealed partial class GameServer
         user.LastName = form["last_name"];
         user.RegistName = "Y";
         return new { first_name = user.FirstName, last_name = user.LastName };
+    }
+
+    // The map's state: the cleared stages ("id:id:...") and the story groups, the stages of the user's route.
+    private object GetMapUserState(Dictionary<string, string> form)
+    {
+        UserState user = User(form);
+        string route = Table("t_sce_route").First(r => user.SceMasterId.StartsWith(r["sce_route_id"]))["sce_route_id"];
+        var groups = Table("t_sce_stage").Where(r => r["sce_stage_id"].StartsWith(route + "_")).Select(r => new { group_id = r["sce_stage_id"], title = r["stage_title"] }).ToList();
+        return new { good_stage_ids = string.Join(":", user.ClearedStages), group_cnt = groups.Count, group_list = groups };
     }
 
     private object GetUserState(Dictionary<string, string> form)
