@@ -56,6 +56,9 @@ public static class Scenes
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePopup"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePage"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
+        // The character profiles: a panel, three file items.
+        Player.PrefabBuilders["Project/Detect/Prefabs/StoryMap/StoryMapDetectProfile"] = root => root.AddComponent<UIPanel>();
+        Player.ArrayLengths["csStoryMapDetectProfile._profileItems"] = 3;
     }
 
     // A popup: a panel with a title and a message label, and OK / Yes / No buttons that Init shows as needed.

@@ -46,6 +46,7 @@ public class UIInput : MonoBehaviour
     public string text { get { return value; } set { this.value = value; } }
 }
 
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
     public UIPanel panel { get { return GetComponent<UIPanel>(); } }
