@@ -59,6 +59,7 @@ public sealed partial class GameServer
             { "/apiMy/registMoveDevice", f => { UserState u = User(f); u.AuthCode = f["auth_code"]; u.AuthPass = f["auth_pass"]; return null; } },
             { "/apiUser/tryMoveDevice", TryMoveDevice },
             { "/apiMy/registUserName", RegistUserName },
+            { "/apiScenario/getSideStoryList", f => { var list = Rows("sidelist.xml"); return new { sidelist_cnt = list.Count, sidelist = list }; } },
         };
     }
 
