@@ -56,6 +56,7 @@ public static class Scenes
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePopup"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePage"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
+        Player.PrefabTable["Project/Detect/Prefabs/StoryMap/StorySubListItem"] = typeof(csStoryMapThiefSubListItem);
     }
 
     // A popup: a panel with a title and a message label, and OK / Yes / No buttons that Init shows as needed.

@@ -94,6 +94,7 @@ public class csStoryMapKaitouSubListPage : csFullSCComponentBase
 			Debug.LogError("SCEID NULL");
 			return;
 		}
+		GameHandlerTheif.moveNextStory(csGameManager.SceneState.STORY_MAP, StoryType.SUBSTORY, sceId, 0);
 	}
 
 	/// <summary>

@@ -5,6 +5,7 @@ using UnityEngine;
 /// </summary>
 public class csStoryMapThiefSubListItem : MonoBehaviour
 {
+	[SerializeField] private UILabel _labelTitle;
 	private KaitouSideSceneData _data;
 
 	public delegate void TouchSubItem(string sceId);
@@ -13,6 +14,7 @@ public class csStoryMapThiefSubListItem : MonoBehaviour
 	public void Init(KaitouSideSceneData data)
 	{
 		_data = data;
+		_labelTitle.text = data.Title;
 	}
 
 	public void OnTouchItem()
