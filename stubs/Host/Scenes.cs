@@ -57,6 +57,8 @@ public static class Scenes
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePage"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
         Player.PrefabTable["Project/Detect/Prefabs/StoryMap/StorySubListItem"] = typeof(csStoryMapThiefSubListItem);
+        Player.PrefabTable["Project/Detect/Prefabs/StoryMap/MapAdvicePage"] = typeof(csStoryMapMoneyAdvice);
+        Player.PrefabBuilders["Project/Detect/Prefabs/StoryMap/MapAdvicePage"] = MapAdvicePage;
     }
 
     // A popup: a panel with a title and a message label, and OK / Yes / No buttons that Init shows as needed.
@@ -97,6 +99,13 @@ public static class Scenes
         popup.inputFirstName.label = popup.lbFirstName.GetComponent<UILabel>();
         popup.inputLastName.label = popup.lbLastName.GetComponent<UILabel>();
         popup.lbAlert = Child(root, "lbAlert", typeof(UILabel));
+    }
+
+    // The money advice page: its SpriteStudio animation is drawn in NGUI's order by a UIUnityRenderer on the same object.
+    private static void MapAdvicePage(GameObject root)
+    {
+        GameObject sprite = Child(root, "spriteAniEnding", typeof(UIUnityRenderer));
+        typeof(csStoryMapMoneyAdvice).GetField("_spriteAniEnding", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csStoryMapMoneyAdvice>(), sprite.AddComponent<SsSprite>());
     }
 
     private static GameObject Hidden(GameObject go)

@@ -186,7 +186,7 @@ public class csStoryMapMoneyAdvice : csFullSCComponentBase
 	{
 		csStoryMapMoneySwapData scene_data = new csStoryMapMoneySwapData(csGameManager.SceneState.NONE, (byte)csStoryMapMoneySwapData.SceneType.Advice, 0);
 		scene_data.setData( GM.GameInfo.CurrentStoryInfo.SceMasterId );
-		scene_data.ClearInfoData.copyData( scene_data.ClearInfoData );
+		scene_data.ClearInfoData.copyData( _data );
 		GM.MoveSceneNoStack(csGameManager.SceneState.STORY_MAP, scene_data);
 	}
 
