@@ -61,6 +61,7 @@ public sealed partial class GameServer
             { "/apiUser/tryMoveDevice", TryMoveDevice },
             { "/apiMy/registUserName", RegistUserName },
             { "/apiMy/getMapUserState", GetMapUserState },
+            { "/apiScenario/getSideStoryList", f => { var list = Rows("sidelist.xml"); return new { sidelist_cnt = list.Count, sidelist = list }; } },
         };
     }
 
