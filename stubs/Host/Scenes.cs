@@ -10,7 +10,7 @@ public static class Scenes
     // --scene NAME: the boot scene then does not move on to the Opening.
     public static string StartScene;
 
-    // scene name -> { controller, page } (null: the scene has none).
+    // scene name -> { controller, page, other parts of the scene } (null: the scene has none).
     private static readonly Dictionary<string, Type[]> Table = new Dictionary<string, Type[]>
     {
         { "Opening", new[] { typeof(csOpening), null } },
@@ -22,7 +22,7 @@ public static class Scenes
         { "ReadyStory", new[] { typeof(csReadyStory), null } },
         { "Story", new[] { typeof(csStory), typeof(csStoryUserStatusView) } },
         { "StoryResult", new[] { typeof(csStoryResult), null } },
-        { "StoryMap", new[] { typeof(csStoryMap), typeof(csStoryMapFieldGenerator) } },
+        { "StoryMap", new[] { typeof(csStoryMap), typeof(csStoryMapFieldGenerator), typeof(csStoryHPLabelCount), typeof(csGemLabelCount), typeof(csStoryHpSprites) } },
         { "Help", new[] { typeof(csHelp), null } },
         { "StaffRoll", new[] { typeof(csStaffRoll), typeof(csStaffRollPage) } },
         { "Shop", new[] { typeof(csShop), typeof(csShopPage) } },
@@ -56,6 +56,10 @@ public static class Scenes
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePopup"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePage"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
+        // The field map's line is a sprite; the HP header has its two count modes (gauge, label) and five HP marks.
+        Player.PrefabTable["Prefabs/StoryMap/LinePrefab"] = typeof(UISprite);
+        Player.ArrayLengths["csStoryHPLabelCount._widgets"] = 2;
+        Player.ArrayLengths["csStoryHpSprites._spritesHp"] = 5;
     }
 
     // A popup: a panel with a title and a message label, and OK / Yes / No buttons that Init shows as needed.
@@ -112,6 +116,7 @@ public static class Scenes
         if (!Table.TryGetValue(name, out parts)) return false;
         GameObject root = MainRoot();
         GameObject page = parts[1] == null ? null : Child(root, parts[1].Name.Substring(2), parts[1]);
+        for (int i = 2; i < parts.Length; i++) Child(root, parts[i].Name.Substring(2), parts[i]);
         if (parts[0] != null)
         {
             GameObject controller = new GameObject(name);

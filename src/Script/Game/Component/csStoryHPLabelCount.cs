@@ -225,6 +225,7 @@ public class csStoryHPLabelCount : MonoBehaviour {
                 gm.GameInfo.StatusInfo.NextHPRecoveryDateTime = nextHPRecoveryDateTime;
                 gm.GameInfo.StatusInfo.FullHPRecoveryDateTime = fullHPRecoveryDateTime;
                 
+                updateSelf();
                 resetLabelStats();
 
                 if (evFinishedCount != null) {
