@@ -18,6 +18,8 @@ public sealed class UserState
 {
     public string UserId { get; set; }
     public int Hp { get; set; } = MaxHp;
+    // Below MaxHp, when the recovery of the next point started (set to the time HP falls below MaxHp).
+    public DateTime HpTime { get; set; }
     public int Coin { get; set; }
     public int FreeCoin { get; set; }
     public string SceMasterId { get; set; }
@@ -59,6 +61,8 @@ public sealed partial class GameServer
             { "/apiMy/registMoveDevice", f => { UserState u = User(f); u.AuthCode = f["auth_code"]; u.AuthPass = f["auth_pass"]; return null; } },
             { "/apiUser/tryMoveDevice", TryMoveDevice },
             { "/apiMy/registUserName", RegistUserName },
+            { "/apiMy/getUserHp", f => HpState(User(f)) },
+            { "/apiShop/buyDirectItem", BuyDirectItem },
         };
     }
 
@@ -99,7 +103,8 @@ public sealed partial class GameServer
     {
         string id;
         bool isNew = !_state.Devices.TryGetValue(form["_uuid"], out id);
-        UserState user = isNew ? new UserState { UserId = (_state.NextUserId++).ToString(), SceMasterId = Table("t_sce_master")[0]["sce_master_id"] } : _state.Users[id];
+        UserState user = isNew ? new UserState { UserId = (_state.NextUserId++).ToString(), SceMasterId = Table("t_sce_master")[0]["sce_master_id"],
+            FreeCoin = int.Parse(Rows("settings.xml")[0]["start_free_coin"]) } : _state.Users[id];
         _state.Users[user.UserId] = user;
         _state.Devices[form["_uuid"]] = user.UserId;
         return new { user_id = user.UserId, new_id = isNew ? "Y" : "N", unread_flag = "N", push_status = "1", last_purchase_date = "" };
@@ -143,9 +148,7 @@ public sealed partial class GameServer
         List<string> unfinished = Table("t_tutorial_master").Select(r => r["tutorial_master_id"]).Where(id => !user.FinishedTutorials.Contains(id)).ToList();
         return new Dictionary<string, object>
         {
-            { "user_id", user.UserId }, { "coin", user.Coin.ToString() }, { "free_coin", user.FreeCoin.ToString() },
-            { "hp", user.Hp.ToString() }, { "ticket_update_time", "0" }, { "ticket_update_max_time", "0" },
-            { "age", "" }, { "paypossible", 0 }, { "level", user.Level },
+            { "user_id", user.UserId }, { "age", "" }, { "paypossible", 0 }, { "level", user.Level },
             { "unfinished_tutorial_cnt", unfinished.Count }, { "unfinished_tutorial", string.Join(":", unfinished) },
             { "regist_name", user.RegistName }, { "first_name", user.FirstName }, { "last_name", user.LastName },
             { "sce_master_id", user.SceMasterId },
@@ -155,7 +158,41 @@ public sealed partial class GameServer
             { "consumed_hp", Get(scene, "consumed_hp") }, { "scene_thumbnail", Get(scene, "thumbnail") },
             { "scene_thumbnail_url", "" }, { "scene_thumbnail_ver", 0 },
             { "pt", 0 }, { "item_cnt", user.Items.Count }, { "items", user.Items.Select(kv => new { item_id = kv.Key, cnt = kv.Value }) },
-        }.Concat(bonus).ToDictionary(kv => kv.Key, kv => kv.Value);
+        }.Concat(bonus).Concat(HpState(user)).ToDictionary(kv => kv.Key, kv => kv.Value);
+    }
+
+    // HP recovers one point per KeyItems detect_hp_period seconds from HpTime, up to MaxHp. The answer: coins, HP, the next
+    // recovery and the full recovery ("yyyy-MM-dd HH:mm:ss", empty at MaxHp).
+    private Dictionary<string, object> HpState(UserState user)
+    {
+        int period = int.Parse(Table("t_keyitems").First(r => r["a_strIdx"] == "detect_hp_period")["a_string"]);
+        int points = Math.Min(UserState.MaxHp - user.Hp, (int)((DateTime.Now - user.HpTime).TotalSeconds / period));
+        if (points > 0)
+        {
+            user.Hp += points;
+            user.HpTime = user.HpTime.AddSeconds(points * period);
+        }
+        Func<int, string> after = n => user.Hp >= UserState.MaxHp ? "" : user.HpTime.AddSeconds(n * period).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+        return new Dictionary<string, object>
+        {
+            { "coin", user.Coin.ToString() }, { "free_coin", user.FreeCoin.ToString() }, { "hp", user.Hp.ToString() },
+            { "ticket_update_time", after(1) }, { "ticket_update_max_time", after(UserState.MaxHp - user.Hp) },
+        };
+    }
+
+    // HP (item 10000) for a coin a point, free coins spent first.
+    private object BuyDirectItem(Dictionary<string, string> form)
+    {
+        UserState user = User(form);
+        int cnt = int.Parse(form["cnt"]);
+        if (form["item_id"] != "10000") throw new ServerError(404, "No such item");
+        if (cnt > user.Coin + user.FreeCoin) throw new ServerError(6001, "コインが足りません。");
+        HpState(user);
+        int free = Math.Min(cnt, user.FreeCoin);
+        user.FreeCoin -= free;
+        user.Coin -= cnt - free;
+        user.Hp += cnt;
+        return HpState(user);
     }
 
     // The first state of a day gives the next day's bonus of data/loginbonus.xml (free coins, or an item by its id),

@@ -10,8 +10,8 @@ public class TapToStartTests
         host.Run("tap csTopProjectTopPage.OnTapToStart");
         host.Run("wait 2");
         string screen = host.Run("show");
-        Assert.Contains("labelContent: 無料コイン10枚！0枚→10枚 あと2日", screen);
-        Assert.Equal(10, csGameManager.getInstance.GameInfo.StatusInfo.Coin);
+        Assert.Contains("labelContent: 無料コイン10枚！20枚→30枚 あと2日", screen);
+        Assert.Equal(30, csGameManager.getInstance.GameInfo.StatusInfo.Coin);
 
         host.Run("tap csLoginBonusPopup.OnBack");
         host.Run("wait 1");
@@ -58,7 +58,7 @@ public class TapToStartTests
         string screen = host.Run("show");
         Assert.DoesNotContain("csLoginBonusPopup", screen);
         Assert.Contains("lbTitle: メンテナンスのお知らせ", screen);
-        Assert.Equal(10, csGameManager.getInstance.GameInfo.StatusInfo.Coin);
+        Assert.Equal(30, csGameManager.getInstance.GameInfo.StatusInfo.Coin);
 
         host.Run("tap csPopup.OnBack");
         host.Run("wait 3");
