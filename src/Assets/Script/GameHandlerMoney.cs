@@ -29,8 +29,28 @@ public static class GameHandlerMoney
 		throw new NotImplementedException("shares on a social network, then MyShareCharge gives free HP: ok(the network) or failed");
 	}
 
+	/// <summary>
+	/// Buys the HP missing to the full 5 with coins as useTicket does, then onRepaired; onShop when coins are short.
+	/// isConfirm asks first, as the HP charge from the shop (HP000003, HP000004) and the ready page's shop move (CM000065) do.
+	/// </summary>
 	public static void repairHp(bool isConfirm, Action onRepaired, Action onShop)
 	{
-		throw new NotImplementedException("buys the missing HP with coins (ShopBuyDirectItem) then onRepaired, or onShop when coins are short");
+		StatusInfo status = C.GM().GameInfo.StatusInfo;
+		int cnt = 5 - status.HP;
+		bool isShort = status.Coin < cnt;
+		Action repair = isShort ? onShop : delegate() {
+			GameHandlerDetect.useTicket(5, status.HP, true, status.Coin, false, onRepaired, onRepaired, null);
+		};
+		if (!isConfirm || cnt <= 0)
+		{
+			repair();
+			return;
+		}
+		string message = isShort ? csGameManager.GetString("CM000065") : csGameManager.GetString("HP000004").Replace("@d1", status.Coin.ToString())
+			.Replace("@d2", (status.Coin - cnt).ToString()).Replace("@d3", status.HP.ToString()).Replace("@d4", "5");
+		csPopup.showFitPopupYESNO(string.Empty, isShort ? string.Empty : csGameManager.GetString("HP000003"), message, delegate(string key) {
+			repair();
+		}, delegate(string key) {
+		}, isShort ? csGameManager.GetString("CM000058") : null, null);
 	}
 }
