@@ -35,7 +35,7 @@ public class csRecommandCoinMoneyPopup : csRecommandCoinPopup
 
 	public static csRecommandCoinMoneyPopup createInstanceFromPrefab()
 	{
-		csRecommandCoinMoneyPopup cRet = csAssistFunc.LoadTargetProjectPrefab<csRecommandCoinMoneyPopup>( C.MAINROOT(), "Common", "RecommandCoinPopup" );
+		csRecommandCoinMoneyPopup cRet = csAssistFunc.LoadTargetProjectPrefab<csRecommandCoinMoneyPopup>( C.MAINROOT(), "Common", "RecommandCoinMoneyPopup" );
 
 		return cRet;
 	}
@@ -90,7 +90,7 @@ public class csRecommandCoinMoneyPopup : csRecommandCoinPopup
 
 		if( object.ReferenceEquals( _info, null ) == false )
 		{
-			_labelTitlePlaying.text = _info.Title;
+			_labelTitlePlaying.text = _info.Title.Replace( "@n", "\n" );
 			_texBG.mainTexture = ResourcesLoadFromLocal.loadTexFromDocZmgFile( "THUMB/" + _info.ImgPath );
 
 			if( _info.BtnList.Count == 1 )

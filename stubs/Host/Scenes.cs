@@ -66,6 +66,22 @@ public static class Scenes
         Player.PrefabTable["Prefabs/StoryMap/LinePrefab"] = typeof(UISprite);
         Player.ArrayLengths["csStoryHPLabelCount._widgets"] = 2;
         Player.ArrayLengths["csStoryHpSprites._spritesHp"] = 5;
+        // The recommend-coin offers: the Detect popup (its message label types the text), the Money popup and its buttons.
+        Player.PrefabTable["Project/Detect/Prefabs/Common/RecommandCoinPopup"] = typeof(csRecommandCoinDetectPopup);
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/RecommandCoinPopup"] = root => typeof(csRecommandCoinDetectPopup)
+            .GetField("_typeEffect", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csRecommandCoinDetectPopup>(), Child(root, "typeEffect", typeof(UILabel)).AddComponent<TypeEffect>());
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/RecommandCoinMoneyOnlyButton"] = root => typeof(csRecommandCoinMoneyOnlyButton)
+            .GetField("_keyCoinId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csRecommandCoinMoneyOnlyButton>(), "popup_money_coin");
+        // The age picker's year and month items.
+        Player.PrefabTable["Project/Detect/Prefabs/Common/PickerItemYear"] = Player.PrefabTable["Project/Detect/Prefabs/Common/PickerItemMonth"] = typeof(csPickerItem);
+        // The Detect-2 promotion: its two buttons, with the app and without.
+        Player.PrefabTable["Project/Detect/Prefabs/Common/RecommandBuyDetectSec"] = typeof(csRecommandBuyDetectSecPopup);
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/RecommandBuyDetectSec"] = root =>
+        {
+            csRecommandBuyDetectSecPopup popup = root.GetComponent<csRecommandBuyDetectSecPopup>();
+            popup.btnHaveApp = Child(root, "btnHaveApp", typeof(UIButton));
+            popup.btnNoHaveApp = Child(root, "btnNoHaveApp", typeof(UIButton));
+        };
     }
 
     // A popup: a panel with a title and a message label, and OK / Yes / No buttons that Init shows as needed.
