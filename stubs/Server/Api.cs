@@ -66,6 +66,7 @@ public sealed partial class GameServer
             { "/apiScenario/getSideStoryList", f => { var list = Rows("sidelist.xml"); return new { sidelist_cnt = list.Count, sidelist = list }; } },
             { "/apiMy/getUserHp", f => HpState(User(f)) },
             { "/apiShop/buyDirectItem", BuyDirectItem },
+            { "/apiPayment/setAge", SetAge },
         };
     }
 
