@@ -1,0 +1,78 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class OfferTests
+{
+    private static GameHost Start(out UserState user)
+    {
+        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
+        host.Run("wait 2");
+        user = host.Server.GetUser(csGameManager.getInstance.GameInfo.UserInfo.UserID);
+        return host;
+    }
+
+    private static string Run(GameHost host, params string[] lines)
+    {
+        foreach (string line in lines) host.Run(line);
+        return host.Run("show");
+    }
+
+    [Fact]
+    public void TooFewCoinsForTheHpOpenTheRecommendPopupWithItsTagAndItsBuyStaysUnpaid()
+    {
+        GameHost host = Start(out UserState user);
+        csHpChargePopupBase.showHpChargePopup(csHpChargePopupBase.Scene.Top, 0, 99, false, "01_01_01_01_01", null, null, null);
+        string screen = Run(host, "wait 2");
+        Assert.Contains("RecommandCoinPopup(Clone)/labelTitlePlaying: HPが足りません", screen);
+        Assert.Contains("RecommandCoinPopup(Clone)/typeEffect: 続きが気になるな…", screen);
+        Assert.Equal(new[] { "PP_OPEN_01_01_01_01_01_1" }, user.TrackingTags);
+
+        screen = Run(host, "tap csRecommandCoinDetectPopup.OnBuyCoin", "wait 1");
+        Assert.Contains("popup csRecommandCoinDetectPopup", screen);
+        Assert.Equal("PP_PURC_01_01_01_01_01_1", user.TrackingTags[1]);
+        Assert.Equal((30, 0, 30), (csGameManager.getInstance.GameInfo.StatusInfo.Coin, user.Coin, user.FreeCoin));
+        Assert.Empty(Player.Exceptions);
+        host.Stop();
+    }
+
+    [Fact]
+    public void TheMoneyOfferButtonOpensItsPopupWhoseItemBuysUnpaid()
+    {
+        GameHost host = Start(out UserState user);
+        string screen = Run(host, "tap csAssistFunc.LoadResObj Project/Detect/Prefabs/Common/RecommandCoinMoneyOnlyButton", "wait 1",
+            "tap csRecommandCoinMoneyOnlyButton.OnBuyItem", "wait 1");
+        Assert.Contains("RecommandCoinMoneyOnlyButton(Clone)/labelName: おすすめコインセット", screen);
+        Assert.Contains("RecommandCoinMoneyPopup(Clone)/labelTitlePlaying: おすすめ\\nコインセット", screen);
+        Assert.Contains("itemGroup01/labelCoinPrice: (¥120)", screen);
+        Run(host, "tap csRecommandCoinMoneyBuyItem.OnTouchItem", "wait 1");
+        Assert.Equal(new[] { "PP_OPEN_01_01_01_01_01_1", "PP_PURC_00_00_00_00_1_1" }, user.TrackingTags);
+        Assert.Equal(30, csGameManager.getInstance.GameInfo.StatusInfo.Coin);
+        Assert.Empty(Player.Exceptions);
+        host.Stop();
+    }
+
+    [Fact]
+    public void AgeVerificationAsksForAMonthThenTheServerGivesTheAgeAndTheLimit()
+    {
+        GameHost host = Start(out _);
+        UserInfo info = csGameManager.getInstance.GameInfo.UserInfo;
+        csAgeVerificationPopup.createFromFrefab();
+        Assert.Contains("lbMessage: 生年月を選択してください。", Run(host, "wait 1", "tap csAgeVerificationPopup.OnOK", "wait 1"));
+        Assert.Contains("selectedAge: 1985年01月", Run(host, "tap csPopup.OnOk", "tap csAgeVerificationPopup.OnSelectYear", "wait 1", "tap csSelectAgePopup.OnSelected", "wait 1"));
+        Assert.Contains("lbMessage: 年齢を登録しました。", Run(host, "tap csAgeVerificationPopup.OnOK", "wait 1"));
+        Assert.Equal(((DateTime.Today.Year - 1985).ToString(), 0), (info.Age, info.PayPossibleLimit));
+
+        // The picker's choice of a later month: under 16 and from 16 to 19.
+        foreach (var (years, limit) in new[] { (15, 5000), (16, 10000), (19, 10000) })
+        {
+            csAgeVerificationPopup popup = csAgeVerificationPopup.createFromFrefab();
+            typeof(csAgeVerificationPopup).GetField("_age", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, DateTime.Today.AddYears(-years).ToString("yyyyMM01"));
+            Run(host, "tap csPopup.OnOk", "wait 1", "tap csAgeVerificationPopup.OnOK", "wait 1");
+            Assert.Equal((years.ToString(), limit), (info.Age, info.PayPossibleLimit));
+        }
+        Assert.Empty(Player.Exceptions);
+        host.Stop();
+    }
+}
