@@ -125,7 +125,7 @@ public sealed class GameHost
     }
 
     // Calls the handler that a prefab's button is wired to, on the newest active component of that type ("" is an empty
-    // argument).
+    // argument, null a null one).
     private string Tap(string arg)
     {
         string[] words = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -133,7 +133,7 @@ public sealed class GameHost
         if (dot <= 0) return "usage: tap Type.Method [args]\n";
         Type type = FindType(words[0].Substring(0, dot));
         string name = words[0].Substring(dot + 1);
-        string[] args = words.Skip(1).Select(a => a == "\"\"" ? "" : a).ToArray();
+        string[] args = words.Skip(1).Select(a => a == "\"\"" ? "" : a == "null" ? null : a).ToArray();
         if (type == null) return "no type " + words[0].Substring(0, dot) + "\n";
         MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy)
             .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);

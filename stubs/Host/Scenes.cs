@@ -66,6 +66,8 @@ public static class Scenes
         Player.PrefabTable["Prefabs/StoryMap/LinePrefab"] = typeof(UISprite);
         Player.ArrayLengths["csStoryHPLabelCount._widgets"] = 2;
         Player.ArrayLengths["csStoryHpSprites._spritesHp"] = 5;
+        // The coin offer that the HP charge opens when coins are short.
+        Player.PrefabTable["Project/Detect/Prefabs/Common/RecommandCoinPopup"] = typeof(csRecommandCoinDetectPopup);
     }
 
     // A popup: a panel with a title and a message label, and OK / Yes / No buttons that Init shows as needed.
