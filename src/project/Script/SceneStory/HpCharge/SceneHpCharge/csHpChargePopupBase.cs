@@ -64,12 +64,10 @@ public class csHpChargePopupBase : csPopupComponentBase {
 
 			// 推奨コイン情報を取得
 			var recInfo = C.GM().StrMgr.SceSubAttribute.getRecomandCoinNoTicket(
-                              !string.IsNullOrEmpty(oldSceneNo) ? oldSceneNo.Substring(0, ("00_00_00").Length) : oldSceneNo
+                              oldSceneNo != null && oldSceneNo.Length >= ("00_00_00").Length ? oldSceneNo.Substring(0, ("00_00_00").Length) : oldSceneNo
 			                , oldSceneNo, C.GM().GameInfo.StatusInfo.isHavepurchaseHistory, C.GM().GameInfo.StatusInfo.isHavePurchaseHistoryToday);
 			// 推奨コインポップアップ生成
 			var popup = csRecommandCoinDetectPopup.createInstanceFromPrefab();
-			// データ手渡し
-			popup.setData(recInfo, oldSceneNo, string.Empty);
 			// ポップアップ終了処理
 			// 課金せずにキャンセルしたとき
 			popup.evCancel += () =>
@@ -95,6 +93,8 @@ public class csHpChargePopupBase : csPopupComponentBase {
 				}
 				
 			};
+			// データ手渡し
+			popup.setData(recInfo, oldSceneNo, string.Empty);
 		}
 		else
 		{

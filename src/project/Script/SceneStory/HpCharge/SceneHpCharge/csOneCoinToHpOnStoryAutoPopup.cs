@@ -12,7 +12,6 @@ public class csOneCoinToHpOnStoryAutoPopup : csHpChargePopupBase {
 	[SerializeField]
 	private UILabel _labelMessage;
 	
-	private int _needHp;
 	
 
 	protected override void Awake (){
@@ -26,11 +25,11 @@ public class csOneCoinToHpOnStoryAutoPopup : csHpChargePopupBase {
 
 		_labelTicket.text = csGameManager.GetString("IT000012").Replace("@d",GM.GameInfo.StatusInfo.HP.ToString());
 		_labelCoin.text = csGameManager.GetString("IT000013").Replace("@d",GM.GameInfo.StatusInfo.Coin.ToString());
-		_labelMessage.text = csGameManager.GetString("HP000009").Replace("@d",_needHp.ToString());
+		_labelMessage.text = csGameManager.GetString("HP000009").Replace("@d",_requiredHp.ToString());
 	}
 	
 	public void OnCharge()
 	{
-		sendChargeHp(_needHp);
+		sendChargeHp(_requiredHp);
 	}
 }
