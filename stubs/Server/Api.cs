@@ -37,6 +37,7 @@ public sealed class UserState
     public string PushToken { get; set; } = "";
     public List<string> TrackingTags { get; set; } = new List<string>();
     public List<string> ClearedStages { get; set; } = new List<string>();
+    public List<CoinRecord> CoinRecords { get; set; } = new List<CoinRecord>();
 
     public const int MaxHp = 5;
 }
@@ -66,6 +67,10 @@ public sealed partial class GameServer
             { "/apiScenario/getSideStoryList", f => { var list = Rows("sidelist.xml"); return new { sidelist_cnt = list.Count, sidelist = list }; } },
             { "/apiMy/getUserHp", f => HpState(User(f)) },
             { "/apiShop/buyDirectItem", BuyDirectItem },
+            { "/apiShop/buyGeneralItem", f => BuySale("t_items", f) },
+            { "/apiShop/buyPackageItem", f => BuySale("t_package", f) },
+            { "/apiPayment/chargeCoin", ChargeCoin },
+            { "/apiPayment/coinRecord", CoinRecords },
         };
     }
 
@@ -108,6 +113,7 @@ public sealed partial class GameServer
         bool isNew = !_state.Devices.TryGetValue(form["_uuid"], out id);
         UserState user = isNew ? new UserState { UserId = (_state.NextUserId++).ToString(), SceMasterId = Table("t_sce_master")[0]["sce_master_id"],
             FreeCoin = int.Parse(Rows("settings.xml")[0]["start_free_coin"]) } : _state.Users[id];
+        if (isNew) Record(user, user.FreeCoin);
         _state.Users[user.UserId] = user;
         _state.Devices[form["_uuid"]] = user.UserId;
         return new { user_id = user.UserId, new_id = isNew ? "Y" : "N", unread_flag = "N", push_status = "1", last_purchase_date = "" };
@@ -198,11 +204,8 @@ public sealed partial class GameServer
         UserState user = User(form);
         int cnt = int.Parse(form["cnt"]);
         if (form["item_id"] != "10000") throw new ServerError(404, "No such item");
-        if (cnt > user.Coin + user.FreeCoin) throw new ServerError(6001, "コインが足りません。");
         HpState(user);
-        int free = Math.Min(cnt, user.FreeCoin);
-        user.FreeCoin -= free;
-        user.Coin -= cnt - free;
+        Spend(user, cnt);
         user.Hp += cnt;
         return HpState(user);
     }
@@ -219,7 +222,7 @@ public sealed partial class GameServer
         user.LoginBonusDays = user.LoginBonusDays % days.Count + 1;
         int before = day["item_id"] == "" ? user.FreeCoin : (user.Items.ContainsKey(day["item_id"]) ? user.Items[day["item_id"]] : 0);
         int after = before + int.Parse(day["cnt"]);
-        if (day["item_id"] == "") user.FreeCoin = after;
+        if (day["item_id"] == "") { user.FreeCoin = after; Record(user, after - before); }
         else user.Items[day["item_id"]] = after;
         return new Dictionary<string, object>
         {
