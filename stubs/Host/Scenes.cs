@@ -25,7 +25,7 @@ public static class Scenes
         { "StoryMap", new[] { typeof(csStoryMap), typeof(csStoryMapFieldGenerator), typeof(csStoryHPLabelCount), typeof(csGemLabelCount), typeof(csStoryHpSprites) } },
         { "Help", new[] { typeof(csHelp), null } },
         { "StaffRoll", new[] { typeof(csStaffRoll), typeof(csStaffRollPage) } },
-        { "Shop", new[] { typeof(csShop), typeof(csShopPage) } },
+        { "Shop", new[] { typeof(csShop), typeof(csShopPage), typeof(csGemLabelCount) } },
         { "Mission", new[] { typeof(csMission), null } },
         { "testSound", new Type[] { null, null } },
         { "test3DRoom", new Type[] { null, null } },
@@ -56,6 +56,9 @@ public static class Scenes
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePopup"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePage"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
+        // The bottom message: a panel.
+        Player.PrefabTable["Project/Detect/Prefabs/Common/BottomMessage"] = typeof(csBottomMessagePop);
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/BottomMessage"] = root => root.AddComponent<UIPanel>();
         // The character profiles: a panel, three file items.
         Player.PrefabBuilders["Project/Detect/Prefabs/StoryMap/StoryMapDetectProfile"] = root => root.AddComponent<UIPanel>();
         Player.ArrayLengths["csStoryMapDetectProfile._profileItems"] = 3;
