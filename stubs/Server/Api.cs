@@ -34,6 +34,8 @@ public sealed class UserState
     public string LastActiveLog { get; set; }
     public string PushToken { get; set; } = "";
     public List<string> TrackingTags { get; set; } = new List<string>();
+    // when the next HP comes back (none: HP is full)
+    public DateTime? HpTime { get; set; }
 
     public const int MaxHp = 5;
 }
@@ -59,6 +61,9 @@ public sealed partial class GameServer
             { "/apiMy/registMoveDevice", f => { UserState u = User(f); u.AuthCode = f["auth_code"]; u.AuthPass = f["auth_pass"]; return null; } },
             { "/apiUser/tryMoveDevice", TryMoveDevice },
             { "/apiMy/registUserName", RegistUserName },
+            { "/apiScenario/getScenario", GetScenario },
+            { "/apiTest/getScenario", f => Scenario("", "test_" + f["stage_no"], SpendHp(User(f), 0)) },
+            { "/apiScenario/getSiori", f => { UserState u = User(f); return Scenario(u.SceMasterId, u.SceMasterId, SpendHp(u, 0)); } },
         };
     }
 
@@ -144,7 +149,6 @@ public sealed partial class GameServer
         return new Dictionary<string, object>
         {
             { "user_id", user.UserId }, { "coin", user.Coin.ToString() }, { "free_coin", user.FreeCoin.ToString() },
-            { "hp", user.Hp.ToString() }, { "ticket_update_time", "0" }, { "ticket_update_max_time", "0" },
             { "age", "" }, { "paypossible", 0 }, { "level", user.Level },
             { "unfinished_tutorial_cnt", unfinished.Count }, { "unfinished_tutorial", string.Join(":", unfinished) },
             { "regist_name", user.RegistName }, { "first_name", user.FirstName }, { "last_name", user.LastName },
@@ -155,7 +159,7 @@ public sealed partial class GameServer
             { "consumed_hp", Get(scene, "consumed_hp") }, { "scene_thumbnail", Get(scene, "thumbnail") },
             { "scene_thumbnail_url", "" }, { "scene_thumbnail_ver", 0 },
             { "pt", 0 }, { "item_cnt", user.Items.Count }, { "items", user.Items.Select(kv => new { item_id = kv.Key, cnt = kv.Value }) },
-        }.Concat(bonus).ToDictionary(kv => kv.Key, kv => kv.Value);
+        }.Concat(bonus).Concat(SpendHp(user, 0)).ToDictionary(kv => kv.Key, kv => kv.Value);
     }
 
     // The first state of a day gives the next day's bonus of data/loginbonus.xml (free coins, or an item by its id),
