@@ -121,7 +121,7 @@ public class SceneData
         }
 
         /// <summary>
-        /// key: "name", "name:..:pos", "I:name:..:pos" or 5/6 parts with the position second to last
+        /// key: "name", "name:..:pos", "I:name:..:pos" or 5/6 parts (not "I:") with the position second to last
         /// </summary>
         public void Init(string key, SpriteType t, string pos)
         {
@@ -133,7 +133,7 @@ public class SceneData
             position = orgPosition;
             if (position.Length == 0 && n > 1)
             {
-                position = parts[(n == 5 || n == 6) ? n - 2 : n - 1];
+                position = parts[(n == 5 || n == 6) && parts[0] != "I" ? n - 2 : n - 1];
             }
 
             csStringManager strMgr = C.GM().StrMgr;
