@@ -37,7 +37,7 @@ public class TapToStartTests
         host.Run("click toggleCheck");
         host.Run("tap csCheckTermPopup.OnToggleCheck");
         host.Run("tap csCheckTermPopup.OnOK");
-        host.Run("wait 3");
+        host.Run("wait 1");
         screen = host.Run("show");
         Assert.StartsWith("scene: LoadStory", screen);
         Assert.Contains("page csReadyStoryMoneyPage", screen);
