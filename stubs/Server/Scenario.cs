@@ -22,7 +22,8 @@ public sealed partial class GameServer
         .Concat(ImageColumns).Concat(ImageColumns.Skip(1).Select(c => c + "_p")).ToArray();
 
     // The scene asked for: a scene id as it is; a stage id (detect's stage_id): the user's current scene when it is in
-    // that stage (retry "Y": the stage's first scene); none: the current scene. Its HP is spent; it becomes the current scene.
+    // that stage (retry "Y": the stage's first scene); none: the current scene. Its HP is spent; a scene of t_sce_master
+    // becomes the current one.
     private object GetScenario(Dictionary<string, string> form)
     {
         UserState user = User(form);
@@ -31,7 +32,7 @@ public sealed partial class GameServer
             id = id == "" || (user.SceMasterId.StartsWith(id) && Get(form, "retry") != "Y") ? user.SceMasterId
                 : Table("t_sce_master").Select(r => r["sce_master_id"]).FirstOrDefault(s => s.StartsWith(id)) ?? id;
         Dictionary<string, object> reply = Scenario(id, id, SpendHp(user, Get(Scene(id), "consumed_hp").ToInt()));
-        user.SceMasterId = id;
+        if (Scene(id).Count > 0) user.SceMasterId = id;
         return reply;
     }
 

@@ -51,7 +51,8 @@ public class LoadStoryTests
     [Fact]
     public void ASceneWithNoRowsShowsNoDataAndGoesBack()
     {
-        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
+        string data = LoginTests.NewDataFolder();
+        GameHost host = LoginTests.Start(data);
         host.Run("tap GameHandlerTheif.moveNextStory TOPPAGE MAINSTORY 01_01_09_01_01 1");
         host.Run("wait 3");
         string screen = host.Run("show");
@@ -61,6 +62,7 @@ public class LoadStoryTests
         host.Run("wait 2");
         Assert.StartsWith("scene: Toppage", host.Run("show"));
         Assert.Empty(Player.Exceptions);
+        Assert.Contains("\"SceMasterId\":\"01_01_01_01_01\"", File.ReadAllText(Path.Combine(data, "server.json")));
         host.Stop();
     }
 
