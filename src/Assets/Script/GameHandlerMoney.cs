@@ -24,9 +24,32 @@ public static class GameHandlerMoney
 		C.GM().MoveScene(csGameManager.SceneState.LOAD_STORY, data);
 	}
 
+	/// <summary>
+	/// Shares the game on a social network, then MyShareCharge gives the free HP: ok(the network), or failed.
+	/// </summary>
 	public static void chargeFree(Action<SocialTypes> ok, Action failed)
 	{
-		throw new NotImplementedException("shares on a social network, then MyShareCharge gives free HP: ok(the network) or failed");
+		csPlatformSharePlugin.share(csGameManager.GetString("HP000010"), delegate(SocialTypes socialType) {
+			string[] param = { "social_type", socialType.ToString() };
+			C.GM().NetMgr.SendPacket(param, csNetManager.Url_Type.MyShareCharge, C.GM().gameObject, delegate(csNetManager.Url_Type type, string jsonStr) {
+				if (string.IsNullOrEmpty(jsonStr))
+				{
+					return false;
+				}
+				JSONObject jso = new JSONObject(jsonStr);
+				if (!jsoUtil.jsoResultCheck(jso))
+				{
+					failed();
+					return true;
+				}
+				StatusInfo status = C.GM().GameInfo.StatusInfo;
+				status.HP = jsoUtil.jsoIntRead(jso, "res_data", "hp");
+				status.NextHPRecoveryDateTime = jsoUtil.jsoStringRead(jso, "res_data", "ticket_update_time");
+				status.FullHPRecoveryDateTime = jsoUtil.jsoStringRead(jso, "res_data", "ticket_update_max_time");
+				ok(socialType);
+				return true;
+			});
+		}, failed);
 	}
 
 	public static void repairHp(bool isConfirm, Action onRepaired, Action onShop)
