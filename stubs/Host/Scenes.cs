@@ -48,6 +48,8 @@ public static class Scenes
         Player.PrefabTable["Project/Detect/Prefabs/Common/LoadingMessage"] = typeof(UILabel);
         Player.PrefabTable["Project/Detect/Prefabs/TopPage"] = typeof(csTopDetectTopPage);
         Player.PrefabTable["Prefabs/TopPage/TopPageOld"] = typeof(csTopProjectTopPage);
+        Player.PrefabTable["Project/Detect/Prefabs/Mission/KaitouType1"] = typeof(csMissionKaitouType1);
+        Player.PrefabTable["Project/Detect/Prefabs/Mission/KaitouType2"] = typeof(csMissionKaitouType2);
         foreach (string popup in new[] { "Popup", "PopupL", "PopupLScroll" })
         {
             Player.PrefabTable["Project/Detect/Prefabs/Common/" + popup] = typeof(csPopup);

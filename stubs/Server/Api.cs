@@ -59,6 +59,9 @@ public sealed partial class GameServer
             { "/apiMy/registMoveDevice", f => { UserState u = User(f); u.AuthCode = f["auth_code"]; u.AuthPass = f["auth_pass"]; return null; } },
             { "/apiUser/tryMoveDevice", TryMoveDevice },
             { "/apiMy/registUserName", RegistUserName },
+            { "/apiMy/shareCharge", ShareCharge },
+            { "/apiScenario/doOverAgain", DoOverAgain },
+            { "/apiMission/getUserMission", GetUserMission },
         };
     }
 
