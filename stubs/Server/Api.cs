@@ -64,6 +64,9 @@ public sealed partial class GameServer
             { "/apiScenario/getScenario", GetScenario },
             { "/apiTest/getScenario", f => Scenario("", "test_" + f["stage_no"], SpendHp(User(f), 0)) },
             { "/apiScenario/getSiori", f => { UserState u = User(f); return Scenario(u.SceMasterId, u.SceMasterId, SpendHp(u, 0)); } },
+            { "/apiMy/shareCharge", ShareCharge },
+            { "/apiScenario/doOverAgain", DoOverAgain },
+            { "/apiMission/getUserMission", GetUserMission },
         };
     }
 
