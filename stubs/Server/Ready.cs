@@ -10,7 +10,7 @@ public sealed partial class GameServer
     {
         UserState user = User(form);
         user.Hp = UserState.MaxHp;
-        return new { hp = user.Hp, ticket_update_time = "0", ticket_update_max_time = "0" };
+        return HpState(user);
     }
 
     // Back to the first scene of the user's stage (in the order of t_sce_master): its titles, and the thief status 0 (the story).

@@ -36,16 +36,14 @@ public sealed partial class GameServer
         return reply;
     }
 
-    // HP comes back one a period (t_keyitems detect_hp_period) up to the max; short of the scene's HP, an error.
+    // HP as HpState computes it; short of the scene's HP, an error. Spending from full starts the recovery.
     private Dictionary<string, object> SpendHp(UserState user, int spend)
     {
-        int period = Table("t_keyitems").First(r => r["a_strIdx"] == "detect_hp_period")["a_string"].ToInt();
-        for (; user.HpTime <= DateTime.Now; user.HpTime = user.Hp < UserState.MaxHp ? user.HpTime.Value.AddSeconds(period) : (DateTime?)null) user.Hp++;
+        HpState(user);
         if (user.Hp < spend) throw new ServerError(400, "HPが足りません。");
+        if (user.Hp == UserState.MaxHp) user.HpTime = DateTime.Now;
         user.Hp -= spend;
-        if (user.Hp < UserState.MaxHp && user.HpTime == null) user.HpTime = DateTime.Now.AddSeconds(period);
-        Func<int, string> time = n => user.HpTime == null ? "0" : user.HpTime.Value.AddSeconds(period * n).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
-        return new Dictionary<string, object> { { "hp", user.Hp.ToString() }, { "ticket_update_time", time(0) }, { "ticket_update_max_time", time(UserState.MaxHp - user.Hp - 1) } };
+        return HpState(user);
     }
 
     private Dictionary<string, string> Scene(string id)
