@@ -40,7 +40,7 @@ public class StoryMapProfileTests
         host.Run("tap csStoryMap.OnSelectStoryGroup");
         host.Run("wait 1");
         host.Run("tap csStoryGroupItem.OnMoveStory");
-        Assert.Contains("lbMessage: 第1話", host.Run("show"));
+        Assert.Contains("lbMessage: 第3話", host.Run("show"));
         host.Run("tap csPopup.OnYes");
         host.Run("wait 3");
         string screen = host.Run("show");
