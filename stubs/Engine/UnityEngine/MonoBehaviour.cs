@@ -72,6 +72,7 @@ namespace UnityEngine
         }
 
         internal bool WaitsForEndOfFrame { get { return _waitFor is WaitForEndOfFrame; } }
+        internal bool WaitsFor(object what) { return _waitFor == what; }
 
         private bool Ready(bool endOfFrame)
         {

@@ -511,6 +511,9 @@ namespace UnityEngine
             LoadLevel(name);
             op.progress = 1f;
             op.isDone = true;
+            // What waits on the load goes on as soon as the scene is in, before the scene's objects Start (as in Unity).
+            foreach (MonoBehaviour mb in _behaviours.ToList())
+                foreach (Coroutine c in mb.coroutines.ToList()) if (c.WaitsFor(op)) StepCoroutine(c, false, false);
         }
 
         // Destroys every object not kept by DontDestroyOnLoad and builds the named scene from the Host's scene table.
