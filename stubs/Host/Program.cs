@@ -15,6 +15,7 @@ public static class Program
             else if (args[i] == "--offline") offline = true;
             else { Console.Error.WriteLine("usage: Host [--data DIR] [--scene NAME] [--offline]"); return 2; }
         }
+        C.IsShowSoundDebugLog = true;   // the game logs the BGM and sound effects it plays (nothing is heard)
         GameHost host = new GameHost(data, offline);
         host.Boot(scene);
         string line;

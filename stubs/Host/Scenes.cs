@@ -46,6 +46,14 @@ public static class Scenes
         // A popup's root carries the panel that sets its depth.
         Player.PrefabRootBuilder = go => { if (go.GetComponent<csPopupComponentBase>() != null) go.AddComponent<UIPanel>(); };
         Player.PrefabTable["Project/Detect/Prefabs/Common/LoadingMessage"] = typeof(UILabel);
+        Player.PrefabTable["Project/Detect/Prefabs/Common/BottomMessage"] = typeof(csBottomMessagePop);
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/BottomMessage"] = go => go.AddComponent<UIPanel>();
+        // The story's view objects: 7 characters, 2 backgrounds, 2 background and 4 picture effect layers, 3 front effects.
+        Player.ArrayLengths["csStoryDraw._talkChars"] = 7;
+        Player.ArrayLengths["csStoryDraw._bgs"] = 2;
+        Player.ArrayLengths["csStoryDraw._efBgs"] = 2;
+        Player.ArrayLengths["csStoryDraw._efCgs"] = 4;
+        Player.ArrayLengths["csStoryDraw._efFronts"] = 3;
         Player.PrefabTable["Project/Detect/Prefabs/TopPage"] = typeof(csTopDetectTopPage);
         Player.PrefabTable["Prefabs/TopPage/TopPageOld"] = typeof(csTopProjectTopPage);
         Player.PrefabTable["Project/Detect/Prefabs/Mission/KaitouType1"] = typeof(csMissionKaitouType1);
@@ -110,6 +118,7 @@ public static class Scenes
     {
         if (name == "01_Lannelia") { BuildBoot(); return true; }
         if (name == "Login") { BuildLogin(); return true; }
+        if (name == "Story") { BuildStory(); return true; }
         Type[] parts;
         if (!Table.TryGetValue(name, out parts)) return false;
         GameObject root = MainRoot();
@@ -153,6 +162,56 @@ public static class Scenes
         GameObject controller = new GameObject("Login");
         SetPage(controller.AddComponent<csLogin>(), page);
         Player.Wire(root);
+    }
+
+    // The Story scene: the story under the NGUI root, its page the header (which knows the story), the BGM manager beside
+    // it; the balloon's labels inside the part that follows the speaker, each with its typewriter, the first one sized by
+    // the balloon; SpriteStudio sprites drawn through UIUnityRenderer. It holds no ready page for a reload and no
+    // popup-like option menu (csStoryMenuBase): the header's money menu is the menu.
+    private static void BuildStory()
+    {
+        GameObject root = MainRoot();
+        GameObject controller = Child(root, "Story", typeof(csStory));
+        controller.AddComponent<csStoryBgmManager>();
+        GameObject page = Child(controller, "StoryUserStatusView", typeof(csStoryUserStatusView));
+        page.AddComponent<UIPanel>();
+        SetPage(controller.GetComponent<csStory>(), page);
+        Field(controller.GetComponent<csStory>(), "_userStatusView", page.GetComponent<csStoryUserStatusView>());
+        Player.Wire(root);
+        Drop(controller.GetComponent<csStory>(), "_moneyReload");
+        Drop(controller.GetComponent<csStory>(), "_optionMenu");
+        Drop(page.GetComponent<csStoryUserStatusView>(), "_optionMenu");
+        csStoryMessageFrame frame = controller.GetComponentInChildren<csStoryMessageFrame>();
+        Component follow = (Component)Field(frame, "_follow");
+        foreach (string n in new[] { "", "01", "02", "Horizon" })
+        {
+            Component label = (Component)Field(frame, n == "Horizon" ? "_labelHorizonMessage" : "_labelMessage" + n);
+            label.transform.SetParent(follow.transform, false);
+            Drop(frame, "_typeEffect" + n);
+            Field(frame, "_typeEffect" + n, label.gameObject.AddComponent<TypeEffect>());
+        }
+        Component fixer = (Component)Field(frame, "_spriteFixer");
+        Drop(fixer, "_label");
+        Field(fixer, "_label", Field(frame, "_labelMessage"));
+        foreach (SsSprite ss in root.GetComponentsInChildren<SsSprite>(true)) ss.gameObject.AddComponent<UIUnityRenderer>();
+    }
+
+    // A serialized field of a game component: read (value null) or set.
+    private static object Field(object owner, string name, object value = null)
+    {
+        FieldInfo f = owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        if (value == null) return f.GetValue(owner);
+        f.SetValue(owner, value);
+        return value;
+    }
+
+    // A part the wiring gave but the real scene does not hold: taken away before it wakes.
+    private static void Drop(object owner, string name)
+    {
+        GameObject go = ((Component)Field(owner, name)).gameObject;
+        go.SetActive(false);
+        UnityEngine.Object.Destroy(go);
+        owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, null);
     }
 
     private static GameObject MainRoot()
