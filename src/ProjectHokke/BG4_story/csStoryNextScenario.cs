@@ -1,10 +1,16 @@
-using System;
+using UnityEngine;
 
 
+// ヘッダーの次のシナリオ: 次の場に要るHP.
 public class csStoryNextScenario : csStoryUserStatusPartsBase
 {
+    [SerializeField] private UILabel _labelNeedHp;
+
     public void commitView()
     {
-        throw new NotImplementedException("refreshes the header's next-scenario part (story scene job)");
+        if (null != Parent)
+        {
+            _labelNeedHp.text = Parent.GM.GameInfo.CurrentStoryInfo.NeedHPTicket.ToString();
+        }
     }
 }

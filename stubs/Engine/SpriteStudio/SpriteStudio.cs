@@ -40,6 +40,7 @@ public class SsSprite : MonoBehaviour
 
     public void Play() { _passes = 0; _playing = true; }
     public void Pause() { _playing = false; }
+    public bool IsPlaying() { return _playing; }
     public SsPart[] GetParts() { return _parts; }
 
     void Update()

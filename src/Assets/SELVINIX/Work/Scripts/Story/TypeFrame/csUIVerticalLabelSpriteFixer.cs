@@ -1,4 +1,3 @@
-using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -28,8 +27,10 @@ public class csUIVerticalLabelSpriteFixer : MonoBehaviour
 		_sprite.SetDimensions((int)printed.x + kMARGIN, (int)printed.y + kMARGIN);
 	}
 
+	// 吹き出しの画像は枠の種類の名前 (img_frame_normal, img_frame_mind1 ...). ラベルだけの枠は画像を出さない.
 	public void setSpriteImg(csStory.RowData row)
 	{
-		throw new NotImplementedException("picks the balloon sprite of row.FrameType (story scene job)");
+		_sprite.spriteName = "img_frame_" + row.FrameType.ToString().ToLower();
+		_sprite.enabled = row.FrameType != csStory.FrameType.ONLYLABEL && row.FrameType != csStory.FrameType.H_ONLYLABEL && row.FrameType != csStory.FrameType.H_ONLYLABEL_CENTER;
 	}
 }
