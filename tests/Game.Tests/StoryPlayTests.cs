@@ -1,0 +1,74 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StoryPlayTests
+{
+    // The speaker's name and the balloon's text on the screen.
+    private static string Said(GameHost host)
+    {
+        string[] lines = host.Run("show").Split('\n');
+        System.Func<string, string> text = name => lines.Where(l => l.StartsWith("label MainRoot/Story/draw/") && l.Contains("/" + name))
+            .Select(l => l.Substring(l.IndexOf(": ") + 2)).FirstOrDefault() ?? "";
+        return text("labelName") + ": " + text("labelMessage").Replace("[000000]", "");
+    }
+
+    private static string Next(GameHost host)
+    {
+        host.Run("tap csStory.OnUpdateToStory");
+        host.Run("wait 3");
+        return Said(host);
+    }
+
+    [Fact]
+    public void TheFirstPlaysMoneyStoryPlaysRowByRowToItsQRow()
+    {
+        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
+        host.Run("tap csGameManager.SaveStorySettingData True False False");
+        foreach (string step in new[] { "tap csTopProjectTopPage.OnTapToStart", "wait 2", "tap csLoginBonusPopup.OnBack", "wait 1", "tap csPopup.OnOk",
+            "wait 1", "tap csPopup.OnOk", "wait 1", "click toggleCheck", "tap csCheckTermPopup.OnToggleCheck", "tap csCheckTermPopup.OnOK", "wait 5" })
+            host.Run(step);
+        Assert.Equal(": 月末。事務所の金庫が空になっていた。", Said(host));
+        Assert.Equal("社長: 百万円が消えた！見つけてくれたら報酬は弾むぞ。", Next(host));
+        Assert.Equal("あなた: 必ず見つけてみせます！", Next(host));
+        Assert.Equal(": こうして、お金をめぐる調査が始まった。", Next(host));
+        Assert.Equal(csStory.PageType.QUIT, Object.FindObjectOfType<csStory>().Row.Page);
+        Assert.Empty(Player.Exceptions);
+        host.Stop();
+    }
+
+    // A tap while the text types completes it and stays on the row; a picture stands at its t_scene_position, a row's
+    // priority "front:target" puts front before target, an image key NONE hides the picture.
+    [Fact]
+    public void AFirstTapCompletesTheTextAndPicturesFollowPositionPriorityAndNone()
+    {
+        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
+        host.Run("tap csGameManager.SaveStorySettingData True False False");
+        host.Run("tap GameHandlerTheif.moveNextStory TOPPAGE MAINSTORY 01_01_02 1");
+        host.Run("wait 5");
+        host.Run("tap csStory.OnUpdateToStory");
+        host.Run("wait 0.5");
+        string typing = Said(host);
+        host.Run("tap csStory.OnUpdateToStory");
+        Assert.Equal("探偵: 私が探偵の神崎だ。ご依頼の件で伺いました。", Said(host));
+        Assert.True(typing.Length < Said(host).Length && Said(host).StartsWith(typing));
+        host.Run("wait 1");
+
+        csStory story = Object.FindObjectOfType<csStory>();
+        csTalkChar[] chars = story.Draw.TalkChars;
+        Assert.Equal("洋館の主人: 助けてくれ！書斎の金庫が破られたんだ！", Next(host));
+        Assert.Equal(180f, chars[1].transform.localPosition.x);
+        SceneData row = new SceneData();
+        row.setData(20, "", "", "", "", "……", "", "", "", "", false, 0, 0, 0, 10, "", 0, "", 0, "BG_1:IMG_2", "", "", "", "");
+        row.img[0] = new SceneData.SpriteData();
+        row.img[0].Init("NONE", "");
+        story.ListStoryData.Insert(story.Row.CurrentIndex, row);
+        Assert.Equal(": ……", Next(host));
+        Assert.True(chars[0].IsHide && !chars[0].TexRear.gameObject.activeSelf);
+        Assert.True(!chars[1].IsHide && chars[1].TexRear.gameObject.activeSelf);
+        csStoryBGImg bg = Object.FindObjectsOfType<csStoryBGImg>().Single(b => b.DBColumnName == "BG_1");
+        Assert.True(bg.getDepth() > chars[1].getDepth());
+        Assert.Empty(Player.Exceptions);
+        host.Stop();
+    }
+}
