@@ -37,8 +37,9 @@ public class StoryPlayTests
         host.Stop();
     }
 
-    // A tap while the text types completes it and stays on the row; a picture stands at its t_scene_position, a row's
-    // priority "front:target" puts front before target, an image key NONE hides the picture.
+    // A tap while the text types completes it and stays on the row; a picture stands at its t_scene_position (or the
+    // x/y its position column gives), a row's priority "front:target" puts front before target, an image key NONE hides
+    // the picture.
     [Fact]
     public void AFirstTapCompletesTheTextAndPicturesFollowPositionPriorityAndNone()
     {
@@ -62,10 +63,13 @@ public class StoryPlayTests
         row.setData(20, "", "", "", "", "……", "", "", "", "", false, 0, 0, 0, 10, "", 0, "", 0, "BG_1:IMG_2", "", "", "", "");
         row.img[0] = new SceneData.SpriteData();
         row.img[0].Init("NONE", "");
+        row.img[2] = new SceneData.SpriteData();
+        row.img[2].Init("chara03_01", "left(x=-250)");
         story.ListStoryData.Insert(story.Row.CurrentIndex, row);
         Assert.Equal(": ……", Next(host));
         Assert.True(chars[0].IsHide && !chars[0].TexRear.gameObject.activeSelf);
         Assert.True(!chars[1].IsHide && chars[1].TexRear.gameObject.activeSelf);
+        Assert.Equal(-250f, chars[2].transform.localPosition.x);
         csStoryBGImg bg = Object.FindObjectsOfType<csStoryBGImg>().Single(b => b.DBColumnName == "BG_1");
         Assert.True(bg.getDepth() > chars[1].getDepth());
         Assert.Empty(Player.Exceptions);

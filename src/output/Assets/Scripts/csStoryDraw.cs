@@ -230,12 +230,13 @@ public class csStoryDraw : MonoBehaviour {
 		return data == null || data.IsNullOrEmpty() || data.isNone();
 	}
 
-	// 新しい画像なら true. 枠の位置へ動かす.
+	// 新しい画像なら true. 枠の位置 "pos" か "pos(x=..,y=..)" へ動かす.
 	private bool checkNewPicture(csStoryViewObjBase view, SceneData.SpriteData data) {
 		bool isNew = !view.isSameToPrevSpriteData(data);
 		Vector2 pos;
 		if ((isNew || view.PrevSpriteData.position != data.position) && !string.IsNullOrEmpty(data.position) && _positions.TryGetValue(data.position.Split('(')[0], out pos)) {
-			csAssistFunc.LocalTransformSetXAndY(view.transform, pos.x, pos.y);
+			Dictionary<string, string> sub = csAssistFunc.GetSubValues(data.position);
+			csAssistFunc.LocalTransformSetXAndY(view.transform, sub.ContainsKey("x") ? csAssistFunc.ToFloat(sub["x"]) : pos.x, sub.ContainsKey("y") ? csAssistFunc.ToFloat(sub["y"]) : pos.y);
 		}
 		view.PrevSpriteData = data;
 		return isNew;
