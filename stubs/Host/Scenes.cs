@@ -182,9 +182,9 @@ public static class Scenes
         Player.Wire(root);
     }
 
-    // The Story scene: the story under the NGUI root, its page the header (which knows the story), the BGM manager beside
-    // it; the balloon's labels inside the part that follows the speaker, each with its typewriter, the first one sized by
-    // the balloon; SpriteStudio sprites drawn through UIUnityRenderer. It holds no ready page for a reload and no
+    // The Story scene: the story under the NGUI root, its page the header (which knows the story) with its auto-play
+    // button, the BGM manager beside it; the balloon's labels inside the part that follows the speaker, each with its
+    // typewriter, the first one sized by the balloon; SpriteStudio sprites drawn through UIUnityRenderer. It holds no ready page for a reload and no
     // popup-like option menu (csStoryMenuBase): the header's money menu is the menu.
     private static void BuildStory()
     {
@@ -195,6 +195,7 @@ public static class Scenes
         page.AddComponent<UIPanel>();
         SetPage(controller.GetComponent<csStory>(), page);
         Field(controller.GetComponent<csStory>(), "_userStatusView", page.GetComponent<csStoryUserStatusView>());
+        Child(page, "autoPlayBtn", typeof(csStoryAutoPlayBtn)).AddComponent<UIButton>();
         Player.Wire(root);
         Drop(controller.GetComponent<csStory>(), "_moneyReload");
         Drop(controller.GetComponent<csStory>(), "_optionMenu");

@@ -2176,7 +2176,8 @@ public class csStory : csSceneBase {
 		if (C.IsShowStoryDebugLog) {
 			MyDebug.Log("update To Story");
 		}
-		StopCoroutine("upateAutoToStory");
+		StopCoroutine("updateAutoToStoryDelay");
+		_waitAutoDelay = _isAutoDelayUpdateReady = false;
 		if (!checkUpdateEnable()) {
 			return ;
 		}
