@@ -99,14 +99,17 @@ public sealed class GameHost
         return result;
     }
 
-    // What the screen shows: the scene, every active label with text, the buttons that take a touch, the open pages and popups,
-    // the page of the web view when it is shown.
+    // What the screen shows: the scene, every active label with text (but those of a panel faded out), the buttons that
+    // take a touch, the open pages and popups, the page of the web view when it is shown.
     public string Show()
     {
         StringBuilder sb = new StringBuilder();
         sb.Append("scene: ").Append(Application.loadedLevelName).Append('\n');
         foreach (UILabel label in Object.FindObjectsOfType<UILabel>())
-            if (label.text.Length > 0) sb.Append("label ").Append(PathOf(label.transform)).Append(": ").Append(label.text.Replace("\n", "\\n")).Append('\n');
+        {
+            UIPanel panel = label.GetComponentInParent<UIPanel>();
+            if (label.text.Length > 0 && (panel == null || panel.alpha > 0)) sb.Append("label ").Append(PathOf(label.transform)).Append(": ").Append(label.text.Replace("\n", "\\n")).Append('\n');
+        }
         foreach (UIButton button in Object.FindObjectsOfType<UIButton>())
             sb.Append("button ").Append(PathOf(button.transform)).Append('\n');
         foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>())
