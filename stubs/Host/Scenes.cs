@@ -54,6 +54,8 @@ public static class Scenes
         Player.ArrayLengths["csStoryDraw._efBgs"] = 2;
         Player.ArrayLengths["csStoryDraw._efCgs"] = 4;
         Player.ArrayLengths["csStoryDraw._efFronts"] = 3;
+        // The story's in-scene loader of the next scene.
+        Player.PrefabTable["Prefabs/Story/LoadStory"] = typeof(csReloadStoryManager);
         Player.PrefabTable["Project/Detect/Prefabs/TopPage"] = typeof(csTopDetectTopPage);
         Player.PrefabTable["Prefabs/TopPage/TopPageOld"] = typeof(csTopProjectTopPage);
         Player.PrefabTable["Project/Detect/Prefabs/Mission/KaitouType1"] = typeof(csMissionKaitouType1);
@@ -184,8 +186,9 @@ public static class Scenes
 
     // The Story scene: the story under the NGUI root, its page the header (which knows the story) with its auto-play
     // button, the BGM manager beside it; the balloon's labels inside the part that follows the speaker, each with its
-    // typewriter, the first one sized by the balloon; SpriteStudio sprites drawn through UIUnityRenderer. It holds no ready page for a reload and no
-    // popup-like option menu (csStoryMenuBase): the header's money menu is the menu.
+    // typewriter, the first one sized by the balloon; SpriteStudio sprites drawn through UIUnityRenderer. It holds no
+    // loader or ready page for a reload (csStory loads the loader's prefab) and no popup-like option menu
+    // (csStoryMenuBase): the header's money menu is the menu.
     private static void BuildStory()
     {
         GameObject root = MainRoot();
@@ -198,6 +201,7 @@ public static class Scenes
         Child(page, "autoPlayBtn", typeof(csStoryAutoPlayBtn)).AddComponent<UIButton>();
         Player.Wire(root);
         Drop(controller.GetComponent<csStory>(), "_moneyReload");
+        Drop(controller.GetComponent<csStory>(), "_reloadStory");
         Drop(controller.GetComponent<csStory>(), "_optionMenu");
         Drop(page.GetComponent<csStoryUserStatusView>(), "_optionMenu");
         csStoryMessageFrame frame = controller.GetComponentInChildren<csStoryMessageFrame>();
