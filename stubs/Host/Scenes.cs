@@ -54,6 +54,8 @@ public static class Scenes
         Player.ArrayLengths["csStoryDraw._efBgs"] = 2;
         Player.ArrayLengths["csStoryDraw._efCgs"] = 4;
         Player.ArrayLengths["csStoryDraw._efFronts"] = 3;
+        // The story's in-scene loader of the next scene.
+        Player.PrefabTable["Prefabs/Story/LoadStory"] = typeof(csReloadStoryManager);
         Player.PrefabTable["Project/Detect/Prefabs/TopPage"] = typeof(csTopDetectTopPage);
         Player.PrefabTable["Prefabs/TopPage/TopPageOld"] = typeof(csTopProjectTopPage);
         Player.PrefabTable["Project/Detect/Prefabs/Mission/KaitouType1"] = typeof(csMissionKaitouType1);
@@ -182,10 +184,11 @@ public static class Scenes
         Player.Wire(root);
     }
 
-    // The Story scene: the story under the NGUI root, its page the header (which knows the story), the BGM manager beside
-    // it; the balloon's labels inside the part that follows the speaker, each with its typewriter, the first one sized by
-    // the balloon; SpriteStudio sprites drawn through UIUnityRenderer. It holds no ready page for a reload and no
-    // popup-like option menu (csStoryMenuBase): the header's money menu is the menu.
+    // The Story scene: the story under the NGUI root, its page the header (which knows the story) with its auto-play
+    // button, the BGM manager beside it; the balloon's labels inside the part that follows the speaker, each with its
+    // typewriter, the first one sized by the balloon; SpriteStudio sprites drawn through UIUnityRenderer. It holds no
+    // loader or ready page for a reload (csStory loads the loader's prefab) and no popup-like option menu
+    // (csStoryMenuBase): the header's money menu is the menu.
     private static void BuildStory()
     {
         GameObject root = MainRoot();
@@ -195,8 +198,10 @@ public static class Scenes
         page.AddComponent<UIPanel>();
         SetPage(controller.GetComponent<csStory>(), page);
         Field(controller.GetComponent<csStory>(), "_userStatusView", page.GetComponent<csStoryUserStatusView>());
+        Child(page, "autoPlayBtn", typeof(csStoryAutoPlayBtn)).AddComponent<UIButton>();
         Player.Wire(root);
         Drop(controller.GetComponent<csStory>(), "_moneyReload");
+        Drop(controller.GetComponent<csStory>(), "_reloadStory");
         Drop(controller.GetComponent<csStory>(), "_optionMenu");
         Drop(page.GetComponent<csStoryUserStatusView>(), "_optionMenu");
         csStoryMessageFrame frame = controller.GetComponentInChildren<csStoryMessageFrame>();
