@@ -54,6 +54,8 @@ public static class Scenes
         Player.ArrayLengths["csStoryDraw._efBgs"] = 2;
         Player.ArrayLengths["csStoryDraw._efCgs"] = 4;
         Player.ArrayLengths["csStoryDraw._efFronts"] = 3;
+        // Three choice buttons.
+        Player.ArrayLengths["csSelectObj._btnSelects"] = 3;
         Player.PrefabTable["Project/Detect/Prefabs/TopPage"] = typeof(csTopDetectTopPage);
         Player.PrefabTable["Prefabs/TopPage/TopPageOld"] = typeof(csTopProjectTopPage);
         Player.PrefabTable["Project/Detect/Prefabs/Mission/KaitouType1"] = typeof(csMissionKaitouType1);
@@ -212,6 +214,9 @@ public static class Scenes
         Drop(fixer, "_label");
         Field(fixer, "_label", Field(frame, "_labelMessage"));
         foreach (SsSprite ss in root.GetComponentsInChildren<SsSprite>(true)) ss.gameObject.AddComponent<UIUnityRenderer>();
+        // Each choice button is the label of its text, hidden until a choice row shows it.
+        foreach (UIButton button in (UIButton[])Field(controller.GetComponentInChildren<csSelectObj>(), "_btnSelects"))
+            Hidden(button.gameObject).AddComponent<UILabel>();
     }
 
     // A serialized field of a game component: read (value null) or set.
