@@ -1397,6 +1397,7 @@ public class csStory : csSceneBase {
 				// not yet play mode (file not load)
 			}
 		}
+		_saveManager.SceneMasterId = _storyDatas.SceneMasterId;
 
 		OnUpdateToStory();
 
