@@ -54,8 +54,12 @@ public static class Scenes
         Player.ArrayLengths["csStoryDraw._efBgs"] = 2;
         Player.ArrayLengths["csStoryDraw._efCgs"] = 4;
         Player.ArrayLengths["csStoryDraw._efFronts"] = 3;
-        // Three choice buttons.
+        // Three choice buttons, three doubt orbs; the doubt cut-ins (the dummy ones the doubt phase plays) and the light orb.
         Player.ArrayLengths["csSelectObj._btnSelects"] = 3;
+        Player.ArrayLengths["csStoryDoubtOrbs._doubtOrbs"] = 3;
+        foreach (string doubt in new[] { "DoubtTrue", "DoubtNeutral", "DoubtFalse" })
+            Player.PrefabTable["Prefabs/Story/Animation/Dammy/" + doubt] = typeof(csDoubtAnimation);
+        Player.PrefabTable["Prefabs/Story/Animation/DoubtLightOrb"] = typeof(csDoubtLightOrbAnimation);
         Player.PrefabTable["Project/Detect/Prefabs/TopPage"] = typeof(csTopDetectTopPage);
         Player.PrefabTable["Prefabs/TopPage/TopPageOld"] = typeof(csTopProjectTopPage);
         Player.PrefabTable["Project/Detect/Prefabs/Mission/KaitouType1"] = typeof(csMissionKaitouType1);

@@ -1997,6 +1997,9 @@ public class csStory : csSceneBase {
 	}
 
 	public void OnDoubt() {
+		if (checkUpdateEnable()) {
+			_isDoubtEffectNow = _doubtPhaseController.DoubtStart(_draw.GetCurrentTalkChar(), GM.StrMgr.DoubtMaster.GetDoubtInfo(Row.ActionId), Row.GetDrawDoubtType(), _userStatusView.DoubtOrbs.GetCurrentOrbCenter());
+		}
 	}
 
 	private bool _isSuperSkip = false;
@@ -2077,6 +2080,7 @@ public class csStory : csSceneBase {
 		} else {
 			evReadyDoubtFailMessage();
 		}
+		if (doubtType == csStoryDoubtPhaseController.DoubtType.DoubtTrue) _userStatusView.DoubtOrbs.DoubtOrbCnt++;
 		_userStatusView.CommitView();
 	}
 
@@ -2269,7 +2273,6 @@ public class csStory : csSceneBase {
 		case PlayType.NEUTRAL_DOUBT:
 		case PlayType.TEMPDOUBT:
 		case PlayType.TEMPNEUTRAL:
-			break;
 		case PlayType.SELECT:
 		case PlayType.SELECT_DOUBT:
 		case PlayType.SELECT_ROUTE:
@@ -2749,22 +2752,22 @@ public class csStory : csSceneBase {
 			case PageType.DOUBT:
 				if ((_rowData.ControllType == ControllType.ADD_SKIP_MESSAGE_START)) {
 					_playType = PlayType.PLAY;
-					_rowData.setNextDataFromSceneData();
 				} else if (_rowData.ControllType == ControllType.ADD_SKIP_MESSAGE_END) {
 					_playType = PlayType.TEMPDOUBT;
 				} else {
 					_playType = PlayType.DOUBT;
 				}
+				_rowData.setNextDataFromSceneData();
 				break;
 			case PageType.NEUTRAL_DOUBT:
 				if ((_rowData.ControllType == ControllType.ADD_SKIP_MESSAGE_START)) {
 					_playType = PlayType.PLAY;
-					_rowData.setNextDataFromSceneData();
 				} else if (_rowData.ControllType == ControllType.ADD_SKIP_MESSAGE_END) {
 					_playType = PlayType.TEMPNEUTRAL;
 				} else {
 					_playType = PlayType.NEUTRAL_DOUBT;
 				}
+				_rowData.setNextDataFromSceneData();
 				break;
 			default:
 				_playType = PlayType.PLAY;
