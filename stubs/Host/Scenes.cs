@@ -56,6 +56,12 @@ public static class Scenes
         Player.ArrayLengths["csStoryDraw._efFronts"] = 3;
         // The story's in-scene loader of the next scene.
         Player.PrefabTable["Prefabs/Story/LoadStory"] = typeof(csReloadStoryManager);
+        // Three choice buttons, three doubt orbs; the doubt cut-ins (the dummy ones the doubt phase plays) and the light orb.
+        Player.ArrayLengths["csSelectObj._btnSelects"] = 3;
+        Player.ArrayLengths["csStoryDoubtOrbs._doubtOrbs"] = 3;
+        foreach (string doubt in new[] { "DoubtTrue", "DoubtNeutral", "DoubtFalse" })
+            Player.PrefabTable["Prefabs/Story/Animation/Dammy/" + doubt] = typeof(csDoubtAnimation);
+        Player.PrefabTable["Prefabs/Story/Animation/DoubtLightOrb"] = typeof(csDoubtLightOrbAnimation);
         Player.PrefabTable["Project/Detect/Prefabs/TopPage"] = typeof(csTopDetectTopPage);
         Player.PrefabTable["Prefabs/TopPage/TopPageOld"] = typeof(csTopProjectTopPage);
         Player.PrefabTable["Project/Detect/Prefabs/Mission/KaitouType1"] = typeof(csMissionKaitouType1);
@@ -217,6 +223,9 @@ public static class Scenes
         Drop(fixer, "_label");
         Field(fixer, "_label", Field(frame, "_labelMessage"));
         foreach (SsSprite ss in root.GetComponentsInChildren<SsSprite>(true)) ss.gameObject.AddComponent<UIUnityRenderer>();
+        // Each choice button is the label of its text, hidden until a choice row shows it.
+        foreach (UIButton button in (UIButton[])Field(controller.GetComponentInChildren<csSelectObj>(), "_btnSelects"))
+            Hidden(button.gameObject).AddComponent<UILabel>();
     }
 
     // A serialized field of a game component: read (value null) or set.
