@@ -46,8 +46,26 @@ public static class Scenes
         // A popup's root carries the panel that sets its depth.
         Player.PrefabRootBuilder = go => { if (go.GetComponent<csPopupComponentBase>() != null) go.AddComponent<UIPanel>(); };
         Player.PrefabTable["Project/Detect/Prefabs/Common/LoadingMessage"] = typeof(UILabel);
+        Player.PrefabTable["Project/Detect/Prefabs/Common/BottomMessage"] = typeof(csBottomMessagePop);
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/BottomMessage"] = go => go.AddComponent<UIPanel>();
+        // The story's view objects: 7 characters, 2 backgrounds, 2 background and 4 picture effect layers, 3 front effects.
+        Player.ArrayLengths["csStoryDraw._talkChars"] = 7;
+        Player.ArrayLengths["csStoryDraw._bgs"] = 2;
+        Player.ArrayLengths["csStoryDraw._efBgs"] = 2;
+        Player.ArrayLengths["csStoryDraw._efCgs"] = 4;
+        Player.ArrayLengths["csStoryDraw._efFronts"] = 3;
+        // The story's in-scene loader of the next scene.
+        Player.PrefabTable["Prefabs/Story/LoadStory"] = typeof(csReloadStoryManager);
+        // Three choice buttons, three doubt orbs; the doubt cut-ins (the dummy ones the doubt phase plays) and the light orb.
+        Player.ArrayLengths["csSelectObj._btnSelects"] = 3;
+        Player.ArrayLengths["csStoryDoubtOrbs._doubtOrbs"] = 3;
+        foreach (string doubt in new[] { "DoubtTrue", "DoubtNeutral", "DoubtFalse" })
+            Player.PrefabTable["Prefabs/Story/Animation/Dammy/" + doubt] = typeof(csDoubtAnimation);
+        Player.PrefabTable["Prefabs/Story/Animation/DoubtLightOrb"] = typeof(csDoubtLightOrbAnimation);
         Player.PrefabTable["Project/Detect/Prefabs/TopPage"] = typeof(csTopDetectTopPage);
         Player.PrefabTable["Prefabs/TopPage/TopPageOld"] = typeof(csTopProjectTopPage);
+        Player.PrefabTable["Project/Detect/Prefabs/Mission/KaitouType1"] = typeof(csMissionKaitouType1);
+        Player.PrefabTable["Project/Detect/Prefabs/Mission/KaitouType2"] = typeof(csMissionKaitouType2);
         foreach (string popup in new[] { "Popup", "PopupL", "PopupLScroll" })
         {
             Player.PrefabTable["Project/Detect/Prefabs/Common/" + popup] = typeof(csPopup);
@@ -144,6 +162,7 @@ public static class Scenes
     {
         if (name == "01_Lannelia") { BuildBoot(); return true; }
         if (name == "Login") { BuildLogin(); return true; }
+        if (name == "Story") { BuildStory(); return true; }
         Type[] parts;
         if (!Table.TryGetValue(name, out parts)) return false;
         GameObject root = MainRoot();
@@ -188,6 +207,62 @@ public static class Scenes
         GameObject controller = new GameObject("Login");
         SetPage(controller.AddComponent<csLogin>(), page);
         Player.Wire(root);
+    }
+
+    // The Story scene: the story under the NGUI root, its page the header (which knows the story) with its auto-play
+    // button, the BGM manager beside it; the balloon's labels inside the part that follows the speaker, each with its
+    // typewriter, the first one sized by the balloon; SpriteStudio sprites drawn through UIUnityRenderer. It holds no
+    // loader or ready page for a reload (csStory loads the loader's prefab) and no popup-like option menu
+    // (csStoryMenuBase): the header's money menu is the menu.
+    private static void BuildStory()
+    {
+        GameObject root = MainRoot();
+        GameObject controller = Child(root, "Story", typeof(csStory));
+        controller.AddComponent<csStoryBgmManager>();
+        GameObject page = Child(controller, "StoryUserStatusView", typeof(csStoryUserStatusView));
+        page.AddComponent<UIPanel>();
+        SetPage(controller.GetComponent<csStory>(), page);
+        Field(controller.GetComponent<csStory>(), "_userStatusView", page.GetComponent<csStoryUserStatusView>());
+        Child(page, "autoPlayBtn", typeof(csStoryAutoPlayBtn)).AddComponent<UIButton>();
+        Player.Wire(root);
+        Drop(controller.GetComponent<csStory>(), "_moneyReload");
+        Drop(controller.GetComponent<csStory>(), "_reloadStory");
+        Drop(controller.GetComponent<csStory>(), "_optionMenu");
+        Drop(page.GetComponent<csStoryUserStatusView>(), "_optionMenu");
+        csStoryMessageFrame frame = controller.GetComponentInChildren<csStoryMessageFrame>();
+        Component follow = (Component)Field(frame, "_follow");
+        foreach (string n in new[] { "", "01", "02", "Horizon" })
+        {
+            Component label = (Component)Field(frame, n == "Horizon" ? "_labelHorizonMessage" : "_labelMessage" + n);
+            label.transform.SetParent(follow.transform, false);
+            Drop(frame, "_typeEffect" + n);
+            Field(frame, "_typeEffect" + n, label.gameObject.AddComponent<TypeEffect>());
+        }
+        Component fixer = (Component)Field(frame, "_spriteFixer");
+        Drop(fixer, "_label");
+        Field(fixer, "_label", Field(frame, "_labelMessage"));
+        foreach (SsSprite ss in root.GetComponentsInChildren<SsSprite>(true)) ss.gameObject.AddComponent<UIUnityRenderer>();
+        // Each choice button is the label of its text, hidden until a choice row shows it.
+        foreach (UIButton button in (UIButton[])Field(controller.GetComponentInChildren<csSelectObj>(), "_btnSelects"))
+            Hidden(button.gameObject).AddComponent<UILabel>();
+    }
+
+    // A serialized field of a game component: read (value null) or set.
+    private static object Field(object owner, string name, object value = null)
+    {
+        FieldInfo f = owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        if (value == null) return f.GetValue(owner);
+        f.SetValue(owner, value);
+        return value;
+    }
+
+    // A part the wiring gave but the real scene does not hold: taken away before it wakes.
+    private static void Drop(object owner, string name)
+    {
+        GameObject go = ((Component)Field(owner, name)).gameObject;
+        go.SetActive(false);
+        UnityEngine.Object.Destroy(go);
+        owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, null);
     }
 
     private static GameObject MainRoot()
