@@ -74,9 +74,6 @@ public static class Scenes
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePopup"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePage"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
-        // The bottom message: a panel.
-        Player.PrefabTable["Project/Detect/Prefabs/Common/BottomMessage"] = typeof(csBottomMessagePop);
-        Player.PrefabBuilders["Project/Detect/Prefabs/Common/BottomMessage"] = root => root.AddComponent<UIPanel>();
         // The character profiles: a panel, three file items.
         Player.PrefabBuilders["Project/Detect/Prefabs/StoryMap/StoryMapDetectProfile"] = root => root.AddComponent<UIPanel>();
         Player.ArrayLengths["csStoryMapDetectProfile._profileItems"] = 3;
