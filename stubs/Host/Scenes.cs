@@ -90,6 +90,7 @@ public static class Scenes
             .GetField("_typeEffect", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csRecommandCoinDetectPopup>(), Child(root, "typeEffect", typeof(UILabel)).AddComponent<TypeEffect>());
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RecommandCoinMoneyOnlyButton"] = root => typeof(csRecommandCoinMoneyOnlyButton)
             .GetField("_keyCoinId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csRecommandCoinMoneyOnlyButton>(), "popup_money_coin");
+        Player.PrefabBuilders["Prefabs/Common/WebInquiry"] = WebInquiry;
         // The age picker's year and month items.
         Player.PrefabTable["Project/Detect/Prefabs/Common/PickerItemYear"] = Player.PrefabTable["Project/Detect/Prefabs/Common/PickerItemMonth"] = typeof(csPickerItem);
         // The Detect-2 promotion: its two buttons, with the app and without.
@@ -100,6 +101,18 @@ public static class Scenes
             popup.btnHaveApp = Child(root, "btnHaveApp", typeof(UIButton));
             popup.btnNoHaveApp = Child(root, "btnNoHaveApp", typeof(UIButton));
         };
+    }
+
+    // The web inquiry page: the e-mail and content inputs show their text on the page's labels; the content's widget sizes to its label.
+    private static void WebInquiry(GameObject root)
+    {
+        csWebInquiry page = root.GetComponent<csWebInquiry>();
+        UIInput email = Child(root, "inputEmail", typeof(UIInput)).GetComponent<UIInput>();
+        UIInput content = Child(root, "inputContent", typeof(UIInput)).GetComponent<UIInput>();
+        Field(page, "_labelEmail", email.label = Child(email.gameObject, "labelEmail", typeof(UILabel)).GetComponent<UILabel>());
+        Field(page, "_labelContent", content.label = Child(content.gameObject, "labelContent", typeof(UILabel)).GetComponent<UILabel>());
+        Field(page, "_inputContent", content);
+        Field(Child(content.gameObject, "contentWidget", typeof(csWebInquiryContentWidget)).GetComponent<csWebInquiryContentWidget>(), "_label", content.label);
     }
 
     // A popup: a panel with a title and a message label, and OK / Yes / No buttons that Init shows as needed.

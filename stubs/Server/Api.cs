@@ -14,7 +14,7 @@ public sealed class ServerState
     public Dictionary<string, string> Devices { get; set; } = new Dictionary<string, string>();
 }
 
-public sealed class UserState
+public sealed partial class UserState
 {
     public string UserId { get; set; }
     public int Hp { get; set; } = MaxHp;
@@ -78,6 +78,7 @@ public sealed partial class GameServer
             { "/apiShop/buyPackageItem", f => BuySale("t_package", f) },
             { "/apiPayment/chargeCoin", ChargeCoin },
             { "/apiPayment/coinRecord", CoinRecords },
+            { "/apiWebView/inquiry", Inquiry },
         };
     }
 

@@ -32,7 +32,7 @@ public class csStoryMenuBase : csPopupComponentBase
 	}
 
 	protected bool _isOpen;
-	public csStory _story;
+	[System.NonSerialized] public csStory _story;
 	
 	protected void sendEventBtnHistory()
 	{

@@ -25,6 +25,20 @@ public class csStoryOptionMenu : csStoryMenuBase
 		return menu;
 	}
 
+	public void OnSlider(SliderOption option, float value)
+	{
+		GM.SaveSettingData(option == SliderOption.IsVolumeBgm ? value : GM.GameInfo.Bgm, option == SliderOption.IsVolumeSe ? value : GM.GameInfo.Se);
+		sendEventSliderValueChanged();
+	}
+
+	public void OnToggle(ToggleOption option, bool value)
+	{
+		csGameInfo info = GM.GameInfo;
+		GM.SaveStorySettingData(option == ToggleOption.IsVibe ? value : info.Vibe, info.PlaySpeed, option == ToggleOption.IsPlay ? value : info.AutoPlay);
+		sendEventToggleValueChanged();
+		sendEventToggleValueChangedWithOption(option);
+	}
+
 	public void OnClose()
 	{
 		_isOpen = false;
