@@ -91,6 +91,7 @@ public static class Scenes
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RecommandCoinMoneyOnlyButton"] = root => typeof(csRecommandCoinMoneyOnlyButton)
             .GetField("_keyCoinId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csRecommandCoinMoneyOnlyButton>(), "popup_money_coin");
         Player.PrefabBuilders["Prefabs/Common/WebInquiry"] = WebInquiry;
+        Player.PrefabTable["Project/Detect/Prefabs/Common/CharacterProfileDetailPopup"] = typeof(csCharacterProfilePopup);
         // The age picker's year and month items.
         Player.PrefabTable["Project/Detect/Prefabs/Common/PickerItemYear"] = Player.PrefabTable["Project/Detect/Prefabs/Common/PickerItemMonth"] = typeof(csPickerItem);
         // The Detect-2 promotion: its two buttons, with the app and without.
