@@ -78,6 +78,10 @@ public sealed partial class GameServer
             { "/apiShop/buyPackageItem", f => BuySale("t_package", f) },
             { "/apiPayment/chargeCoin", ChargeCoin },
             { "/apiPayment/coinRecord", CoinRecords },
+            { "/apiScenario/endScene", EndScene },
+            { "/apiScenario/endRoute", EndScene },
+            { "/apiScenario/endStage", EndStage },
+            { "/apiScenario/endSideScene", f => new Dictionary<string, object>(HpState(User(f))) { { "icpt_before", 0 }, { "icpt_after", 0 }, { "mission_type", "" } } },
         };
     }
 

@@ -1,0 +1,64 @@
+// Stand-in for the game server's end-of-scene answers (endScene, endRoute, endStage, endSideScene): the user's HP and
+// coins (nothing spent: loading the next scene spends its HP), points and level, and what follows, from t_sce_master.
+using System.Collections.Generic;
+using System.Linq;
+
+public sealed partial class GameServer
+{
+    private const int StagePoints = 10;
+
+    // next_type: the scene file's root attribute
+    // next_type, else "scene" while the stage has a next scene, else "liar"; for "scene" the next row of t_sce_master becomes the user's scene. The reply's header is that next scene's
+    // (or this scene's at the stage's end), with the stage's HP for a reinvestigation.
+    private object EndScene(Dictionary<string, string> form)
+    {
+        UserState user = User(form);
+        string id = Get(form, "sce_master_id") == "" ? user.SceMasterId : form["sce_master_id"], next = NextScene(id);
+        string type = (string)ScenarioFile(id)?.Attribute("next_type") ?? (next != null && next.StartsWith(id.Substring(0, 8)) ? "scene" : "liar");
+        if (type == "scene") user.SceMasterId = next;
+        Dictionary<string, object> reply = Scenario(type == "scene" ? next : id, "", Points(user, HpState(user)));
+        reply["next_type"] = type;
+        reply["consumed_suspect_hp"] = Get(Stage(id), "consumed_hp");
+        return reply;
+    }
+
+    // The stage is cleared (once): its points, the next stage of t_sce_stage unlocked, the next scene the user's; the liar is always found, as the
+    // client sends nothing of its doubts or choices.
+    private object EndStage(Dictionary<string, string> form)
+    {
+        UserState user = User(form);
+        string id = form["sce_master_id"], stage = id.Substring(0, 8);
+        List<Dictionary<string, string>> stages = Table("t_sce_stage");
+        var unlocked = user.ClearedStages.Contains(stage) ? new List<Dictionary<string, string>>()
+            : stages.SkipWhile(r => r["sce_stage_id"] != stage).Skip(1).Take(1).ToList();
+        if (!user.ClearedStages.Contains(stage)) user.ClearedStages.Add(stage);
+        user.SceMasterId = NextScene(id) ?? user.SceMasterId;
+        Dictionary<string, object> reply = Points(user, HpState(user));
+        reply["liar_result"] = "Y";
+        reply["retry_to_liar"] = "N";
+        reply["consumed_return_hp"] = Get(Stage(id), "consumed_hp");
+        reply["liberation_stage_cnt"] = unlocked.Count;
+        reply["liberation_stage"] = unlocked.Select(r => new { sce_stage_id = r["sce_stage_id"], thumbnail = r["thumbnail"] }).ToList();
+        return reply;
+    }
+
+    // The row after id in t_sce_master (none after the last).
+    private string NextScene(string id)
+    {
+        return Table("t_sce_master").Select(r => r["sce_master_id"]).SkipWhile(s => s != id).Skip(1).FirstOrDefault();
+    }
+
+    // Points: StagePoints a cleared stage; the level: one more a cleared stage.
+    private Dictionary<string, object> Points(UserState user, Dictionary<string, object> reply)
+    {
+        user.Level = 1 + user.ClearedStages.Count;
+        reply["pt"] = StagePoints * user.ClearedStages.Count;
+        reply["level"] = user.Level;
+        return reply;
+    }
+
+    private Dictionary<string, string> Stage(string id)
+    {
+        return Table("t_sce_stage").FirstOrDefault(r => id.StartsWith(r["sce_stage_id"])) ?? new Dictionary<string, string>();
+    }
+}
