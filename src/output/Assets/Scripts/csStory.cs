@@ -2930,6 +2930,7 @@ public class csStory : csSceneBase {
 	}
 
 	private void sendEndSideScene(string sceId) {
+		GM.NetMgr.SendPacket(new string[] { "sce_master_id", sceId }, csNetManager.Url_Type.STEndSideScene, this.gameObject, receiveData);
 	}
 
 	private void sendSetSiori(string idx, string doubtInfo, string selectInfo, string doubtCnt, string doubtTry, string selectLink, string usedItem) {
