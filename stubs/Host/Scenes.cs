@@ -59,6 +59,11 @@ public static class Scenes
         // Three choice buttons, three doubt orbs; the doubt cut-ins (the dummy ones the doubt phase plays) and the light orb.
         Player.ArrayLengths["csSelectObj._btnSelects"] = 3;
         Player.ArrayLengths["csStoryDoubtOrbs._doubtOrbs"] = 3;
+        // The bookmark fly-out's four buttons (named in the Story scene) and targets; the bookmark list's three rows.
+        Player.ArrayLengths["csStorySioriMenu._spriteSioriMenus"] = 4;
+        Player.ArrayLengths["csStorySioriMenu._objTargets"] = 4;
+        Player.PrefabTable["Prefabs/Story/StorySioriList"] = typeof(csStorySioriList);
+        Player.ArrayLengths["csStorySioriList._labelSioris"] = 3;
         foreach (string doubt in new[] { "DoubtTrue", "DoubtNeutral", "DoubtFalse" })
             Player.PrefabTable["Prefabs/Story/Animation/Dammy/" + doubt] = typeof(csDoubtAnimation);
         Player.PrefabTable["Prefabs/Story/Animation/DoubtLightOrb"] = typeof(csDoubtLightOrbAnimation);
@@ -239,6 +244,8 @@ public static class Scenes
         Drop(fixer, "_label");
         Field(fixer, "_label", Field(frame, "_labelMessage"));
         foreach (SsSprite ss in root.GetComponentsInChildren<SsSprite>(true)) ss.gameObject.AddComponent<UIUnityRenderer>();
+        UISprite[] sioris = (UISprite[])Field(page.GetComponentInChildren<csStorySioriMenu>(), "_spriteSioriMenus");
+        for (int i = 0; i < sioris.Length; i++) sioris[i].gameObject.AddComponent<UIButton>().name = new[] { "Gold", "Silver", "Paper", "Shop" }[i];
         // Each choice button is the label of its text, hidden until a choice row shows it.
         foreach (UIButton button in (UIButton[])Field(controller.GetComponentInChildren<csSelectObj>(), "_btnSelects"))
             Hidden(button.gameObject).AddComponent<UILabel>();

@@ -38,6 +38,7 @@ public sealed class UserState
     public List<string> TrackingTags { get; set; } = new List<string>();
     public List<string> ClearedStages { get; set; } = new List<string>();
     public List<CoinRecord> CoinRecords { get; set; } = new List<CoinRecord>();
+    public List<Dictionary<string, string>> Sioris { get; set; } = new List<Dictionary<string, string>>();
 
     public const int MaxHp = 5;
 }
@@ -65,7 +66,9 @@ public sealed partial class GameServer
             { "/apiMy/registUserName", RegistUserName },
             { "/apiScenario/getScenario", GetScenario },
             { "/apiTest/getScenario", f => Scenario("", "test_" + f["stage_no"], SpendHp(User(f), 0)) },
-            { "/apiScenario/getSiori", f => { UserState u = User(f); return Scenario(u.SceMasterId, u.SceMasterId, SpendHp(u, 0)); } },
+            { "/apiScenario/getSiori", GetSiori },
+            { "/apiScenario/setSiori", SetSiori },
+            { "/apiScenario/getSioriList", f => new { siori_cnt = User(f).Sioris.Count, siori_list = User(f).Sioris } },
             { "/apiMy/shareCharge", ShareCharge },
             { "/apiScenario/doOverAgain", DoOverAgain },
             { "/apiMission/getUserMission", GetUserMission },

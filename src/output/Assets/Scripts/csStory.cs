@@ -1964,11 +1964,12 @@ public class csStory : csSceneBase {
 		}
 		string itemId = GM.StrMgr.KeyItems.getString(itemKey);
 		csItemInfo itemInfo = GM.StrMgr.Items.getItemInfo(itemId);
-		int itemCount = 0;
+		int itemCount = GM.GameInfo.getItemInfo<ItemInfoDetect>().Siori;
 
 		if (itemCount > 0) {
 			if (!string.IsNullOrEmpty(itemInfo.ItemId)) {
 				csStorySaveManagerDetect saveMgrDetect = this.GetSaveManager<csStorySaveManagerDetect>();
+				sendSetSiori(saveMgrDetect.Idx, string.Empty, saveMgrDetect.SelectInfo, string.Empty, string.Empty, saveMgrDetect.SelectLink, itemInfo.ItemId);
 			} else {
 				Debug.LogError("NOT FOUND ITEM");
 			}
@@ -2997,6 +2998,7 @@ public class csStory : csSceneBase {
 				OnMoveResultPage(swapDataEss);
 				break;
 			case csNetManager.Url_Type.STSetSiori:
+				csGameManager.jsoParsingUserItems(jso);
 				csPopup.showPopup(ePOPUP_TYPE.OK, "@@SIORI", "COMPLETE SET SIORI");
 				break;
 			}

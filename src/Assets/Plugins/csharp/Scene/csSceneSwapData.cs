@@ -147,7 +147,7 @@ public class csLoadStorySwapData : csSceneSwapData
 
     public string   SceMasterId     { get { return _sceMasterId; } }
     public bool     IsHead          { get { return _isHead; }      }
-    public string   SioriNo         { get { return _sioriNo; } }
+    public string   SioriNo         { get { return _sioriNo; } set { _sioriNo = value; } }
     public bool IsUsedHPTicket      { get { return _isUsedTicket; } }
     public int  UsedHp              { get { return _usedHp; } }
     public bool IsNetabare          { get { return _isNetabare; } }

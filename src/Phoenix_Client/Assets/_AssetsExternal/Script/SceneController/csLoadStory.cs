@@ -85,6 +85,9 @@ public class csLoadStory : csSceneBase
 			case StoryType.MAINSTORY:
 				loadMainStoryDetect( _loadStoryManager, gameObject, "CompleteLoad", true, false, _sceMasterId , _isHead);
 				break;
+			case StoryType.MAINSTORY_SIORI:
+				loadMainSiory(_sioriNo);
+				break;
 			case StoryType.TESTSTORY:
 				string[] param = {"stage_no",_sceMasterId,"doubts", "N","retry", "N"};
 				loadTestStory( _loadStoryManager, param, this.gameObject, "CompleteLoad" );
