@@ -44,6 +44,9 @@ public static class Scenes
     {
         Player.SceneBuilder = Build;
         // A popup's root carries the panel that sets its depth.
+        // The story menus' story is set by the header, the settings menu's by the money menu.
+        Player.Unwired.Add("csStoryMenuBase._story");
+        Player.Unwired.Add("csStoryMenuMoney._story");
         Player.PrefabRootBuilder = go => { if (go.GetComponent<csPopupComponentBase>() != null) go.AddComponent<UIPanel>(); };
         Player.PrefabTable["Project/Detect/Prefabs/Common/LoadingMessage"] = typeof(UILabel);
         Player.PrefabTable["Project/Detect/Prefabs/Common/BottomMessage"] = typeof(csBottomMessagePop);
@@ -209,8 +212,8 @@ public static class Scenes
     // The Story scene: the story under the NGUI root, its page the header (which knows the story) with its auto-play
     // button, the BGM manager beside it; the balloon's labels inside the part that follows the speaker, each with its
     // typewriter, the first one sized by the balloon; SpriteStudio sprites drawn through UIUnityRenderer. It holds no
-    // loader or ready page for a reload (csStory loads the loader's prefab) and no popup-like option menu
-    // (csStoryMenuBase): the header's money menu is the menu.
+    // loader or ready page for a reload (csStory loads the loader's prefab). The header holds the money menu and takes the
+    // thief menu (csStory takes its events), a popup-like panel outside the NGUI root, where it does not stop the story.
     private static void BuildStory()
     {
         GameObject root = MainRoot();
@@ -221,11 +224,15 @@ public static class Scenes
         SetPage(controller.GetComponent<csStory>(), page);
         Field(controller.GetComponent<csStory>(), "_userStatusView", page.GetComponent<csStoryUserStatusView>());
         Child(page, "autoPlayBtn", typeof(csStoryAutoPlayBtn)).AddComponent<UIButton>();
+        GameObject thief = new GameObject("StoryMenuThief");
+        thief.AddComponent<csStoryMenuThief>();
+        thief.AddComponent<UIPanel>();
+        Player.Wire(thief);
+        Field(page.GetComponent<csStoryUserStatusView>(), "_optionMenu", thief.GetComponent<csStoryMenuThief>());
         Player.Wire(root);
         Drop(controller.GetComponent<csStory>(), "_moneyReload");
         Drop(controller.GetComponent<csStory>(), "_reloadStory");
         Drop(controller.GetComponent<csStory>(), "_optionMenu");
-        Drop(page.GetComponent<csStoryUserStatusView>(), "_optionMenu");
         csStoryMessageFrame frame = controller.GetComponentInChildren<csStoryMessageFrame>();
         Component follow = (Component)Field(frame, "_follow");
         foreach (string n in new[] { "", "01", "02", "Horizon" })

@@ -24,6 +24,11 @@ public class UIButton : MonoBehaviour
     void OnClick() { current = this; }
 }
 
+public class UISlider : MonoBehaviour
+{
+    public float value { get; set; }
+}
+
 public class UIToggle : MonoBehaviour
 {
     public static UIToggle current;

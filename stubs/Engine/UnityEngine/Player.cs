@@ -21,6 +21,8 @@ namespace UnityEngine
         public static readonly Dictionary<string, Action<GameObject>> PrefabBuilders = new Dictionary<string, Action<GameObject>>();
         // Set by the Host: what every prefab's root holds beside its component (e.g. a popup's panel).
         public static Action<GameObject> PrefabRootBuilder;
+        // Serialized fields ("Type.field") a prefab leaves empty: references to a scene's objects, set by the code.
+        public static readonly HashSet<string> Unwired = new HashSet<string>();
         // Set by the Host: "ComponentType.field" -> length of that serialized array in the prefab.
         public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
         // Every exception a script threw during a frame (Unity logs them and goes on).
@@ -281,7 +283,7 @@ namespace UnityEngine
                 if (!(c is MonoBehaviour) || c.GetType().Assembly == typeof(Player).Assembly) continue;
                 foreach (FieldInfo f in SerializedFields(c.GetType()))
                 {
-                    if (f.IsDefined(typeof(HideInInspector), true)) continue;
+                    if (f.IsDefined(typeof(HideInInspector), true) || Unwired.Contains(f.DeclaringType.Name + "." + f.Name)) continue;
                     Type ft = f.FieldType;
                     if (ft.IsArray && (typeof(Component).IsAssignableFrom(ft.GetElementType()) || ft.GetElementType() == typeof(GameObject)))
                     {
