@@ -85,6 +85,7 @@ public sealed partial class GameServer
             { "/apiScenario/endRoute", EndScene },
             { "/apiScenario/endStage", EndStage },
             { "/apiScenario/endSideScene", f => new Dictionary<string, object>(HpState(User(f))) { { "icpt_before", 0 }, { "icpt_after", 0 }, { "mission_type", "" } } },
+            { "/apiReinvestigation/getReinvestigationInfo", GetReinvestigationInfo },
         };
     }
 
