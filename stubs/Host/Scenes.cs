@@ -82,6 +82,8 @@ public static class Scenes
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePopup"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePage"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
+        // The stage-clear page's unlocked stage files: left, center, right, and the two of a pair.
+        Player.ArrayLengths["csStoryResultDetectPerfect._texOpenFiles"] = 5;
         // The character profiles: a panel, three file items.
         Player.PrefabBuilders["Project/Detect/Prefabs/StoryMap/StoryMapDetectProfile"] = root => root.AddComponent<UIPanel>();
         Player.ArrayLengths["csStoryMapDetectProfile._profileItems"] = 3;

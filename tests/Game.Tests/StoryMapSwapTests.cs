@@ -26,7 +26,7 @@ public class StoryMapSwapTests
     }
 
     [Fact]
-    public void ThePickedSideStoryOfTheThiefListIsLoaded()
+    public void ThePickedSideStoryOfTheThiefListIsPlayedToItsResult()
     {
         GameHost host = MoveToMap(LoginTests.Start(LoginTests.NewDataFolder()), Thief("01_01_01"));
         string screen = host.Run("show");
@@ -43,6 +43,12 @@ public class StoryMapSwapTests
         Assert.StartsWith("scene: LoadStory", host.Run("show"));
         var load = csGameManager.getInstance.CheckSwapData<csLoadStorySwapData>();
         Assert.Equal(((byte)StoryType.SUBSTORY, "01_01_01_02_02"), (load.SceneInitType, load.SceMasterId));
+
+        // Loaded and played (auto play), its end goes to the side story's result.
+        host.Run("wait 20");
+        Assert.StartsWith("scene: StoryResult", host.Run("show"));
+        Assert.Equal(csStoryResult.StoryResultType.KaitouSideResult, csGameManager.getInstance.CheckSwapData<csStoryResultSwapData>().ResultType);
+        Assert.Empty(Player.Exceptions);
         host.Stop();
     }
 

@@ -210,7 +210,7 @@ public class csStorySwapData : csSceneSwapData
 
 public class csStoryResultSwapData : csSceneSwapData
 {
-    Kaitou                           _kaitou;
+    Kaitou                           _kaitou = new Kaitou();
     Money                            _money;
     Detect                           _detect = new Detect();
 

@@ -88,6 +88,9 @@ public class csLoadStory : csSceneBase
 			case StoryType.MAINSTORY_SIORI:
 				loadMainSiory(_sioriNo);
 				break;
+			case StoryType.SUBSTORY:
+				loadMainStoryThief( _loadStoryManager, gameObject, "CompleteLoad", true, false, "S", _sceMasterId );
+				break;
 			case StoryType.TESTSTORY:
 				string[] param = {"stage_no",_sceMasterId,"doubts", "N","retry", "N"};
 				loadTestStory( _loadStoryManager, param, this.gameObject, "CompleteLoad" );
