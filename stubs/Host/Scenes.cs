@@ -44,6 +44,9 @@ public static class Scenes
     {
         Player.SceneBuilder = Build;
         // A popup's root carries the panel that sets its depth.
+        // The story menus' story is set by the header, the settings menu's by the money menu.
+        Player.Unwired.Add("csStoryMenuBase._story");
+        Player.Unwired.Add("csStoryMenuMoney._story");
         Player.PrefabRootBuilder = go => { if (go.GetComponent<csPopupComponentBase>() != null) go.AddComponent<UIPanel>(); };
         Player.PrefabTable["Project/Detect/Prefabs/Common/LoadingMessage"] = typeof(UILabel);
         Player.PrefabTable["Project/Detect/Prefabs/Common/BottomMessage"] = typeof(csBottomMessagePop);
@@ -59,6 +62,11 @@ public static class Scenes
         // Three choice buttons, three doubt orbs; the doubt cut-ins (the dummy ones the doubt phase plays) and the light orb.
         Player.ArrayLengths["csSelectObj._btnSelects"] = 3;
         Player.ArrayLengths["csStoryDoubtOrbs._doubtOrbs"] = 3;
+        // The bookmark fly-out's four buttons (named in the Story scene) and targets; the bookmark list's three rows.
+        Player.ArrayLengths["csStorySioriMenu._spriteSioriMenus"] = 4;
+        Player.ArrayLengths["csStorySioriMenu._objTargets"] = 4;
+        Player.PrefabTable["Prefabs/Story/StorySioriList"] = typeof(csStorySioriList);
+        Player.ArrayLengths["csStorySioriList._labelSioris"] = 3;
         foreach (string doubt in new[] { "DoubtTrue", "DoubtNeutral", "DoubtFalse" })
             Player.PrefabTable["Prefabs/Story/Animation/Dammy/" + doubt] = typeof(csDoubtAnimation);
         Player.PrefabTable["Prefabs/Story/Animation/DoubtLightOrb"] = typeof(csDoubtLightOrbAnimation);
@@ -74,6 +82,8 @@ public static class Scenes
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePopup"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePage"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
+        // The stage-clear page's unlocked stage files: left, center, right, and the two of a pair.
+        Player.ArrayLengths["csStoryResultDetectPerfect._texOpenFiles"] = 5;
         // The character profiles: a panel, three file items.
         Player.PrefabBuilders["Project/Detect/Prefabs/StoryMap/StoryMapDetectProfile"] = root => root.AddComponent<UIPanel>();
         Player.ArrayLengths["csStoryMapDetectProfile._profileItems"] = 3;
@@ -223,8 +233,8 @@ public static class Scenes
     // The Story scene: the story under the NGUI root, its page the header (which knows the story) with its auto-play
     // button, the BGM manager beside it; the balloon's labels inside the part that follows the speaker, each with its
     // typewriter, the first one sized by the balloon; SpriteStudio sprites drawn through UIUnityRenderer. It holds no
-    // loader or ready page for a reload (csStory loads the loader's prefab) and no popup-like option menu
-    // (csStoryMenuBase): the header's money menu is the menu.
+    // loader or ready page for a reload (csStory loads the loader's prefab). The header holds the money menu and takes the
+    // thief menu (csStory takes its events), a popup-like panel outside the NGUI root, where it does not stop the story.
     private static void BuildStory()
     {
         GameObject root = MainRoot();
@@ -235,11 +245,15 @@ public static class Scenes
         SetPage(controller.GetComponent<csStory>(), page);
         Field(controller.GetComponent<csStory>(), "_userStatusView", page.GetComponent<csStoryUserStatusView>());
         Child(page, "autoPlayBtn", typeof(csStoryAutoPlayBtn)).AddComponent<UIButton>();
+        GameObject thief = new GameObject("StoryMenuThief");
+        thief.AddComponent<csStoryMenuThief>();
+        thief.AddComponent<UIPanel>();
+        Player.Wire(thief);
+        Field(page.GetComponent<csStoryUserStatusView>(), "_optionMenu", thief.GetComponent<csStoryMenuThief>());
         Player.Wire(root);
         Drop(controller.GetComponent<csStory>(), "_moneyReload");
         Drop(controller.GetComponent<csStory>(), "_reloadStory");
         Drop(controller.GetComponent<csStory>(), "_optionMenu");
-        Drop(page.GetComponent<csStoryUserStatusView>(), "_optionMenu");
         csStoryMessageFrame frame = controller.GetComponentInChildren<csStoryMessageFrame>();
         Component follow = (Component)Field(frame, "_follow");
         foreach (string n in new[] { "", "01", "02", "Horizon" })
@@ -253,6 +267,8 @@ public static class Scenes
         Drop(fixer, "_label");
         Field(fixer, "_label", Field(frame, "_labelMessage"));
         foreach (SsSprite ss in root.GetComponentsInChildren<SsSprite>(true)) ss.gameObject.AddComponent<UIUnityRenderer>();
+        UISprite[] sioris = (UISprite[])Field(page.GetComponentInChildren<csStorySioriMenu>(), "_spriteSioriMenus");
+        for (int i = 0; i < sioris.Length; i++) sioris[i].gameObject.AddComponent<UIButton>().name = new[] { "Gold", "Silver", "Paper", "Shop" }[i];
         // Each choice button is the label of its text, hidden until a choice row shows it.
         foreach (UIButton button in (UIButton[])Field(controller.GetComponentInChildren<csSelectObj>(), "_btnSelects"))
             Hidden(button.gameObject).AddComponent<UILabel>();

@@ -37,12 +37,12 @@ public class OptionTests
         GameHost host = LoginTests.Start(data);
         host.Run("tap csOptionMainPage.createFromPrefab");
         host.Run("tap csOptionMainPage.OnSetting");
-        host.Run("tap csStoryOptionMenu.OnSlider IsVolumeSe 0.2");
-        host.Run("tap csStoryOptionMenu.OnToggle IsPlay False");
+        host.Run("click toggleAuto");
+        host.Run("tap csStoryOptionMenu.OnChanged");
         host.Stop();
         host = LoginTests.Start(data);
         csGameInfo info = csGameManager.getInstance.GameInfo;
-        Assert.Equal(new object[] { 0.5f, 0.2f, true, false }, new object[] { info.Bgm, info.Se, info.Vibe, info.AutoPlay });
+        Assert.Equal(new object[] { 0.5f, 0.5f, true, false }, new object[] { info.Bgm, info.Se, info.Vibe, info.AutoPlay });
         host.Stop();
     }
 

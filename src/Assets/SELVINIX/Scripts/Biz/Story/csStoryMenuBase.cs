@@ -32,7 +32,7 @@ public class csStoryMenuBase : csPopupComponentBase
 	}
 
 	protected bool _isOpen;
-	[System.NonSerialized] public csStory _story;
+	public csStory _story;
 	
 	protected void sendEventBtnHistory()
 	{
