@@ -78,6 +78,7 @@ public sealed partial class GameServer
             { "/apiShop/buyPackageItem", f => BuySale("t_package", f) },
             { "/apiPayment/chargeCoin", ChargeCoin },
             { "/apiPayment/coinRecord", CoinRecords },
+            { "/apiTest/getRow", TestGetRow },
         };
     }
 
