@@ -15,6 +15,8 @@ public sealed class GameHost
     public const string ServerHost = "api.example";
     // The push server's host (csGameManager.sendPushAddUser); the server stand-in answers it too.
     public const string PushHost = "push.example";
+    // The image host of the test item (csTestDownloadImageItem); the server stand-in answers it too.
+    public const string ImageHost = "x-native.storyapp.example";
 
     public bool Quit { get; private set; }
     // The game server stand-in (null with --offline).
@@ -31,7 +33,7 @@ public sealed class GameHost
         if (!offline)
         {
             Server = new GameServer(Application.DataFolder, Path.Combine(RepositoryRoot(), "stubs", "Server", "data"));
-            WWW.HostMap[ServerHost] = WWW.HostMap[PushHost] = "127.0.0.1:" + Server.Port;
+            WWW.HostMap[ServerHost] = WWW.HostMap[PushHost] = WWW.HostMap[ImageHost] = "127.0.0.1:" + Server.Port;
         }
         Scenes.Register();
     }
@@ -138,6 +140,8 @@ public sealed class GameHost
         string name = words[0].Substring(dot + 1);
         string[] args = words.Skip(1).Select(a => a == "\"\"" ? "" : a == "null" ? null : a).ToArray();
         if (type == null) return "no type " + words[0].Substring(0, dot) + "\n";
+        // An OnGUI button: its text is the arguments, pressed when OnGUI runs.
+        if (name == "OnGUI" && args.Length > 0) { GUI.Pressed = string.Join(" ", args); args = new string[0]; }
         MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy)
             .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
         if (method == null) return "no method " + words[0] + " taking " + args.Length + " arguments\n";

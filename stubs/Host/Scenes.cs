@@ -61,6 +61,9 @@ public static class Scenes
         Player.ArrayLengths["csStoryDoubtOrbs._doubtOrbs"] = 3;
         foreach (string doubt in new[] { "DoubtTrue", "DoubtNeutral", "DoubtFalse" })
             Player.PrefabTable["Prefabs/Story/Animation/Dammy/" + doubt] = typeof(csDoubtAnimation);
+        foreach (string doubt in new[] { "DoubtTrue", "DoubtFalse" }) Player.PrefabTable["Prefabs/Story/Animation/" + doubt] = typeof(csDoubtAnimation);
+        // The depth test's portrait.
+        Player.ArrayLengths["csTestDepth2._talkChar"] = 1;
         Player.PrefabTable["Prefabs/Story/Animation/DoubtLightOrb"] = typeof(csDoubtLightOrbAnimation);
         Player.PrefabTable["Project/Detect/Prefabs/TopPage"] = typeof(csTopDetectTopPage);
         Player.PrefabTable["Prefabs/TopPage/TopPageOld"] = typeof(csTopProjectTopPage);
@@ -172,10 +175,13 @@ public static class Scenes
             Player.Wire(controller);
         }
         Player.Wire(root);
+        // The depth test's doubt phase plays outside a story.
+        if (name == "testDepth2") Drop(UnityEngine.Object.FindObjectOfType<csStoryDoubtPhaseController>(), "_story");
         return true;
     }
 
-    // The boot scene: the GameManager (kept across scenes, with the "Loading" object under it) and the boot controller.
+    // The boot scene: the GameManager (kept across scenes, with the "Loading" object and the image downloader under it) and
+    // the boot controller.
     // The GameManager is not wired: its components take each other in Awake, and its string manager stays empty
     // until loadStrings makes it after the download.
     private static void BuildBoot()
@@ -189,6 +195,9 @@ public static class Scenes
         GameObject loading = new GameObject("Loading");
         loading.tag = "Loading";
         loading.transform.parent = gm.transform;
+        GameObject images = new GameObject("ImageDownloader");
+        images.tag = "ImageDownloader";
+        images.AddComponent<csDownloadManager>().transform.parent = gm.transform;
         MainRoot();
         if (StartScene == null) new GameObject("Lannelia").AddComponent<csLannelia>();
     }

@@ -136,12 +136,14 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return false; }
     }
 
-    // Immediate-mode GUI (debug menus only): nothing is drawn and no button is ever pressed.
+    // Immediate-mode GUI (debug menus only): nothing is drawn; a button is pressed only by the Host (GUI.Pressed).
     public static class GUI
     {
         public static Color color = Color.white;
         public static int depth;
-        public static bool Button(Rect position, string text) { return false; }
+        // The text of the button the Host's next OnGUI call presses (once).
+        public static string Pressed;
+        public static bool Button(Rect position, string text) { if (text != Pressed) return false; Pressed = null; return true; }
         public static void Label(Rect position, string text) { }
     }
 
