@@ -82,6 +82,7 @@ public sealed partial class GameServer
             { "/apiPayment/chargeCoin", ChargeCoin },
             { "/apiPayment/coinRecord", CoinRecords },
             { "/apiWebView/inquiry", Inquiry },
+            { "/apiTest/getRow", TestGetRow },
             { "/apiScenario/endScene", EndScene },
             { "/apiScenario/endRoute", EndScene },
             { "/apiScenario/endStage", EndStage },
