@@ -186,7 +186,7 @@ public static class Scenes
     {
         if (name == "01_Lannelia") { BuildBoot(); return true; }
         if (name == "Login") { BuildLogin(); return true; }
-        if (name == "Story") { BuildStory(); return true; }
+        if (name == "Story" || name == "testStoryBlur" || name == "testStoryBlur2") { BuildStory(); return true; }
         Type[] parts;
         if (!Table.TryGetValue(name, out parts)) return false;
         GameObject root = MainRoot();

@@ -77,6 +77,14 @@ public class TestScenesTests
             host.Run("wait 1");
             Assert.StartsWith("scene: " + csGameManager.getInstance.sceneName((csGameManager.SceneState)System.Enum.Parse(typeof(csGameManager.SceneState), state)), host.Run("show"));
         }
+        // The blur story scenes come from LoadStory with the test story.
+        host.Run("wait 10");
+        foreach (string blur in new[] { "BlurStory testStoryBlur", "BlurStory2 testStoryBlur2" })
+        {
+            host.Run("tap GameHandlerTheif.moveNextStory TOPPAGE " + blur.Split(' ')[0] + " 0 0");
+            host.Run("wait 5");
+            Assert.StartsWith("scene: " + blur.Split(' ')[1], host.Run("show"));
+        }
         host.Run("wait 2");
         csGameManager.getInstance.bMockMode = true;
         host.Run("tap csGameManager.MoveSceneHome");

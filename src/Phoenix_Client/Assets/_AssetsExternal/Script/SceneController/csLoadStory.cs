@@ -91,6 +91,8 @@ public class csLoadStory : csSceneBase
 			case StoryType.SUBSTORY:
 				loadMainStoryThief( _loadStoryManager, gameObject, "CompleteLoad", true, false, "S", _sceMasterId );
 				break;
+			case StoryType.BlurStory:
+			case StoryType.BlurStory2:
 			case StoryType.TESTSTORY:
 				string[] param = {"stage_no",_sceMasterId,"doubts", "N","retry", "N"};
 				loadTestStory( _loadStoryManager, param, this.gameObject, "CompleteLoad" );
