@@ -22,7 +22,7 @@ public static class Scenes
         { "ReadyStory", new[] { typeof(csReadyStory), null } },
         { "Story", new[] { typeof(csStory), typeof(csStoryUserStatusView) } },
         { "StoryResult", new[] { typeof(csStoryResult), null } },
-        { "StoryMap", new[] { typeof(csStoryMap), typeof(csStoryMapFieldGenerator), typeof(csStoryHPLabelCount), typeof(csGemLabelCount), typeof(csStoryHpSprites) } },
+        { "StoryMap", new[] { typeof(csStoryMap), typeof(csStoryMapFieldGenerator), typeof(csStoryHPLabelCount), typeof(csGemLabelCount), typeof(csKitaPointLabelCount), typeof(csLevelLabelCount), typeof(csStoryHpSprites) } },
         { "Help", new[] { typeof(csHelp), null } },
         { "StaffRoll", new[] { typeof(csStaffRoll), typeof(csStaffRollPage) } },
         { "Shop", new[] { typeof(csShop), typeof(csShopPage), typeof(csGemLabelCount) } },
