@@ -1,0 +1,37 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WidgetTests
+{
+    [Fact]
+    public void TheHeaderCountsUpToTheCoins()
+    {
+        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
+        Application.LoadLevel("StoryMap");
+        host.Run("wait 1");
+        csGameInfo info = csGameManager.getInstance.GameInfo;
+        info.StatusInfo.Coin += 100;
+        host.Run("wait 0.25");
+        int shown = int.Parse(Object.FindObjectOfType<csGemLabelCount>().GetComponentInChildren<UILabel>().text);
+        Assert.InRange(shown, info.StatusInfo.Coin - 99, info.StatusInfo.Coin - 1);
+        host.Run("wait 0.5");
+        Assert.Contains("GemLabelCount/countupEffect: " + info.StatusInfo.Coin, host.Run("show"));
+        host.Stop();
+    }
+
+    [Fact]
+    public void ANumberIsDrawnWithOneSpriteOrTwo()
+    {
+        GameObject go = new GameObject("Number");
+        csNumber number = go.AddComponent<csNumber>();
+        Player.Wire(go);
+        typeof(csNumber).GetField("strDefault", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(number, "num_");
+        UISprite[] sprites = go.GetComponentsInChildren<UISprite>(true);
+        number.Num = 7;
+        Assert.Equal(new[] { false, true }, sprites.Select(s => s.gameObject.activeSelf));
+        Assert.Equal("num_07", sprites[1].spriteName);
+        number.Num = 42;
+        Assert.Equal(new[] { "num_04", "num_02" }, sprites.Select(s => s.spriteName));
+    }
+}
