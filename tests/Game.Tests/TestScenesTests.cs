@@ -91,6 +91,11 @@ public class TestScenesTests
         host.Run("wait 2");
         Assert.Contains("page csTopDetectTopPage MainRoot/TopDetectTopPage", host.Run("show"));
         Assert.StartsWith("scene: MockToppage", host.Run("show"));
+        // In mock mode a result page's replay loads the last test story again.
+        csGameManager.getInstance.GameInfo._debugLastPlayIdx = "0";
+        csAssistFunc.LoadResObj(C.MAINROOT(), "Project/Detect/Prefabs/StoryResult/StoryResultPage").GetComponent<csStoryResultPage>().OnReplay();
+        host.Run("wait 5");
+        Assert.StartsWith("scene: Story", host.Run("show"));
         Assert.Empty(Player.Exceptions);
         host.Stop();
     }
