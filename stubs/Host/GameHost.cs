@@ -117,6 +117,8 @@ public sealed class GameHost
         foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>())
             if (mb is csPopup || mb is csPopupComponentBase) sb.Append("popup ").Append(mb.GetType().Name).Append(' ').Append(PathOf(mb.transform)).Append('\n');
             else if (mb is csFullSCComponentBase) sb.Append("page ").Append(mb.GetType().Name).Append(' ').Append(PathOf(mb.transform)).Append('\n');
+        foreach (Transform t in Object.FindObjectsOfType<Transform>().Where(t => t.name == "TouchEffect(Clone)"))
+            sb.Append("effect ").Append(PathOf(t)).Append(" at ").Append(t.localPosition.x).Append(',').Append(t.localPosition.y).Append('\n');
         if (WebMediator.isShowWebview())
             sb.Append("webview ").Append(typeof(WebMediator).GetField("lastRequestedUrl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(WebMediator.instance)).Append('\n');
         return sb.ToString();
@@ -171,11 +173,13 @@ public sealed class GameHost
         return null;
     }
 
-    // A touch on the named object: NGUI sends it OnClick.
+    // A touch on the named object: NGUI sends it OnClick; the touch goes down and up at its position in the next two frames.
     private string Click(string name)
     {
         GameObject go = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).LastOrDefault(g => g.name == name);
         if (go == null) return "no active object " + name + "\n";
+        UnityEngine.Input.TouchesAt[Time.frameCount + 1] = new Touch { position = go.transform.position, phase = TouchPhase.Began };
+        UnityEngine.Input.TouchesAt[Time.frameCount + 2] = new Touch { position = go.transform.position, phase = TouchPhase.Ended };
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         return "";
     }

@@ -51,6 +51,7 @@ public static class Scenes
         Player.PrefabTable["Project/Detect/Prefabs/Common/LoadingMessage"] = typeof(UILabel);
         Player.PrefabTable["Project/Detect/Prefabs/Common/BottomMessage"] = typeof(csBottomMessagePop);
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/BottomMessage"] = go => go.AddComponent<UIPanel>();
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/TouchEffect"] = go => go.AddComponent<UIPanel>();
         // The story's view objects: 7 characters, 2 backgrounds, 2 background and 4 picture effect layers, 3 front effects.
         Player.ArrayLengths["csStoryDraw._talkChars"] = 7;
         Player.ArrayLengths["csStoryDraw._bgs"] = 2;
@@ -230,6 +231,8 @@ public static class Scenes
     private static void BuildLogin()
     {
         GameObject root = MainRoot();
+        // The camera scene's tap effect (the UI page's csTouchEffect): a panel shown where a touch ends (not in the story, whose panel it would cover).
+        root.GetComponentInChildren<Camera>().gameObject.AddComponent<csTouchEffect>();
         GameObject page = Child(root, "LoginPage", typeof(csLoginPage));
         csResourcesDownload download = page.AddComponent<csResourcesDownload>();
         download.playAutomatically = false;
@@ -306,6 +309,7 @@ public static class Scenes
         GameObject root = new GameObject("MainRoot");
         root.tag = "MainRoot";
         GameObject camera = Child(root, "Camera", typeof(Camera));
+        camera.tag = "MainCamera";
         camera.AddComponent<UICamera>();
         return root;
     }

@@ -34,4 +34,16 @@ public class WidgetTests
         number.Num = 42;
         Assert.Equal(new[] { "num_04", "num_02" }, sprites.Select(s => s.spriteName));
     }
+
+    [Fact]
+    public void AClickShowsATapEffectForHalfASecond()
+    {
+        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
+        host.Run("click buttonMoveDevice");
+        host.Run("wait 0.1");
+        Assert.Contains("effect MainRoot/TouchEffect(Clone)", host.Run("show"));
+        host.Run("wait 0.5");
+        Assert.DoesNotContain("effect", host.Run("show"));
+        host.Stop();
+    }
 }

@@ -121,12 +121,14 @@ namespace UnityEngine
         public Quaternion attitude { get { return Quaternion.identity; } }
     }
 
-    // No keys, mouse or touches reach the game: the Host's commands call the handlers the buttons are wired to.
+    // No keys or mouse reach the game: the Host's commands call the handlers the buttons are wired to; its click is also a touch.
     public static class Input
     {
         private static readonly Gyroscope _gyro = new Gyroscope();
         public static bool multiTouchEnabled { get; set; }
-        public static Touch[] touches { get { return new Touch[0]; } }
+        // The touches by the frame they happen in (the Host's click: down in the next frame, up in the one after).
+        public static readonly Dictionary<int, Touch> TouchesAt = new Dictionary<int, Touch>();
+        public static Touch[] touches { get { Touch t; return TouchesAt.TryGetValue(Time.frameCount, out t) ? new[] { t } : new Touch[0]; } }
         public static Gyroscope gyro { get { return _gyro; } }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKey(string name) { return false; }

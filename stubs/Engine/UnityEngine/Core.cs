@@ -18,7 +18,7 @@ namespace UnityEngine
             time += dt;
         }
 
-        internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; }
+        internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; Input.TouchesAt.Clear(); }
     }
 
     public static class Debug

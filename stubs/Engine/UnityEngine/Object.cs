@@ -35,10 +35,11 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Player.QueueDestroy(obj, Time.time + t);
         }
+        // Keeps only a root object (as Unity: on a child it does nothing).
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
-            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+            if (go != null && go.transform.parent == null) go.keepOnLoad = true;
         }
 
         public static Object Instantiate(Object original) { return Player.Clone(original); }
