@@ -86,6 +86,14 @@ public static class Scenes
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePopup"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePage"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
+        // The liars page's six faces; the statements page's two statement slots, each a button that selects it.
+        Player.ArrayLengths["csStoryResultKaitouLiars._texCharImg"] = 6;
+        Player.ArrayLengths["csStoryResultSpeechesSubList._speechItems"] = 2;
+        Player.PrefabBuilders["Project/Detect/Prefabs/StoryResult/StoryResultSpeeches"] = root =>
+        {
+            Player.Wire(root);
+            foreach (csStoryResultSpeechesSubListItem item in root.GetComponentsInChildren<csStoryResultSpeechesSubListItem>(true)) item.gameObject.AddComponent<ButtonCall>().Method = "OnSelectSpeech";
+        };
         // The stage-clear page's unlocked stage files: left, center, right, and the two of a pair.
         Player.ArrayLengths["csStoryResultDetectPerfect._texOpenFiles"] = 5;
         // The character profiles: a panel, three file items.
@@ -326,4 +334,11 @@ public static class Scenes
     {
         typeof(csSceneBase).GetField("_objectPage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, page);
     }
+}
+
+// A prefab's button whose NGUI onClick calls a method of its object: the Host's click (OnClick) calls it.
+public class ButtonCall : MonoBehaviour
+{
+    public string Method;
+    void OnClick() { SendMessage(Method); }
 }

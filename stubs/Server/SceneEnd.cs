@@ -22,8 +22,8 @@ public sealed partial class GameServer
         return reply;
     }
 
-    // The stage is cleared (once): its points, the next stage of t_sce_stage unlocked, the next scene the user's; the liar is always found, as the
-    // client sends nothing of its doubts or choices.
+    // The stage is cleared (once): its points, the next stage of t_sce_stage unlocked, the next scene the user's; the liar is found
+    // unless the stage's accusation was wrong (the client sends nothing of its doubts or choices).
     private object EndStage(Dictionary<string, string> form)
     {
         UserState user = User(form);
@@ -34,7 +34,8 @@ public sealed partial class GameServer
         if (!user.ClearedStages.Contains(stage)) user.ClearedStages.Add(stage);
         user.SceMasterId = NextScene(id) ?? user.SceMasterId;
         Dictionary<string, object> reply = Points(user, HpState(user));
-        reply["liar_result"] = "Y";
+        bool right;
+        reply["liar_result"] = user.Accusations.TryGetValue(stage, out right) && !right ? "N" : "Y";
         reply["retry_to_liar"] = "N";
         reply["consumed_return_hp"] = Get(Stage(id), "consumed_hp");
         reply["liberation_stage_cnt"] = unlocked.Count;
