@@ -62,6 +62,6 @@ public class csStoryResult : csSceneBase {
 	}
 
 	public void LoadReminisce() {
-		throw new System.NotImplementedException("replays the stage's story (LOAD_STORY, StoryType.REMIND) and comes back to this result");
+		GM.MoveSceneNoStack(csGameManager.SceneState.LOAD_STORY, new csLoadStorySwapData(csGameManager.SceneState.STORY_RESULT, (byte)StoryType.REMIND, 0, GM.GameInfo.CurrentStoryInfo.SceMasterId));
 	}
 }

@@ -56,7 +56,7 @@ public class csStoryResultKaitouLiars : csStoryResultLiars {
 					string speechId = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_speech", j, "speech_id");
 					int charNo2 = jsoUtil.jsoIntRead(jsonObj, "res_data", "liar_speech", j, "char_no");
 					string speech = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_speech", j, "speech");
-					string judgement2 = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_char", j, "judgement");
+					string judgement2 = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_speech", j, "judgement");
 					csStoryResultSpeechInfo csStoryResultSpeechInfo = new csStoryResultSpeechInfo();
 					csStoryResultSpeechInfo.Init(speechId, charNo2, speech, judgement2);
 					speechList.Add(csStoryResultSpeechInfo);

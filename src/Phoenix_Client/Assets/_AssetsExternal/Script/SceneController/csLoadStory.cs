@@ -83,6 +83,7 @@ public class csLoadStory : csSceneBase
 		switch(_storyType)
 		{
 			case StoryType.MAINSTORY:
+			case StoryType.REMIND:
 				loadMainStoryDetect( _loadStoryManager, gameObject, "CompleteLoad", true, false, _sceMasterId , _isHead);
 				break;
 			case StoryType.MAINSTORY_SIORI:
