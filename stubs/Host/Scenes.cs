@@ -94,6 +94,10 @@ public static class Scenes
         Player.PrefabTable["Project/Detect/Prefabs/StoryMap/StorySubListItem"] = typeof(csStoryMapThiefSubListItem);
         Player.PrefabTable["Project/Detect/Prefabs/StoryMap/MapAdvicePage"] = typeof(csStoryMapMoneyAdvice);
         Player.PrefabBuilders["Project/Detect/Prefabs/StoryMap/MapAdvicePage"] = MapAdvicePage;
+        // The money result's ending animation, drawn through a UIUnityRenderer as on the map's advice page; the thief result's side-story items.
+        Player.PrefabBuilders["Project/Detect/Prefabs/StoryResult/StoryResultMoneyPage"] = root =>
+            Field(root.GetComponent<csStoryResultMoneyPage>(), "_spriteAniEnding", Child(root, "spriteAniEnding", typeof(UIUnityRenderer)).AddComponent<SsSprite>());
+        Player.PrefabTable["Project/Detect/Prefabs/StoryResult/ResultSubStoryItem"] = typeof(csStoryResultPageSubListItem);
         // The field map's line is a sprite; the HP header has its two count modes (gauge, label) and five HP marks.
         Player.PrefabTable["Prefabs/StoryMap/LinePrefab"] = typeof(UISprite);
         Player.ArrayLengths["csStoryHPLabelCount._widgets"] = 2;

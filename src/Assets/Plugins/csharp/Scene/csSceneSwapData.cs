@@ -211,7 +211,7 @@ public class csStorySwapData : csSceneSwapData
 public class csStoryResultSwapData : csSceneSwapData
 {
     Kaitou                           _kaitou = new Kaitou();
-    Money                            _money;
+    Money                            _money = new Money();
     Detect                           _detect = new Detect();
 
     csStoryResult.StoryResultType _resultType;
