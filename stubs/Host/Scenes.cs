@@ -88,6 +88,16 @@ public static class Scenes
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
         // The stage-clear page's unlocked stage files: left, center, right, and the two of a pair.
         Player.ArrayLengths["csStoryResultDetectPerfect._texOpenFiles"] = 5;
+        // The reinvestigation page: its cards in a grid centred in a scroll view.
+        Player.PrefabTable["Project/Detect/Prefabs/StoryResult/DetectReinvestigationItem"] = typeof(csStoryResultDetectReinvestigationItem);
+        Player.PrefabBuilders["Project/Detect/Prefabs/StoryResult/StoryResultDetectReinvestigation"] = root =>
+        {
+            csStoryResultDetectReinvestigation page = root.GetComponent<csStoryResultDetectReinvestigation>();
+            GameObject grid = Child(Child(root, "scrollView", typeof(UIScrollView)), "grid", typeof(UIGrid));
+            Field(page, "_scrollView", grid.transform.parent.GetComponent<UIScrollView>());
+            Field(page, "_grid", grid.GetComponent<UIGrid>());
+            Field(page, "_centerOnChild", grid.AddComponent<UICenterOnChild>());
+        };
         // The character profiles: a panel, three file items.
         Player.PrefabBuilders["Project/Detect/Prefabs/StoryMap/StoryMapDetectProfile"] = root => root.AddComponent<UIPanel>();
         Player.ArrayLengths["csStoryMapDetectProfile._profileItems"] = 3;

@@ -88,6 +88,9 @@ public sealed partial class GameServer
             { "/apiScenario/endStage", EndStage },
             { "/apiScenario/endSideScene", f => new Dictionary<string, object>(HpState(User(f))) { { "icpt_before", 0 }, { "icpt_after", 0 }, { "mission_type", "" } } },
             { "/apiReinvestigation/getReinvestigationInfo", GetReinvestigationInfo },
+            { "/apiReinvestigation/endReinvestigation", EndReinvestigation },
+            { "/apiReinvestigation/endReinvestigationStage", f => MoveToScene(User(f), f["sce_master_id"]) },
+            { "/apiShop/useARItem", UseARItem },
         };
     }
 

@@ -156,7 +156,7 @@ public class UICenterOnChild : MonoBehaviour
     {
         if (target == null) return;
         mCenteredObject = target.gameObject;
-        transform.localPosition -= new Vector3(0f, target.localPosition.y + transform.localPosition.y, 0f);
+        transform.localPosition -= new Vector3(target.localPosition.x + transform.localPosition.x, target.localPosition.y + transform.localPosition.y, 0f);
     }
 
     // Centres on the child nearest to this object's origin.
