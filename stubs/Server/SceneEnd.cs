@@ -31,6 +31,7 @@ public sealed partial class GameServer
         List<Dictionary<string, string>> stages = Table("t_sce_stage");
         var unlocked = user.ClearedStages.Contains(stage) ? new List<Dictionary<string, string>>()
             : stages.SkipWhile(r => r["sce_stage_id"] != stage).Skip(1).Take(1).ToList();
+        Dictionary<string, object> reward = user.ClearedStages.Contains(stage) ? new Dictionary<string, object>() : StageReward(user, stage);
         if (!user.ClearedStages.Contains(stage)) user.ClearedStages.Add(stage);
         user.SceMasterId = NextScene(id) ?? user.SceMasterId;
         Dictionary<string, object> reply = Points(user, HpState(user));
@@ -39,7 +40,20 @@ public sealed partial class GameServer
         reply["consumed_return_hp"] = Get(Stage(id), "consumed_hp");
         reply["liberation_stage_cnt"] = unlocked.Count;
         reply["liberation_stage"] = unlocked.Select(r => new { sce_stage_id = r["sce_stage_id"], thumbnail = r["thumbnail"] }).ToList();
-        return reply;
+        return reply.Concat(reward).ToDictionary(kv => kv.Key, kv => kv.Value);
+    }
+
+    // A stage's first clear gives the item sale of its t_sce_sub_attribute stage_clear row, which the reply names with the
+    // user's count of that item before and after.
+    private Dictionary<string, object> StageReward(UserState user, string stage)
+    {
+        Dictionary<string, string> row = Table("t_sce_sub_attribute").FirstOrDefault(r => r["sce_stage_id"] == stage && r["view_type"] == "stage_clear");
+        if (row == null) return new Dictionary<string, object>();
+        Dictionary<string, string> sale = Table("t_items").First(r => r["sale_id"] == row["sale_id"]);
+        int have;
+        user.Items.TryGetValue(sale["item_id"], out have);
+        user.Items[sale["item_id"]] = have + int.Parse(sale["cnt"]);
+        return new Dictionary<string, object> { { "sce_sub_attribute_idx", row["idx"] }, { "sce_sub_attribute_prev_cnt", have }, { "sce_sub_attribute_cur_cnt", have + int.Parse(sale["cnt"]) } };
     }
 
     // The row after id in t_sce_master (none after the last).

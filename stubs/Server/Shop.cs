@@ -14,7 +14,7 @@ public sealed class CoinRecord
 
 public sealed partial class GameServer
 {
-    // A sale of t_items or t_package for its coins: cnt times the sale's cnt of its item.
+    // A sale of t_items or t_package for its coins: cnt times the sale's cnt of its item; with the user's coins and HP.
     private object BuySale(string table, Dictionary<string, string> form)
     {
         UserState user = User(form);
@@ -24,7 +24,7 @@ public sealed partial class GameServer
         Spend(user, cnt * int.Parse(sale["coin"]));
         user.Items.TryGetValue(sale["item_id"], out have);
         user.Items[sale["item_id"]] = have + cnt * int.Parse(sale["cnt"]);
-        return new { coin = user.Coin.ToString(), free_coin = user.FreeCoin.ToString(), item_id = sale["item_id"], cnt = user.Items[sale["item_id"]] };
+        return new Dictionary<string, object>(HpState(user)) { { "item_id", sale["item_id"] }, { "cnt", user.Items[sale["item_id"]] } };
     }
 
     // The coins of the pack (t_coins), for a receipt the store has paid and no one has credited yet; others are refused.
