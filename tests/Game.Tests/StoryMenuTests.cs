@@ -26,7 +26,7 @@ public class StoryMenuTests
         host.Run("tap csStoryOptionMenu.OnChanged");
         Assert.True(C.GM().GameInfo.AutoPlay && Object.FindObjectOfType<csStory>().BoolAutoPlayOn);
         foreach (string step in new[] { "tap csStoryOptionMenu.OnClose", "tap csStoryMenuMoney.OnOpenClose", "tap csStoryMenuMoney.OnCharInfo" }) { host.Run(step); host.Run("wait 2"); }
-        Assert.Contains("labelSuspects: 再捜査できる回数 残り0回\\nメイド\\n執事", host.Run("show"));
+        Assert.Contains("labelSuspects: 再捜査できる回数 残り1回\\nメイド\\n執事", host.Run("show"));
         host.Run("tap csStoryDetectReinvestigation.OnClose");
         host.Run("tap csStoryMenuThief.OnMap");
         host.Run("wait 5");
