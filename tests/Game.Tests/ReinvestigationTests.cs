@@ -53,11 +53,12 @@ public class ReinvestigationTests
         host = Page(30, 0, 0, out user);
         Assert.Contains(csGameManager.GetString("RT000024").Replace("\n", "\\n"), Run(host, "tap csStoryResultDetectReinvestigationItem.OnTouchItem"));
         Assert.Contains("labelSceneSubTitle: 住人たちの証言", Run(host, "tap csPopup.OnYes"));
-        Assert.Equal((0, 0, 20, 4), (user.Items["20001"], user.ReinvestigationLimits["01_01_02"], user.FreeCoin, C.GM().GameInfo.StatusInfo.HP));
+        Assert.Equal((0, 0, 20), (user.Items["20001"], user.ReinvestigationLimits["01_01_02"], user.FreeCoin));
         host.Stop();
 
         host = Page(30, 0, 0, out user);
         Assert.Contains("lbMessage: " + csGameManager.GetString("SH000019"), Run(host, "tap csStoryResultDetectReinvestigation.OnBtnAdd", "tap csPopup.OnYes"));
+        Assert.Equal(5, C.GM().GameInfo.StatusInfo.HP);
         Assert.Contains("labelRupe: 再捜査できる回数 残り1回", Run(host, "tap csPopup.OnOk", "tap csStoryResultDetectReinvestigation.OnBtnAdd", "tap csPopup.OnYes"));
         host.Stop();
 
