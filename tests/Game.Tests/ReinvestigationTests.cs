@@ -79,7 +79,7 @@ public class ReinvestigationTests
         host.Stop();
     }
 
-    // The last scene played to its end: points, level, the stage's reward of a loupe (its offer tracked with _99_END), home.
+    // The last scene played to its end: points, level, the next stage unlocked, the stage's reward of a loupe (its offer tracked with _99_END), home.
     [Fact]
     public void TheStageClearedShowsItsPointsAndRewardThenGoesHome()
     {
@@ -89,6 +89,7 @@ public class ReinvestigationTests
         Assert.Contains("labelAddPoint: 獲得ポイント +10", screen);
         Assert.Contains("labelLevel: Lv.2", screen);
         Assert.Contains("labelGetItemName: ルーペ : 0 -> 1", screen);
+        Assert.Equal((true, false), (GameObject.Find("unlockObj") != null, GameObject.Find("noUnlock") != null));
         UserState user = host.Server.GetUser(C.GM().GameInfo.UserInfo.UserID);
         Assert.Equal((1, "PP_OPEN_01_01_02_99_END_2"), (user.Items["20001"], user.TrackingTags[^1]));
         Assert.StartsWith("scene: StoryMap", Run(host, "tap csRecommandCoinDetectPopup.OnBuyCoin", "tap csRecommandCoinDetectPopup.OnClose", "tap csStoryResultDetectPerfect.OnMoveHome"));
