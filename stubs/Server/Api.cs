@@ -90,6 +90,9 @@ public sealed partial class GameServer
             { "/apiReinvestigation/getReinvestigationInfo", GetReinvestigationInfo },
             { "/apiLiar/getLiarSelection", GetLiarSelection },
             { "/apiLiar/endLiarSelection", EndLiarSelection },
+            { "/apiReinvestigation/endReinvestigation", EndReinvestigation },
+            { "/apiReinvestigation/endReinvestigationStage", f => MoveToScene(User(f), f["sce_master_id"]) },
+            { "/apiShop/useARItem", UseARItem },
         };
     }
 
