@@ -106,6 +106,9 @@ public static class Scenes
             .GetField("_keyCoinId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csRecommandCoinMoneyOnlyButton>(), "popup_money_coin");
         Player.PrefabBuilders["Prefabs/Common/WebInquiry"] = WebInquiry;
         Player.PrefabTable["Project/Detect/Prefabs/Common/CharacterProfileDetailPopup"] = typeof(csCharacterProfilePopup);
+        // The pickers' wraps are endless pickers (the UIWrapContent beside csPickerItem): the coin picker's and the age picker's two.
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/SelectCoinPopup"] = root => Pickers(root, "_wrap");
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/SelectAgePopup"] = root => Pickers(root, "_wrap01", "_wrap02");
         // The age picker's year and month items.
         Player.PrefabTable["Project/Detect/Prefabs/Common/PickerItemYear"] = Player.PrefabTable["Project/Detect/Prefabs/Common/PickerItemMonth"] = typeof(csPickerItem);
         // The Detect-2 promotion: its two buttons, with the app and without.
@@ -128,6 +131,11 @@ public static class Scenes
         Field(page, "_labelContent", content.label = Child(content.gameObject, "labelContent", typeof(UILabel)).GetComponent<UILabel>());
         Field(page, "_inputContent", content);
         Field(Child(content.gameObject, "contentWidget", typeof(csWebInquiryContentWidget)).GetComponent<csWebInquiryContentWidget>(), "_label", content.label);
+    }
+
+    private static void Pickers(GameObject root, params string[] wraps)
+    {
+        foreach (string wrap in wraps) Field(root.GetComponent<csPopupComponentBase>(), wrap, Child(root, wrap.Substring(1), typeof(csEndlessPicker)).GetComponent<csEndlessPicker>());
     }
 
     // A popup: a panel with a title and a message label, and OK / Yes / No buttons that Init shows as needed.
