@@ -102,7 +102,7 @@ public sealed class GameHost
     }
 
     // What the screen shows: the scene, every active label with text (but those of a panel faded out), the buttons that
-    // take a touch, the open pages and popups, the page of the web view when it is shown.
+    // take a touch, the open pages and popups, the page dots, the page of the web view when it is shown.
     public string Show()
     {
         StringBuilder sb = new StringBuilder();
@@ -119,6 +119,8 @@ public sealed class GameHost
             else if (mb is csFullSCComponentBase) sb.Append("page ").Append(mb.GetType().Name).Append(' ').Append(PathOf(mb.transform)).Append('\n');
         foreach (Transform t in Object.FindObjectsOfType<Transform>().Where(t => t.name == "TouchEffect(Clone)"))
             sb.Append("effect ").Append(PathOf(t)).Append(" at ").Append(t.localPosition.x).Append(',').Append(t.localPosition.y).Append('\n');
+        foreach (Transform t in Object.FindObjectsOfType<Transform>().Where(t => t.name == "dot(Clone)"))
+            sb.Append("dot ").Append(PathOf(t)).Append(" scale ").Append(t.localScale.x).Append('\n');
         if (WebMediator.isShowWebview())
             sb.Append("webview ").Append(typeof(WebMediator).GetField("lastRequestedUrl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(WebMediator.instance)).Append('\n');
         return sb.ToString();

@@ -88,6 +88,17 @@ public static class Scenes
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
         // The stage-clear page's unlocked stage files: left, center, right, and the two of a pair.
         Player.ArrayLengths["csStoryResultDetectPerfect._texOpenFiles"] = 5;
+        // The reinvestigation page: its cards in a grid centred in a scroll view.
+        Player.PrefabTable["Project/Detect/Prefabs/StoryResult/DetectReinvestigationItem"] = typeof(csStoryResultDetectReinvestigationItem);
+        Player.PrefabBuilders["Project/Detect/Prefabs/StoryResult/StoryResultDetectReinvestigation"] = root =>
+        {
+            csStoryResultDetectReinvestigation page = root.GetComponent<csStoryResultDetectReinvestigation>();
+            GameObject grid = Child(Child(root, "scrollView", typeof(UIScrollView)), "grid", typeof(UIGrid));
+            Field(page, "_scrollView", grid.transform.parent.GetComponent<UIScrollView>());
+            Field(page, "_grid", grid.GetComponent<UIGrid>());
+            Field(page, "_centerOnChild", grid.AddComponent<UICenterOnChild>());
+            PageDots(root, grid);
+        };
         // The character profiles: a panel, three file items.
         Player.PrefabBuilders["Project/Detect/Prefabs/StoryMap/StoryMapDetectProfile"] = root => root.AddComponent<UIPanel>();
         Player.ArrayLengths["csStoryMapDetectProfile._profileItems"] = 3;
@@ -131,6 +142,15 @@ public static class Scenes
         Field(page, "_labelContent", content.label = Child(content.gameObject, "labelContent", typeof(UILabel)).GetComponent<UILabel>());
         Field(page, "_inputContent", content);
         Field(Child(content.gameObject, "contentWidget", typeof(csWebInquiryContentWidget)).GetComponent<csWebInquiryContentWidget>(), "_label", content.label);
+    }
+
+    // The page dots (csGridPageController) of a grid centred on one child: a dot per child, the centred one larger.
+    private static void PageDots(GameObject root, GameObject grid)
+    {
+        Component dots = Child(root, "pageDots", typeof(csGridPageController)).GetComponent<csGridPageController>();
+        Field(dots, "_grid", grid.GetComponent<UIGrid>());
+        Field(dots, "_center", grid.GetComponent<UICenterOnChild>());
+        Field(dots, "_temp", Child(dots.gameObject, "dot", typeof(UISprite)));
     }
 
     private static void Pickers(GameObject root, params string[] wraps)
