@@ -46,4 +46,31 @@ public class WidgetTests
         Assert.DoesNotContain("effect", host.Run("show"));
         host.Stop();
     }
+
+    // The age popup's year and month wraps are endless pickers that number their items.
+    [Fact]
+    public void TheAgePickersAreEndlessPickers()
+    {
+        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
+        foreach (string step in new[] { "tap csAgeVerificationPopup.createFromFrefab", "wait 1", "tap csAgeVerificationPopup.OnSelectYear", "wait 1" }) host.Run(step);
+        Assert.Equal(2, Object.FindObjectsOfType<csEndlessPicker>().Length);
+        Assert.Contains("wrap02/PickerItemMonth(Clone)/label: 6月", host.Run("show"));
+        host.Stop();
+    }
+
+    // The reinvestigation page's dots: none before a card is centred (Prev at the first card does nothing), one per card, the centred one larger.
+    [Fact]
+    public void TheReinvestigationCardsHavePageDots()
+    {
+        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
+        csStoryResultSwapData data = new csStoryResultSwapData(csGameManager.SceneState.NONE, 0, 0, csStoryResult.StoryResultType.DetectReinvestigation);
+        data.DetectData.setReinvestigationStageId("01_01_02");
+        csAssistFunc.LoadTargetProjectPrefab<csStoryResultBase>(C.MAINROOT(), "StoryResult", "StoryResultDetectReinvestigation").Init(data);
+        foreach (string step in new[] { "wait 1", "tap csStoryResultDetectReinvestigation.OnBtnPrev", "wait 0.1" }) host.Run(step);
+        Assert.DoesNotContain("dot ", host.Run("show"));
+        foreach (string step in new[] { "tap csStoryResultDetectReinvestigation.OnBtnNext", "wait 0.1", "tap csStoryResultDetectReinvestigation.OnBtnPrev", "wait 0.1" }) host.Run(step);
+        Assert.Equal(new[] { "1.2", "1" }, host.Run("show").Split('\n').Where(l => l.StartsWith("dot ")).Select(l => l.Substring(l.LastIndexOf(' ') + 1)));
+        Assert.Empty(Player.Exceptions);
+        host.Stop();
+    }
 }
