@@ -23,20 +23,21 @@ public sealed partial class GameServer
     }
 
     // The stage is cleared (once): its points, the next stage of t_sce_stage unlocked, the next scene the user's; the liar is found
-    // unless the stage's accusation was wrong (the client sends nothing of its doubts or choices).
+    // unless the stage's accusation was wrong (the client sends nothing of its doubts or choices): then the stage is failed, not
+    // cleared, and the user stays in it.
     private object EndStage(Dictionary<string, string> form)
     {
         UserState user = User(form);
         string id = form["sce_master_id"], stage = id.Substring(0, 8);
+        bool right, failed = user.Accusations.TryGetValue(stage, out right) && !right, done = failed || user.ClearedStages.Contains(stage);
         List<Dictionary<string, string>> stages = Table("t_sce_stage");
-        var unlocked = user.ClearedStages.Contains(stage) ? new List<Dictionary<string, string>>()
+        var unlocked = done ? new List<Dictionary<string, string>>()
             : stages.SkipWhile(r => r["sce_stage_id"] != stage).Skip(1).Take(1).ToList();
-        Dictionary<string, object> reward = user.ClearedStages.Contains(stage) ? new Dictionary<string, object>() : StageReward(user, stage);
-        if (!user.ClearedStages.Contains(stage)) user.ClearedStages.Add(stage);
-        user.SceMasterId = NextScene(id) ?? user.SceMasterId;
+        Dictionary<string, object> reward = done ? new Dictionary<string, object>() : StageReward(user, stage);
+        if (!done) user.ClearedStages.Add(stage);
+        if (!failed) user.SceMasterId = NextScene(id) ?? user.SceMasterId;
         Dictionary<string, object> reply = Points(user, HpState(user));
-        bool right;
-        reply["liar_result"] = user.Accusations.TryGetValue(stage, out right) && !right ? "N" : "Y";
+        reply["liar_result"] = failed ? "N" : "Y";
         reply["retry_to_liar"] = "N";
         reply["consumed_return_hp"] = Get(Stage(id), "consumed_hp");
         reply["liberation_stage_cnt"] = unlocked.Count;

@@ -51,7 +51,7 @@ public class LiarsTests
     }
 
     // A statement's hint is its own; a tap on a statement not selected selects it, a second one accuses: the solution
-    // plays, and the stage's end is perfect for the liar's lie, failed for another statement.
+    // plays, and the stage's end is perfect for the liar's lie, failed (not cleared) for another statement.
     [Fact]
     public void AccusingAStatementPlaysTheSolutionAndDecidesTheStageResult()
     {
@@ -74,6 +74,7 @@ public class LiarsTests
             host.Run("wait 3");
             Assert.Equal(speech == "1" ? csStoryResult.StoryResultType.DetectPerfect : csStoryResult.StoryResultType.DetectFail,
                 ((csStoryResultSwapData)csGameManager.getInstance.SwapData).ResultType);
+            Assert.Equal(speech == "1", User(host).ClearedStages.Contains("01_01_02"));
             Assert.Empty(Player.Exceptions);
             host.Stop();
         }
