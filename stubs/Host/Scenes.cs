@@ -86,6 +86,15 @@ public static class Scenes
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePopup"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/MoveDevicePage"] = MoveDevice;
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RegistNamePopup"] = RegistNamePopup;
+        // The tutorial: a panel over the screen with the story's drawing; its button tells the tutorial its event.
+        Player.PrefabBuilders["Project/Detect/Prefabs/Tutorial/Tutorial"] = root =>
+        {
+            root.AddComponent<UIPanel>();
+            Player.Wire(root);
+            Draw(root);
+            Field(root.GetComponentInChildren<csStoryBtnImg>(), "_noticeTarget", root);
+            Field(root.GetComponentInChildren<csStoryBtnImg>(), "_messageUpdateToStory", "OnBtnEvent");
+        };
         // The stage-clear page's unlocked stage files: left, center, right, and the two of a pair.
         Player.ArrayLengths["csStoryResultDetectPerfect._texOpenFiles"] = 5;
         // The character profiles: a panel, three file items.
@@ -266,7 +275,19 @@ public static class Scenes
         Drop(controller.GetComponent<csStory>(), "_moneyReload");
         Drop(controller.GetComponent<csStory>(), "_reloadStory");
         Drop(controller.GetComponent<csStory>(), "_optionMenu");
-        csStoryMessageFrame frame = controller.GetComponentInChildren<csStoryMessageFrame>();
+        Draw(root);
+        UISprite[] sioris = (UISprite[])Field(page.GetComponentInChildren<csStorySioriMenu>(), "_spriteSioriMenus");
+        for (int i = 0; i < sioris.Length; i++) sioris[i].gameObject.AddComponent<UIButton>().name = new[] { "Gold", "Silver", "Paper", "Shop" }[i];
+        // Each choice button is the label of its text, hidden until a choice row shows it.
+        foreach (UIButton button in (UIButton[])Field(controller.GetComponentInChildren<csSelectObj>(), "_btnSelects"))
+            Hidden(button.gameObject).AddComponent<UILabel>();
+    }
+
+    // The story's drawing (csStoryDraw) under root: the balloon's labels inside the part that follows the speaker, each with
+    // its typewriter, the first one sized by the balloon; SpriteStudio sprites drawn through UIUnityRenderer.
+    private static void Draw(GameObject root)
+    {
+        csStoryMessageFrame frame = root.GetComponentInChildren<csStoryMessageFrame>();
         Component follow = (Component)Field(frame, "_follow");
         foreach (string n in new[] { "", "01", "02", "Horizon" })
         {
@@ -279,11 +300,6 @@ public static class Scenes
         Drop(fixer, "_label");
         Field(fixer, "_label", Field(frame, "_labelMessage"));
         foreach (SsSprite ss in root.GetComponentsInChildren<SsSprite>(true)) ss.gameObject.AddComponent<UIUnityRenderer>();
-        UISprite[] sioris = (UISprite[])Field(page.GetComponentInChildren<csStorySioriMenu>(), "_spriteSioriMenus");
-        for (int i = 0; i < sioris.Length; i++) sioris[i].gameObject.AddComponent<UIButton>().name = new[] { "Gold", "Silver", "Paper", "Shop" }[i];
-        // Each choice button is the label of its text, hidden until a choice row shows it.
-        foreach (UIButton button in (UIButton[])Field(controller.GetComponentInChildren<csSelectObj>(), "_btnSelects"))
-            Hidden(button.gameObject).AddComponent<UILabel>();
     }
 
     // A serialized field of a game component: read (value null) or set.

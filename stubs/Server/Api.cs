@@ -59,6 +59,7 @@ public sealed partial class GameServer
             { PushAddUser, PushAddUserToken },
             { "/apiPayment/coinBeforeRecord", f => null },
             { "/apiMy/endTutorial", EndTutorial },
+            { "/apiTutorial/clearActionEachTutorialStep", ClearTutorialStep },
             { "/apiMy/getUserState", GetUserState },
             { "/apiNotice/getNotice", f => { var notices = Rows("notices.xml"); return new { notice_list_cnt = notices.Count, notice_list = notices }; } },
             { "/apiMy/registMoveDevice", f => { UserState u = User(f); u.AuthCode = f["auth_code"]; u.AuthPass = f["auth_pass"]; return null; } },

@@ -12,7 +12,6 @@ public class csStoryDraw : MonoBehaviour {
 	private const float kEYE_DELAY = 1f;
 	private const float kMOUTH_SPEED = 1f;
 
-	[SerializeField] private csStory _story = null;
 	[SerializeField] private csTalkChar[] _talkChars = null;		// IMG_1..IMG_7
 	[SerializeField] private csTalkChar _heroine = null;
 	[SerializeField] private csStoryBGImg[] _bgs = null;
@@ -25,17 +24,26 @@ public class csStoryDraw : MonoBehaviour {
 	[SerializeField] private csStoryBlurManager _blurMgr = null;
 
 	private csStoryDataManager _dataManager = null;
+	private csStory.RowData _row = null;							// 描く行 (ストーリーかチュートリアルの)
+	private TypeEffect.FinishTypeEffect _evFinishTypeEffect = null;
 	private List<csStoryViewObjBase> _views = new List<csStoryViewObjBase>();	// 奥から手前へ
 	private Dictionary<string, Vector2> _positions = new Dictionary<string, Vector2>();
 	private float _camDelay = 0f;
 
 	public csStoryBlurManager BlurMgr { get { return _blurMgr; } }
 	public csTalkChar[] TalkChars { get { return _talkChars; } }
-	public csStory.RowData StoryRow { get { return _story.Row; } }
+	public csStory.RowData StoryRow { get { return _row; } }
 
 	public void Init(csStoryDataManager dataManager) {
+		csStory story = GetComponentInParent<csStory>();
+		Init(dataManager, story.Row, story.finishTypeEffect);
+	}
+
+	public void Init(csStoryDataManager dataManager, csStory.RowData row, TypeEffect.FinishTypeEffect evFinishTypeEffect) {
 		_dataManager = dataManager;
-		_messageFrame.setEvent(_story.finishTypeEffect, evSetAnimationFrame);
+		_row = row;
+		_evFinishTypeEffect = evFinishTypeEffect;
+		_messageFrame.setEvent(_evFinishTypeEffect, evSetAnimationFrame);
 		addViews(_bgs, "BG_");
 		addViews(_efBgs, "EF_BG_");
 		addViews(_talkChars, "IMG_");
@@ -56,7 +64,7 @@ public class csStoryDraw : MonoBehaviour {
 	}
 
 	private void OnDestroy() {
-		_messageFrame.unsetEvent(_story.finishTypeEffect, evSetAnimationFrame);
+		_messageFrame.unsetEvent(_evFinishTypeEffect, evSetAnimationFrame);
 	}
 
 	public csTalkChar GetCurrentTalkChar() {
