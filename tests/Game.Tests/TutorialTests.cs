@@ -35,6 +35,7 @@ public class TutorialTests
         host.Run("tap csRegistNamePopup.showPopup RegistName false");
         host.Run("wait 4");
         Assert.Equal("ここでは、物語の中で呼ばれるあなたの名前を登録します。", Balloon(host));
+        Assert.Equal("chara01_01", Object.FindObjectOfType<csTutorial>().GetComponentInChildren<csTalkChar>().TexRear.mainTexture.name);
         host.Run("click Tutorial(Clone)");
         host.Run("wait 4");
         host.Run("click Tutorial(Clone)");
