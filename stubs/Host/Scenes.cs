@@ -251,6 +251,25 @@ public static class Scenes
         Player.Wire(root);
     }
 
+    // The story's drawing (csStoryDraw) under root: the balloon's labels inside the part that follows the speaker, each with
+    // its typewriter, the first one sized by the balloon; SpriteStudio sprites drawn through UIUnityRenderer.
+    private static void Draw(GameObject root)
+    {
+        csStoryMessageFrame frame = root.GetComponentInChildren<csStoryMessageFrame>();
+        Component follow = (Component)Field(frame, "_follow");
+        foreach (string n in new[] { "", "01", "02", "Horizon" })
+        {
+            Component label = (Component)Field(frame, n == "Horizon" ? "_labelHorizonMessage" : "_labelMessage" + n);
+            label.transform.SetParent(follow.transform, false);
+            Drop(frame, "_typeEffect" + n);
+            Field(frame, "_typeEffect" + n, label.gameObject.AddComponent<TypeEffect>());
+        }
+        Component fixer = (Component)Field(frame, "_spriteFixer");
+        Drop(fixer, "_label");
+        Field(fixer, "_label", Field(frame, "_labelMessage"));
+        foreach (SsSprite ss in root.GetComponentsInChildren<SsSprite>(true)) ss.gameObject.AddComponent<UIUnityRenderer>();
+    }
+
     // The Story scene: the story under the NGUI root, its page the header (which knows the story) with its auto-play
     // button, the BGM manager beside it; the balloon's labels inside the part that follows the speaker, each with its
     // typewriter, the first one sized by the balloon; SpriteStudio sprites drawn through UIUnityRenderer. It holds no
@@ -281,25 +300,6 @@ public static class Scenes
         // Each choice button is the label of its text, hidden until a choice row shows it.
         foreach (UIButton button in (UIButton[])Field(controller.GetComponentInChildren<csSelectObj>(), "_btnSelects"))
             Hidden(button.gameObject).AddComponent<UILabel>();
-    }
-
-    // The story's drawing (csStoryDraw) under root: the balloon's labels inside the part that follows the speaker, each with
-    // its typewriter, the first one sized by the balloon; SpriteStudio sprites drawn through UIUnityRenderer.
-    private static void Draw(GameObject root)
-    {
-        csStoryMessageFrame frame = root.GetComponentInChildren<csStoryMessageFrame>();
-        Component follow = (Component)Field(frame, "_follow");
-        foreach (string n in new[] { "", "01", "02", "Horizon" })
-        {
-            Component label = (Component)Field(frame, n == "Horizon" ? "_labelHorizonMessage" : "_labelMessage" + n);
-            label.transform.SetParent(follow.transform, false);
-            Drop(frame, "_typeEffect" + n);
-            Field(frame, "_typeEffect" + n, label.gameObject.AddComponent<TypeEffect>());
-        }
-        Component fixer = (Component)Field(frame, "_spriteFixer");
-        Drop(fixer, "_label");
-        Field(fixer, "_label", Field(frame, "_labelMessage"));
-        foreach (SsSprite ss in root.GetComponentsInChildren<SsSprite>(true)) ss.gameObject.AddComponent<UIUnityRenderer>();
     }
 
     // A serialized field of a game component: read (value null) or set.
