@@ -94,6 +94,15 @@ public static class Scenes
             Player.Wire(root);
             foreach (csStoryResultSpeechesSubListItem item in root.GetComponentsInChildren<csStoryResultSpeechesSubListItem>(true)) item.gameObject.AddComponent<ButtonCall>().Method = "OnSelectSpeech";
         };
+        // The tutorial: a panel over the screen with the story's drawing; its button tells the tutorial its event.
+        Player.PrefabBuilders["Project/Detect/Prefabs/Tutorial/Tutorial"] = root =>
+        {
+            root.AddComponent<UIPanel>();
+            Player.Wire(root);
+            Draw(root);
+            Field(root.GetComponentInChildren<csStoryBtnImg>(), "_noticeTarget", root);
+            Field(root.GetComponentInChildren<csStoryBtnImg>(), "_messageUpdateToStory", "OnBtnEvent");
+        };
         // The stage-clear page's unlocked stage files: left, center, right, and the two of a pair.
         Player.ArrayLengths["csStoryResultDetectPerfect._texOpenFiles"] = 5;
         // The reinvestigation page: its cards in a grid centred in a scroll view.
@@ -282,6 +291,25 @@ public static class Scenes
         Player.Wire(root);
     }
 
+    // The story's drawing (csStoryDraw) under root: the balloon's labels inside the part that follows the speaker, each with
+    // its typewriter, the first one sized by the balloon; SpriteStudio sprites drawn through UIUnityRenderer.
+    private static void Draw(GameObject root)
+    {
+        csStoryMessageFrame frame = root.GetComponentInChildren<csStoryMessageFrame>();
+        Component follow = (Component)Field(frame, "_follow");
+        foreach (string n in new[] { "", "01", "02", "Horizon" })
+        {
+            Component label = (Component)Field(frame, n == "Horizon" ? "_labelHorizonMessage" : "_labelMessage" + n);
+            label.transform.SetParent(follow.transform, false);
+            Drop(frame, "_typeEffect" + n);
+            Field(frame, "_typeEffect" + n, label.gameObject.AddComponent<TypeEffect>());
+        }
+        Component fixer = (Component)Field(frame, "_spriteFixer");
+        Drop(fixer, "_label");
+        Field(fixer, "_label", Field(frame, "_labelMessage"));
+        foreach (SsSprite ss in root.GetComponentsInChildren<SsSprite>(true)) ss.gameObject.AddComponent<UIUnityRenderer>();
+    }
+
     // The Story scene: the story under the NGUI root, its page the header (which knows the story) with its auto-play
     // button, the BGM manager beside it; the balloon's labels inside the part that follows the speaker, each with its
     // typewriter, the first one sized by the balloon; SpriteStudio sprites drawn through UIUnityRenderer. It holds no
@@ -306,19 +334,7 @@ public static class Scenes
         Drop(controller.GetComponent<csStory>(), "_moneyReload");
         Drop(controller.GetComponent<csStory>(), "_reloadStory");
         Drop(controller.GetComponent<csStory>(), "_optionMenu");
-        csStoryMessageFrame frame = controller.GetComponentInChildren<csStoryMessageFrame>();
-        Component follow = (Component)Field(frame, "_follow");
-        foreach (string n in new[] { "", "01", "02", "Horizon" })
-        {
-            Component label = (Component)Field(frame, n == "Horizon" ? "_labelHorizonMessage" : "_labelMessage" + n);
-            label.transform.SetParent(follow.transform, false);
-            Drop(frame, "_typeEffect" + n);
-            Field(frame, "_typeEffect" + n, label.gameObject.AddComponent<TypeEffect>());
-        }
-        Component fixer = (Component)Field(frame, "_spriteFixer");
-        Drop(fixer, "_label");
-        Field(fixer, "_label", Field(frame, "_labelMessage"));
-        foreach (SsSprite ss in root.GetComponentsInChildren<SsSprite>(true)) ss.gameObject.AddComponent<UIUnityRenderer>();
+        Draw(root);
         UISprite[] sioris = (UISprite[])Field(page.GetComponentInChildren<csStorySioriMenu>(), "_spriteSioriMenus");
         for (int i = 0; i < sioris.Length; i++) sioris[i].gameObject.AddComponent<UIButton>().name = new[] { "Gold", "Silver", "Paper", "Shop" }[i];
         // Each choice button is the label of its text, hidden until a choice row shows it.
