@@ -30,9 +30,4 @@ public class csSharePopup : csPopupComponentBase
 		}
 		OnBack();
 	}
-
-	public void OnClose()
-	{
-		OnBack();
-	}
 }
