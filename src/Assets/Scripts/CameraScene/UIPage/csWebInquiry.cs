@@ -39,9 +39,9 @@ public class csWebInquiry : csFullSCComponentBase
 	private bool isFirst = true;
 
 
-	public static csWebInquiry createInstanceFromPrefab() {
+	public static csWebView createInstanceFromPrefab() {
 		GameObject obj = csAssistFunc.LoadResObj(C.MAINROOT(), "Prefabs/Common/WebInquiry");
-		return obj.GetComponent<csWebInquiry>();
+		return obj.GetComponent<csWebView>();
 	}
 
 
