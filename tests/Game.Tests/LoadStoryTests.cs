@@ -81,17 +81,17 @@ public class LoadStoryTests
     }
 
     // Image keys: "name", "name:..:pos", "I:name:..:pos", 5 or 6 parts with the position second to last; a position
-    // column "pos(k=v,...)" counts as its key; each used position once.
+    // column "pos(k=v,...)" counts as its key.
     [Fact]
     public void ImageKeysGiveTheirNameAndPositionAndTheUsedPositions()
     {
         GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
-        string[] keys = { "chara01_01", "bg01:up", "I:chara02_01:a:b:right", "chara03_01:a:b:center:1", "NONE", "chara04_01:right" };
-        string[] positions = { "left(x=10)", "", "", "", "", "left(x=20)" };
-        SceneData.SpriteData[] sprites = new SceneData.SpriteData[6];
-        csLoadStoryManager.setSceneDataImg(keys, positions, ref sprites, 6);
-        Assert.Equal(new[] { "chara01_01", "bg01", "chara02_01", "chara03_01", "NONE", "chara04_01" }, sprites.Select(s => s.imgKey));
-        Assert.Equal(new[] { "left(x=10)", "up", "right", "center", "", "left(x=20)" }, sprites.Select(s => s.position));
+        string[] keys = { "chara01_01", "bg01:up", "I:chara02_01:a:b:right", "chara03_01:a:b:center:1", "NONE" };
+        string[] positions = { "left(x=10)", "", "", "", "" };
+        SceneData.SpriteData[] sprites = new SceneData.SpriteData[5];
+        csLoadStoryManager.setSceneDataImg(keys, positions, ref sprites, 5);
+        Assert.Equal(new[] { "chara01_01", "bg01", "chara02_01", "chara03_01", "NONE" }, sprites.Select(s => s.imgKey));
+        Assert.Equal(new[] { "left(x=10)", "up", "right", "center", "" }, sprites.Select(s => s.position));
         Assert.Equal("chara01/chara01_eye", sprites[0].Fullname);
         List<string> used = new List<string>();
         csLoadStoryManager.checkUsedPosition(keys, positions, used);

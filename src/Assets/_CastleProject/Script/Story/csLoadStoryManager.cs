@@ -683,7 +683,7 @@ public class csLoadStoryManager : MonoBehaviour
 					}
 				}
 
-				if (s != null && !listPos.Contains(s))
+				if (s != null && !listPos.Contains(objKey))
 				{
 					listPos.Add(s);
 				}
@@ -723,7 +723,7 @@ public class csLoadStoryManager : MonoBehaviour
 					}
 				}
 				
-				if (s != null && !listPos.Contains(s))
+				if (s != null && !listPos.Contains(imgNames[i]))
 				{
 					listPos.Add(s);
 				}
