@@ -11,8 +11,7 @@ public class csStaffRollPage : MonoBehaviour
 
 	public static csStaffRollPage showStaffRoll()
 	{
-		GameObject prefab = Resources.Load("Project/Detect/Prefabs/Story/StaffRollPage") as GameObject;
-		return NGUITools.AddChild(C.MAINROOT(), prefab).GetComponent<csStaffRollPage>();
+		return csAssistFunc.LoadTargetProjectPrefab<csStaffRollPage>(C.MAINROOT(), "Story", "StaffRollPage");
 	}
 
 	private IEnumerator Start()
