@@ -130,10 +130,8 @@ public static class Scenes
         Player.PrefabTable["Prefabs/StoryMap/LinePrefab"] = typeof(UISprite);
         Player.ArrayLengths["csStoryHPLabelCount._widgets"] = 2;
         Player.ArrayLengths["csStoryHpSprites._spritesHp"] = 5;
-        // The recommend-coin offers: the Detect popup (its message label types the text), the Money popup and its buttons.
+        // The recommend-coin offers: the Detect popup, the Money popup and its buttons.
         Player.PrefabTable["Project/Detect/Prefabs/Common/RecommandCoinPopup"] = typeof(csRecommandCoinDetectPopup);
-        Player.PrefabBuilders["Project/Detect/Prefabs/Common/RecommandCoinPopup"] = root => typeof(csRecommandCoinDetectPopup)
-            .GetField("_typeEffect", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csRecommandCoinDetectPopup>(), Child(root, "typeEffect", typeof(UILabel)).AddComponent<TypeEffect>());
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/RecommandCoinMoneyOnlyButton"] = root => typeof(csRecommandCoinMoneyOnlyButton)
             .GetField("_keyCoinId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csRecommandCoinMoneyOnlyButton>(), "popup_money_coin");
         Player.PrefabBuilders["Prefabs/Common/WebInquiry"] = WebInquiry;
