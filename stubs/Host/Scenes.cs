@@ -132,8 +132,7 @@ public static class Scenes
         Player.ArrayLengths["csStoryHpSprites._spritesHp"] = 5;
         // The recommend-coin offers: the Detect popup, the Money popup and its buttons.
         Player.PrefabTable["Project/Detect/Prefabs/Common/RecommandCoinPopup"] = typeof(csRecommandCoinDetectPopup);
-        Player.PrefabBuilders["Project/Detect/Prefabs/Common/RecommandCoinMoneyOnlyButton"] = root => typeof(csRecommandCoinMoneyOnlyButton)
-            .GetField("_keyCoinId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csRecommandCoinMoneyOnlyButton>(), "popup_money_coin");
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/RecommandCoinMoneyOnlyButton"] = root => Field(root.GetComponent<csRecommandCoinMoneyOnlyButton>(), "_keyCoinId", "popup_money_coin");
         Player.PrefabBuilders["Prefabs/Common/WebInquiry"] = WebInquiry;
         Player.PrefabTable["Project/Detect/Prefabs/Common/CharacterProfileDetailPopup"] = typeof(csCharacterProfilePopup);
         // The pickers' wraps are endless pickers (the UIWrapContent beside csPickerItem): the coin picker's and the age picker's two.
