@@ -121,10 +121,11 @@ public static class Scenes
         Player.ArrayLengths["csStoryMapDetectProfile._profileItems"] = 3;
         Player.PrefabTable["Project/Detect/Prefabs/StoryMap/StorySubListItem"] = typeof(csStoryMapThiefSubListItem);
         Player.PrefabTable["Project/Detect/Prefabs/StoryMap/MapAdvicePage"] = typeof(csStoryMapMoneyAdvice);
-        Player.PrefabBuilders["Project/Detect/Prefabs/StoryMap/MapAdvicePage"] = MapAdvicePage;
-        // The money result's ending animation, drawn through a UIUnityRenderer as on the map's advice page; the thief result's side-story items.
-        Player.PrefabBuilders["Project/Detect/Prefabs/StoryResult/StoryResultMoneyPage"] = root =>
-            Field(root.GetComponent<csStoryResultMoneyPage>(), "_spriteAniEnding", Child(root, "spriteAniEnding", typeof(UIUnityRenderer)).AddComponent<SsSprite>());
+        // The money advice page's and the money result's ending animation, drawn in NGUI's order by a UIUnityRenderer on the same
+        // object; the thief result's side-story items.
+        foreach (string money in new[] { "StoryMap/MapAdvicePage", "StoryResult/StoryResultMoneyPage" })
+            Player.PrefabBuilders["Project/Detect/Prefabs/" + money] = root =>
+                Field(root.GetComponent<MonoBehaviour>(), "_spriteAniEnding", Child(root, "spriteAniEnding", typeof(UIUnityRenderer)).AddComponent<SsSprite>());
         Player.PrefabTable["Project/Detect/Prefabs/StoryResult/ResultSubStoryItem"] = typeof(csStoryResultPageSubListItem);
         // The field map's line is a sprite; the HP header has its two count modes (gauge, label) and five HP marks.
         Player.PrefabTable["Prefabs/StoryMap/LinePrefab"] = typeof(UISprite);
@@ -214,13 +215,6 @@ public static class Scenes
         popup.inputFirstName.label = popup.lbFirstName.GetComponent<UILabel>();
         popup.inputLastName.label = popup.lbLastName.GetComponent<UILabel>();
         popup.lbAlert = Child(root, "lbAlert", typeof(UILabel));
-    }
-
-    // The money advice page: its SpriteStudio animation is drawn in NGUI's order by a UIUnityRenderer on the same object.
-    private static void MapAdvicePage(GameObject root)
-    {
-        GameObject sprite = Child(root, "spriteAniEnding", typeof(UIUnityRenderer));
-        typeof(csStoryMapMoneyAdvice).GetField("_spriteAniEnding", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csStoryMapMoneyAdvice>(), sprite.AddComponent<SsSprite>());
     }
 
     private static GameObject Hidden(GameObject go)
