@@ -66,7 +66,6 @@ public static class Scenes
         // The bookmark fly-out's four buttons (named in the Story scene) and targets; the bookmark list's three rows.
         Player.ArrayLengths["csStorySioriMenu._spriteSioriMenus"] = 4;
         Player.ArrayLengths["csStorySioriMenu._objTargets"] = 4;
-        Player.PrefabTable["Prefabs/Story/StorySioriList"] = typeof(csStorySioriList);
         Player.ArrayLengths["csStorySioriList._labelSioris"] = 3;
         foreach (string doubt in new[] { "DoubtTrue", "DoubtNeutral", "DoubtFalse" })
             Player.PrefabTable["Prefabs/Story/Animation/Dammy/" + doubt] = typeof(csDoubtAnimation);
