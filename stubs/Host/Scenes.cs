@@ -10,7 +10,8 @@ public static class Scenes
     // --scene NAME: the boot scene then does not move on to the Opening.
     public static string StartScene;
 
-    // scene name -> { controller, page, other parts of the scene } (null: the scene has none).
+    // scene name -> { controller, page, other parts of the scene } (null: the scene has none); the boot, Login and story
+    // scenes have builders of their own.
     private static readonly Dictionary<string, Type[]> Table = new Dictionary<string, Type[]>
     {
         { "Opening", new[] { typeof(csOpening), null } },
@@ -20,7 +21,6 @@ public static class Scenes
         { "ResourcesDownload", new[] { typeof(csResourcesDownload), typeof(csResourcesDownloadPage) } },
         { "LoadStory", new[] { typeof(csLoadStory), typeof(csLoadStoryPage) } },
         { "ReadyStory", new[] { typeof(csReadyStory), null } },
-        { "Story", new[] { typeof(csStory), typeof(csStoryUserStatusView) } },
         { "StoryResult", new[] { typeof(csStoryResult), null } },
         { "StoryMap", new[] { typeof(csStoryMap), typeof(csStoryMapFieldGenerator), typeof(csStoryHPLabelCount), typeof(csGemLabelCount), typeof(csKitaPointLabelCount), typeof(csLevelLabelCount), typeof(csStoryHpSprites) } },
         { "Help", new[] { typeof(csHelp), null } },
@@ -32,8 +32,6 @@ public static class Scenes
         { "testSS", new Type[] { null, null } },
         { "testDoubtAnimation", new[] { null, typeof(csTestDoubtAnimation) } },
         { "testAnimation", new Type[] { null, null } },
-        { "testStoryBlur", new[] { typeof(csStory), typeof(csStoryUserStatusView) } },
-        { "testStoryBlur2", new[] { typeof(csStory), typeof(csStoryUserStatusView) } },
         { "testStoryPosTestMove", new Type[] { null, null } },
         { "testDataUpdate", new[] { null, typeof(csTestDataUpdate) } },
         { "MockToppage", new[] { null, typeof(csTopDetectTopPage) } },
