@@ -42,10 +42,10 @@ public static class Scenes
     {
         Player.SceneBuilder = Build;
         // A popup's root carries the panel that sets its depth.
+        Player.PrefabRootBuilder = go => { if (go.GetComponent<csPopupComponentBase>() != null) go.AddComponent<UIPanel>(); };
         // The story menus' story is set by the header, the settings menu's by the money menu.
         Player.Unwired.Add("csStoryMenuBase._story");
         Player.Unwired.Add("csStoryMenuMoney._story");
-        Player.PrefabRootBuilder = go => { if (go.GetComponent<csPopupComponentBase>() != null) go.AddComponent<UIPanel>(); };
         Player.PrefabTable["Project/Detect/Prefabs/Common/LoadingMessage"] = typeof(UILabel);
         Player.PrefabTable["Project/Detect/Prefabs/Common/BottomMessage"] = typeof(csBottomMessagePop);
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/BottomMessage"] = go => go.AddComponent<UIPanel>();
