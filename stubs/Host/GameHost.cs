@@ -134,7 +134,7 @@ public sealed class GameHost
     }
 
     // Calls the handler that a prefab's button is wired to, on the newest active component of that type ("" is an empty
-    // argument, or no callback; null a null one).
+    // argument, null a null one, e.g. no callback).
     private string Tap(string arg)
     {
         string[] words = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -159,7 +159,6 @@ public sealed class GameHost
         object[] values = new object[args.Length];
         for (int i = 0; i < args.Length; i++)
             values[i] = ps[i].ParameterType.IsEnum ? Enum.Parse(ps[i].ParameterType, args[i])
-                : args[i] == "" && typeof(Delegate).IsAssignableFrom(ps[i].ParameterType) ? null
                 : Convert.ChangeType(args[i], ps[i].ParameterType, CultureInfo.InvariantCulture);
         method.Invoke(target, values);
         return "";
