@@ -10,7 +10,8 @@ public static class Scenes
     // --scene NAME: the boot scene then does not move on to the Opening.
     public static string StartScene;
 
-    // scene name -> { controller, page, other parts of the scene } (null: the scene has none).
+    // scene name -> { controller, page, other parts of the scene } (null: the scene has none); the boot, Login and story
+    // scenes have builders of their own.
     private static readonly Dictionary<string, Type[]> Table = new Dictionary<string, Type[]>
     {
         { "Opening", new[] { typeof(csOpening), null } },
@@ -20,7 +21,6 @@ public static class Scenes
         { "ResourcesDownload", new[] { typeof(csResourcesDownload), typeof(csResourcesDownloadPage) } },
         { "LoadStory", new[] { typeof(csLoadStory), typeof(csLoadStoryPage) } },
         { "ReadyStory", new[] { typeof(csReadyStory), null } },
-        { "Story", new[] { typeof(csStory), typeof(csStoryUserStatusView) } },
         { "StoryResult", new[] { typeof(csStoryResult), null } },
         { "StoryMap", new[] { typeof(csStoryMap), typeof(csStoryMapFieldGenerator), typeof(csStoryHPLabelCount), typeof(csGemLabelCount), typeof(csKitaPointLabelCount), typeof(csLevelLabelCount), typeof(csStoryHpSprites) } },
         { "Help", new[] { typeof(csHelp), null } },
@@ -32,8 +32,6 @@ public static class Scenes
         { "testSS", new Type[] { null, null } },
         { "testDoubtAnimation", new[] { null, typeof(csTestDoubtAnimation) } },
         { "testAnimation", new Type[] { null, null } },
-        { "testStoryBlur", new[] { typeof(csStory), typeof(csStoryUserStatusView) } },
-        { "testStoryBlur2", new[] { typeof(csStory), typeof(csStoryUserStatusView) } },
         { "testStoryPosTestMove", new Type[] { null, null } },
         { "testDataUpdate", new[] { null, typeof(csTestDataUpdate) } },
         { "MockToppage", new[] { null, typeof(csTopDetectTopPage) } },
@@ -44,10 +42,10 @@ public static class Scenes
     {
         Player.SceneBuilder = Build;
         // A popup's root carries the panel that sets its depth.
+        Player.PrefabRootBuilder = go => { if (go.GetComponent<csPopupComponentBase>() != null) go.AddComponent<UIPanel>(); };
         // The story menus' story is set by the header, the settings menu's by the money menu.
         Player.Unwired.Add("csStoryMenuBase._story");
         Player.Unwired.Add("csStoryMenuMoney._story");
-        Player.PrefabRootBuilder = go => { if (go.GetComponent<csPopupComponentBase>() != null) go.AddComponent<UIPanel>(); };
         Player.PrefabTable["Project/Detect/Prefabs/Common/LoadingMessage"] = typeof(UILabel);
         Player.PrefabTable["Project/Detect/Prefabs/Common/BottomMessage"] = typeof(csBottomMessagePop);
         Player.PrefabBuilders["Project/Detect/Prefabs/Common/BottomMessage"] = go => go.AddComponent<UIPanel>();
@@ -66,7 +64,6 @@ public static class Scenes
         // The bookmark fly-out's four buttons (named in the Story scene) and targets; the bookmark list's three rows.
         Player.ArrayLengths["csStorySioriMenu._spriteSioriMenus"] = 4;
         Player.ArrayLengths["csStorySioriMenu._objTargets"] = 4;
-        Player.PrefabTable["Prefabs/Story/StorySioriList"] = typeof(csStorySioriList);
         Player.ArrayLengths["csStorySioriList._labelSioris"] = 3;
         foreach (string doubt in new[] { "DoubtTrue", "DoubtNeutral", "DoubtFalse" })
             Player.PrefabTable["Prefabs/Story/Animation/Dammy/" + doubt] = typeof(csDoubtAnimation);
@@ -121,21 +118,19 @@ public static class Scenes
         Player.ArrayLengths["csStoryMapDetectProfile._profileItems"] = 3;
         Player.PrefabTable["Project/Detect/Prefabs/StoryMap/StorySubListItem"] = typeof(csStoryMapThiefSubListItem);
         Player.PrefabTable["Project/Detect/Prefabs/StoryMap/MapAdvicePage"] = typeof(csStoryMapMoneyAdvice);
-        Player.PrefabBuilders["Project/Detect/Prefabs/StoryMap/MapAdvicePage"] = MapAdvicePage;
-        // The money result's ending animation, drawn through a UIUnityRenderer as on the map's advice page; the thief result's side-story items.
-        Player.PrefabBuilders["Project/Detect/Prefabs/StoryResult/StoryResultMoneyPage"] = root =>
-            Field(root.GetComponent<csStoryResultMoneyPage>(), "_spriteAniEnding", Child(root, "spriteAniEnding", typeof(UIUnityRenderer)).AddComponent<SsSprite>());
+        // The money advice page's and the money result's ending animation, drawn in NGUI's order by a UIUnityRenderer on the same
+        // object; the thief result's side-story items.
+        foreach (string money in new[] { "StoryMap/MapAdvicePage", "StoryResult/StoryResultMoneyPage" })
+            Player.PrefabBuilders["Project/Detect/Prefabs/" + money] = root =>
+                Field(root.GetComponent<MonoBehaviour>(), "_spriteAniEnding", Child(root, "spriteAniEnding", typeof(UIUnityRenderer)).AddComponent<SsSprite>());
         Player.PrefabTable["Project/Detect/Prefabs/StoryResult/ResultSubStoryItem"] = typeof(csStoryResultPageSubListItem);
         // The field map's line is a sprite; the HP header has its two count modes (gauge, label) and five HP marks.
         Player.PrefabTable["Prefabs/StoryMap/LinePrefab"] = typeof(UISprite);
         Player.ArrayLengths["csStoryHPLabelCount._widgets"] = 2;
         Player.ArrayLengths["csStoryHpSprites._spritesHp"] = 5;
-        // The recommend-coin offers: the Detect popup (its message label types the text), the Money popup and its buttons.
+        // The recommend-coin offers: the Detect popup, the Money popup and its buttons.
         Player.PrefabTable["Project/Detect/Prefabs/Common/RecommandCoinPopup"] = typeof(csRecommandCoinDetectPopup);
-        Player.PrefabBuilders["Project/Detect/Prefabs/Common/RecommandCoinPopup"] = root => typeof(csRecommandCoinDetectPopup)
-            .GetField("_typeEffect", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csRecommandCoinDetectPopup>(), Child(root, "typeEffect", typeof(UILabel)).AddComponent<TypeEffect>());
-        Player.PrefabBuilders["Project/Detect/Prefabs/Common/RecommandCoinMoneyOnlyButton"] = root => typeof(csRecommandCoinMoneyOnlyButton)
-            .GetField("_keyCoinId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csRecommandCoinMoneyOnlyButton>(), "popup_money_coin");
+        Player.PrefabBuilders["Project/Detect/Prefabs/Common/RecommandCoinMoneyOnlyButton"] = root => Field(root.GetComponent<csRecommandCoinMoneyOnlyButton>(), "_keyCoinId", "popup_money_coin");
         Player.PrefabBuilders["Prefabs/Common/WebInquiry"] = WebInquiry;
         Player.PrefabTable["Project/Detect/Prefabs/Common/CharacterProfileDetailPopup"] = typeof(csCharacterProfilePopup);
         // The pickers' wraps are endless pickers (the UIWrapContent beside csPickerItem): the coin picker's and the age picker's two.
@@ -217,13 +212,6 @@ public static class Scenes
         popup.inputFirstName.label = popup.lbFirstName.GetComponent<UILabel>();
         popup.inputLastName.label = popup.lbLastName.GetComponent<UILabel>();
         popup.lbAlert = Child(root, "lbAlert", typeof(UILabel));
-    }
-
-    // The money advice page: its SpriteStudio animation is drawn in NGUI's order by a UIUnityRenderer on the same object.
-    private static void MapAdvicePage(GameObject root)
-    {
-        GameObject sprite = Child(root, "spriteAniEnding", typeof(UIUnityRenderer));
-        typeof(csStoryMapMoneyAdvice).GetField("_spriteAniEnding", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<csStoryMapMoneyAdvice>(), sprite.AddComponent<SsSprite>());
     }
 
     private static GameObject Hidden(GameObject go)
