@@ -4,14 +4,6 @@ using Xunit;
 
 public class MoveDeviceTests
 {
-    private static GameHost Start(string data)
-    {
-        GameHost host = new GameHost(data, false);
-        host.Boot(null);
-        host.Run("wait 10");
-        return host;
-    }
-
     private static string Run(GameHost host, params string[] lines)
     {
         foreach (string line in lines) host.Run(line);
@@ -21,16 +13,15 @@ public class MoveDeviceTests
     [Fact]
     public void DeviceTransferKeepsTheUser()
     {
-        string a = Path.Combine(Path.GetTempPath(), "movetest-" + Path.GetRandomFileName());
-        string b = Path.Combine(Path.GetTempPath(), "movetest-" + Path.GetRandomFileName());
-        GameHost host = Start(a);
+        string a = LoginTests.NewDataFolder(), b = LoginTests.NewDataFolder();
+        GameHost host = LoginTests.Start(a);
         Run(host, "tap csMoveDevicePage.showPopup \"\"", "wait 1", "input inputAuthPass ab12", "tap csMoveDevicePage.OnOk", "wait 1");
         string userId = csGameManager.getInstance.GameInfo.UserInfo.UserID;
         host.Stop();
 
         Directory.CreateDirectory(b);
         File.Copy(Path.Combine(a, "server.json"), Path.Combine(b, "server.json"));
-        host = Start(b);
+        host = LoginTests.Start(b);
         Assert.NotEqual(userId, csGameManager.getInstance.GameInfo.UserInfo.UserID);
         string screen = Run(host, "tap csTopDetectTopPage.OnMoveDevice", "wait 1", "input inputAuthCode " + userId, "input inputAuthPass ab12", "tap csMoveDevicePopup.OnOk", "wait 1");
         Assert.Contains(csGameManager.GetString("CM000097").Replace("\n", "\\n"), screen);
@@ -38,7 +29,7 @@ public class MoveDeviceTests
         Assert.Equal(userId, csGameManager.getInstance.GameInfo.UserInfo.UserID);
         Assert.Empty(Player.Exceptions);
         host.Stop();
-        host = Start(b);
+        host = LoginTests.Start(b);
         Assert.Equal(userId, csGameManager.getInstance.GameInfo.UserInfo.UserID);
         host.Stop();
     }
@@ -46,7 +37,7 @@ public class MoveDeviceTests
     [Fact]
     public void TheMoveDeviceInputsAreCheckedInOrderThenByTheServer()
     {
-        GameHost host = Start(null);
+        GameHost host = LoginTests.Start(null);
         Run(host, "tap csTopDetectTopPage.OnMoveDevice", "wait 1");
         string alert = "label MainRoot/MoveDevicePopup(Clone)/lbAlert: ";
         Assert.Contains(alert + csGameManager.GetString("CM000092"), Run(host, "tap csMoveDevicePopup.OnOk"));

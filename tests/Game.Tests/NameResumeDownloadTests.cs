@@ -5,14 +5,11 @@ using Xunit;
 
 public class NameResumeDownloadTests
 {
-    private static GameHost Start(out string serverJson, string scene = null)
+    private static GameHost Start(out string serverJson)
     {
-        string data = Path.Combine(Path.GetTempPath(), "nametest-" + Path.GetRandomFileName());
+        string data = LoginTests.NewDataFolder();
         serverJson = Path.Combine(data, "server.json");
-        GameHost host = new GameHost(data, false);
-        host.Boot(scene);
-        host.Run("wait 8");
-        return host;
+        return LoginTests.Start(data);
     }
 
     [Fact]
@@ -70,7 +67,9 @@ public class NameResumeDownloadTests
     [Fact]
     public void TheDownloadSceneOnItsOwnDownloadsAndMovesToTheLoginScene()
     {
-        GameHost host = Start(out _, "ResourcesDownload");
+        GameHost host = new GameHost(null, false);
+        host.Boot("ResourcesDownload");
+        host.Run("wait 8");
         Assert.Contains("buttonTapToStart", host.Run("show"));
         Assert.Empty(Player.Exceptions);
         host.Stop();

@@ -4,18 +4,10 @@ using Xunit;
 
 public class TopPageTests
 {
-    private static GameHost Start(string data)
-    {
-        GameHost host = new GameHost(data, false);
-        host.Boot(null);
-        host.Run("wait 10");
-        return host;
-    }
-
     [Fact]
     public void TheTopPageShowsTheBannerDownloadedFromItsPath()
     {
-        GameHost host = Start(null);
+        GameHost host = LoginTests.Start(null);
         Texture texture = Object.FindObjectOfType<csBannerImage>().GetComponent<UITexture>().mainTexture;
         Assert.Equal("banner_01.png", texture.name);
         Assert.Equal(640, texture.width);
@@ -26,8 +18,8 @@ public class TopPageTests
     [Fact]
     public void ThePushTokenAndTheTrackingTagReachTheServerAndAnEmptyTokenIsRefused()
     {
-        string data = Path.Combine(Path.GetTempPath(), "toppagetest-" + Path.GetRandomFileName());
-        GameHost host = Start(data);
+        string data = LoginTests.NewDataFolder();
+        GameHost host = LoginTests.Start(data);
         host.Run("tap csGameManager._callbackPushAddUser TOKEN1");
         host.Run("tap csGameManager._callbackPushAddUser \"\"");
         host.Run("tap csGameManager.sendMyAnalyticsLog PP_OPEN_1");
