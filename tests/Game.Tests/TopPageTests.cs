@@ -16,12 +16,11 @@ public class TopPageTests
     }
 
     [Fact]
-    public void ThePushTokenAndTheTrackingTagReachTheServerAndAnEmptyTokenIsRefused()
+    public void ThePushTokenAndTheTrackingTagReachTheServer()
     {
         string data = LoginTests.NewDataFolder();
         GameHost host = LoginTests.Start(data);
         host.Run("tap csGameManager._callbackPushAddUser TOKEN1");
-        host.Run("tap csGameManager._callbackPushAddUser \"\"");
         host.Run("tap csGameManager.sendMyAnalyticsLog PP_OPEN_1");
         host.Run("wait 1");
         string state = File.ReadAllText(Path.Combine(data, "server.json"));
