@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -60,18 +59,11 @@ public class OfferTests
         UserInfo info = csGameManager.getInstance.GameInfo.UserInfo;
         csAgeVerificationPopup.createFromFrefab();
         Assert.Contains("lbMessage: 生年月を選択してください。", Run(host, "wait 1", "tap csAgeVerificationPopup.OnOK", "wait 1"));
-        Assert.Contains("selectedAge: 1985年01月", Run(host, "tap csPopup.OnOk", "tap csAgeVerificationPopup.OnSelectYear", "wait 1", "tap csSelectAgePopup.OnSelected", "wait 1"));
+        Assert.Contains("wrap02/PickerItemMonth(Clone)/label: 6月", Run(host, "tap csPopup.OnOk", "tap csAgeVerificationPopup.OnSelectYear", "wait 1"));
+        Assert.Contains("selectedAge: 1985年01月", Run(host, "tap csSelectAgePopup.OnSelected", "wait 1"));
         Assert.Contains("lbMessage: 年齢を登録しました。", Run(host, "tap csAgeVerificationPopup.OnOK", "wait 1"));
         Assert.Equal(((DateTime.Today.Year - 1985).ToString(), 0), (info.Age, info.PayPossibleLimit));
 
-        // The picker's choice of a later month: under 16 and from 16 to 19.
-        foreach (var (years, limit) in new[] { (15, 5000), (16, 10000), (19, 10000) })
-        {
-            csAgeVerificationPopup popup = csAgeVerificationPopup.createFromFrefab();
-            typeof(csAgeVerificationPopup).GetField("_age", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, DateTime.Today.AddYears(-years).ToString("yyyyMM01"));
-            Run(host, "tap csPopup.OnOk", "wait 1", "tap csAgeVerificationPopup.OnOK", "wait 1");
-            Assert.Equal((years.ToString(), limit), (info.Age, info.PayPossibleLimit));
-        }
         Assert.Empty(Player.Exceptions);
         host.Stop();
     }

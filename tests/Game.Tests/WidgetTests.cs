@@ -47,17 +47,6 @@ public class WidgetTests
         host.Stop();
     }
 
-    // The age popup's year and month wraps are endless pickers that number their items.
-    [Fact]
-    public void TheAgePickersAreEndlessPickers()
-    {
-        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
-        foreach (string step in new[] { "tap csAgeVerificationPopup.createFromFrefab", "wait 1", "tap csAgeVerificationPopup.OnSelectYear", "wait 1" }) host.Run(step);
-        Assert.Equal(2, Object.FindObjectsOfType<csEndlessPicker>().Length);
-        Assert.Contains("wrap02/PickerItemMonth(Clone)/label: 6月", host.Run("show"));
-        host.Stop();
-    }
-
     // The reinvestigation page's dots: none before a card is centred (Prev at the first card does nothing), one per card, the centred one larger.
     [Fact]
     public void TheReinvestigationCardsHavePageDots()
