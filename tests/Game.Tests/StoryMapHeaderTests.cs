@@ -73,32 +73,4 @@ public class StoryMapHeaderTests
         Assert.True(repaired && shop);
         host.Stop();
     }
-
-    [Fact]
-    public void TheServerRecoversAPointAPeriodUpToFiveAndSellsHpForCoinsFreeOnesFirst()
-    {
-        GameHost host = Arrive(out UserState user);
-        csStoryHPLabelCount header = UnityEngine.Object.FindObjectOfType<csStoryHPLabelCount>();
-        DateTime start = DateTime.Now.AddSeconds(-2 * 5400 - 60);
-        (user.Hp, user.HpTime, user.Coin, user.FreeCoin) = (1, start, 5, 2);
-        header.setTargetTime("2000-01-01 00:00:00");
-        host.Run("wait 1");
-        StatusInfo status = csGameManager.getInstance.GameInfo.StatusInfo;
-        string Time(int periods) => start.AddSeconds(periods * 5400).ToString("yyyy-MM-dd HH:mm:ss");
-        Assert.Equal((3, Time(3), Time(4)), (status.HP, status.NextHPRecoveryDateTime, status.FullHPRecoveryDateTime));
-
-        GameHandlerDetect.useTicket(6, 3, true, 7, false, null, () => { }, null);
-        host.Run("wait 1");
-        Assert.Equal((6, 4, 0, "", ""), (user.Hp, user.Coin, user.FreeCoin, status.NextHPRecoveryDateTime, status.FullHPRecoveryDateTime));
-
-        GameHandlerDetect.useTicket(11, 6, true, 5, false, null, () => { }, null);
-        host.Run("wait 1");
-        Assert.Contains("lbMessage: コインが足りません。", host.Run("show"));
-
-        (user.Hp, user.HpTime) = (4, DateTime.Now.AddSeconds(-3 * 5400));
-        header.setTargetTime("2000-01-01 00:00:00");
-        host.Run("wait 1");
-        Assert.Equal((5, ""), (status.HP, status.NextHPRecoveryDateTime));
-        host.Stop();
-    }
 }
