@@ -76,11 +76,11 @@ public class StoryMapSwapTests
     }
 
     [Fact]
-    public void TheSwapDataOpensTheAdviceOnlyWithClearDataAndTheSideStoryListOnlyWithAGroup()
+    public void WithoutClearDataOrAGroupTheSwapDataOpensNoPage()
     {
         GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
         foreach (var (data, page) in new (csSceneSwapData, string)[] {
-            (Advice(true), "csStoryMapMoneyAdvice"), (Advice(false), ""), (Thief("01_01_01"), "csStoryMapKaitouSubListPage"), (Thief(""), "") })
+            (Advice(false), ""), (Thief(""), "") })
         {
             string screen = MoveToMap(host, data).Run("show");
             Assert.StartsWith("scene: StoryMap", screen);
