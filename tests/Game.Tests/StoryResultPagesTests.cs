@@ -73,14 +73,14 @@ public class StoryResultPagesTests
         host.Stop();
     }
 
-    // The branches after the ending: Dobon first, then EM/AC to the map's advice, ED/XX home, NR (and anything else) the advice page.
+    // The branches after the ending: Dobon first, then EM/AC to the map's advice, ED/XX home (anything else: the test above).
     [Fact]
     public void TheMoneyEndingsBranchByEndTypeAndClearFlag()
     {
         GameHost host = InStory("01_01_01_01_01");
         foreach (var (flag, end, page) in new[] {
             ("EM", csStoryDatasMoney.EndType.Dobon, "Dobon"), ("EM", csStoryDatasMoney.EndType.GoodMain, "MapAdvice"), ("AC", csStoryDatasMoney.EndType.GoodMain, "MapAdvice"),
-            ("ED", csStoryDatasMoney.EndType.GoodMain, "Home"), ("XX", csStoryDatasMoney.EndType.GoodMain, "Home"), ("NR", csStoryDatasMoney.EndType.Bad, "Advice") })
+            ("ED", csStoryDatasMoney.EndType.GoodMain, "Home"), ("XX", csStoryDatasMoney.EndType.GoodMain, "Home") })
         {
             string screen = MoveTo(host, Money(flag, end, false), 3);
             Assert.Equal(page, screen.Contains("csStoryMapMoneyAdvice") ? "MapAdvice" : screen.StartsWith("scene: StoryMap") ? "Home"
