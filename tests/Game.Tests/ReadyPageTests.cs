@@ -1,5 +1,3 @@
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,8 +8,7 @@ public class ReadyPageTests
     // The user on the server stand-in (the state it keeps in server.json).
     private static UserState ServerUser(GameHost host)
     {
-        FieldInfo state = typeof(GameServer).GetField("_state", BindingFlags.Instance | BindingFlags.NonPublic);
-        return ((ServerState)state.GetValue(host.Server)).Users.Values.Single();
+        return host.Server.GetUser(GM.GameInfo.UserInfo.UserID);
     }
 
     [Fact]
