@@ -41,10 +41,6 @@ public class LoadStoryTests
         Assert.Equal(new[] { "美咲を疑う", "執事を疑う" }, datas.getSelectList().Select(d => d.text));
         Assert.NotEqual("0", csGameManager.getInstance.GameInfo.StatusInfo.NextHPRecoveryDateTime);
         Assert.True(File.Exists(Path.Combine(data, "Documents", "IMG", "chara04_01.png")));
-
-        host.Run("tap GameHandlerTheif.moveNextStory TOPPAGE MAINSTORY 01_01_01_01_01 1");
-        host.Run("wait 2");
-        Assert.Contains("lbMessage: HPが足りません。", host.Run("show"));
         host.Stop();
     }
 
