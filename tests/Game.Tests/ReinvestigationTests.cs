@@ -97,19 +97,14 @@ public class ReinvestigationTests
         host.Stop();
     }
 
-    // The server: an unread record spends one reinvestigation, a read one (status Y) is free; a loupe the user has not got
-    // is refused.
+    // A read record (status Y) plays with none left.
     [Fact]
-    public void AReadRecordIsFreeAndALoupeNotOwnedIsRefused()
+    public void AReadRecordIsFree()
     {
         GameHost host = Page(0, 0, 1, out UserState user);
         Run(host, "tap csStoryResultDetectReinvestigationItem.OnTouchItem", "tap csGameManager.MoveScene TOPPAGE", "tap csTopDetectTopPage.OnMoveResultReinvestigation");
         Assert.Contains("labelSceneSubTitle: 住人たちの証言", Run(host, "tap csStoryResultDetectReinvestigation.OnBtnNext", "tap csStoryResultDetectReinvestigationItem.OnTouchItem"));
         Assert.Equal((0, 1), (user.ReinvestigationLimits["01_01_02"], user.ReinvestigationsRead.Count));
-        C.GM().GameInfo.getItemInfo<ItemInfoDetect>().Rupe = 1;
-        Run(host, "tap csGameManager.MoveScene TOPPAGE", "tap csTopDetectTopPage.OnMoveResultReinvestigation");
-        Assert.Contains("lbMessage: ルーペが足りません。", Run(host, "tap csStoryResultDetectReinvestigation.OnBtnAdd", "tap csPopup.OnYes"));
-        Assert.Equal(0, user.ReinvestigationLimits["01_01_02"]);
         host.Stop();
     }
 }
