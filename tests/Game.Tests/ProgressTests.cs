@@ -7,12 +7,7 @@ public class ProgressTests
     // Scene 1 of the detective stage to its choice, the choice of the hall (row 9); gives the balloon's text.
     private static string ToTheHall(GameHost host)
     {
-        host.Run("tap csGameManager.SaveStorySettingData True False False");
-        host.Run("tap GameHandlerTheif.moveNextStory TOPPAGE MAINSTORY 01_01_02_01_01 1");
-        host.Run("wait 3");
-        foreach (string step in new[] { "", "", "", "", "tap csRegistNamePopup.OnOk", "", "", "click btnSelects1", "tap csSelectObj.OnSelect" })
-            Run(host, (step == "" ? "tap csStory.OnUpdateToStory" : step) + "\nwait 2");
-        return Text(host);
+        return StoryChoiceTests.Play(StoryChoiceTests.ToTheChoice(host), "click btnSelects1");
     }
 
     private static void Run(GameHost host, string lines)
@@ -20,7 +15,7 @@ public class ProgressTests
         foreach (string line in lines.Split('\n')) host.Run(line);
     }
 
-    private static string Text(GameHost host)
+    internal static string Text(GameHost host)
     {
         return host.Run("show").Split('\n').Where(l => l.Contains("follow/labelMessage")).Select(l => l.Substring(l.IndexOf("]") + 1)).FirstOrDefault();
     }

@@ -1,10 +1,9 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class StoryChoiceTests
 {
-    private static GameHost Scene(string sceMasterId, GameHost host = null)
+    internal static GameHost Scene(string sceMasterId, GameHost host = null)
     {
         host = host ?? LoginTests.Start(LoginTests.NewDataFolder());
         host.Run("tap csGameManager.SaveStorySettingData True False False");
@@ -15,7 +14,7 @@ public class StoryChoiceTests
 
     // Runs the steps (a tap on the story for "", a click on a choice button with its handler, else a command, each with a
     // wait) and gives the balloon's text.
-    private static string Play(GameHost host, params string[] steps)
+    internal static string Play(GameHost host, params string[] steps)
     {
         foreach (string step in steps)
         {
@@ -23,13 +22,13 @@ public class StoryChoiceTests
             if (step.StartsWith("click ")) host.Run("tap csSelectObj.OnSelect");
             host.Run("wait 3");
         }
-        return host.Run("show").Split('\n').Where(l => l.Contains("follow/labelMessage")).Select(l => l.Substring(l.IndexOf("]") + 1)).FirstOrDefault();
+        return ProgressTests.Text(host);
     }
 
     // Scene 1 to its choice, the RegistName popup on the way.
-    private static GameHost ToTheChoice()
+    internal static GameHost ToTheChoice(GameHost host = null)
     {
-        GameHost host = Scene("01_01_02_01_01");
+        host = Scene("01_01_02_01_01", host);
         Play(host, "", "", "", "");
         Assert.Equal("さて、どこから調べようか？", Play(host, "tap csRegistNamePopup.OnOk", "", ""));
         return host;

@@ -4,28 +4,20 @@ using Xunit;
 
 public class StoryMenuTests
 {
-    private static GameHost Story(params string[] steps)
-    {
-        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
-        host.Run("tap csGameManager.SaveStorySettingData True False False");
-        host.Run("tap GameHandlerTheif.moveNextStory TOPPAGE MAINSTORY 01_01_02_01_01 1");
-        foreach (string step in new[] { "wait 3" }.Concat(steps)) { host.Run(step); host.Run("wait 3"); }
-        return host;
-    }
-
     // Settings show the saved values and save a change into the story; character info shows the stage's suspects;
     // the thief menu's map leaves for home.
     [Fact]
     public void TheMenuEntriesOpenTheirPagesAndTheMapLeaves()
     {
-        GameHost host = Story("tap csStoryMenuMoney.OnOpenClose", "tap csStoryMenuMoney.OnSetting");
+        GameHost host = StoryChoiceTests.Scene("01_01_02_01_01");
+        StoryChoiceTests.Play(host, "tap csStoryMenuMoney.OnOpenClose", "tap csStoryMenuMoney.OnSetting");
         csStoryOptionMenu menu = Object.FindObjectOfType<csStoryOptionMenu>();
         UIToggle auto = menu.GetComponentsInChildren<UIToggle>().First(t => t.name == "toggleAuto");
         Assert.False(auto.value);
         host.Run("click toggleAuto");
         host.Run("tap csStoryOptionMenu.OnChanged");
         Assert.True(C.GM().GameInfo.AutoPlay && Object.FindObjectOfType<csStory>().BoolAutoPlayOn);
-        foreach (string step in new[] { "tap csStoryOptionMenu.OnClose", "tap csStoryMenuMoney.OnOpenClose", "tap csStoryMenuMoney.OnCharInfo" }) { host.Run(step); host.Run("wait 2"); }
+        StoryChoiceTests.Play(host, "tap csStoryOptionMenu.OnClose", "tap csStoryMenuMoney.OnOpenClose", "tap csStoryMenuMoney.OnCharInfo");
         Assert.Contains("labelSuspects: 再捜査できる回数 残り1回\\nメイド\\n執事", host.Run("show"));
         host.Run("tap csStoryDetectReinvestigation.OnClose");
         host.Run("tap csStoryMenuThief.OnMap");
@@ -39,9 +31,8 @@ public class StoryMenuTests
     [Fact]
     public void TheBacklogFollowsTheChoiceTaken()
     {
-        GameHost host = Story("tap csStory.OnUpdateToStory", "tap csStory.OnUpdateToStory", "tap csStory.OnUpdateToStory", "tap csStory.OnUpdateToStory",
-            "tap csRegistNamePopup.OnOk", "tap csStory.OnUpdateToStory", "tap csStory.OnUpdateToStory", "click btnSelects1", "tap csSelectObj.OnSelect",
-            "tap csStory.OnUpdateToStory", "tap csStoryMenuMoney.OnOpenClose", "tap csStoryMenuMoney.OnHistory");
+        GameHost host = StoryChoiceTests.ToTheChoice();
+        StoryChoiceTests.Play(host, "click btnSelects1", "", "tap csStoryMenuMoney.OnOpenClose", "tap csStoryMenuMoney.OnHistory");
         string history = host.Run("show").Split('\n').First(l => l.Contains("labelHistory"));
         Assert.Contains("> 廊下を調べる\\n\\n廊下の窓が開いている。", history);
         Assert.DoesNotContain("書斎の扉", history);
