@@ -7,13 +7,8 @@ public class LiarsTests
     // The detective stage's second scene played to its end, which goes to the liars (5 HP, 1 spent).
     private static GameHost ToLiars()
     {
-        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
-        foreach (string step in new[] { "tap csGameManager.SaveStorySettingData True False False", "tap GameHandlerTheif.moveNextStory TOPPAGE MAINSTORY 01_01_02_02_01 1",
-            "tap csStory.OnSwitchSkip", "tap csStory.OnUpdateToStory" })
-        {
-            host.Run(step);
-            host.Run("wait 3");
-        }
+        GameHost host = StoryChoiceTests.Scene("01_01_02_02_01");
+        StoryChoiceTests.Play(host, "tap csStory.OnSwitchSkip", "");
         return host;
     }
 

@@ -12,13 +12,8 @@ public class SceneEndTests
         UserState user = host.Server.GetUser(csGameManager.getInstance.GameInfo.UserInfo.UserID);
         user.Hp = hp;
         user.HpTime = DateTime.Now;
-        foreach (string step in new[] { "tap csGameManager.SaveStorySettingData True False False", "tap GameHandlerTheif.moveNextStory TOPPAGE MAINSTORY 01_01_02_01_01 1",
-            "tap csStory.OnSwitchSkip", "tap csRegistNamePopup.OnOk", "tap csStory.OnSwitchSkip", "click btnSelects0", "tap csSelectObj.OnSelect",
-            "tap csStory.OnSwitchSkip", "tap csStory.OnUpdateToStory", "tap csStory.OnUpdateToStory" })
-        {
-            host.Run(step);
-            host.Run("wait 3");
-        }
+        StoryChoiceTests.Play(StoryChoiceTests.Scene("01_01_02_01_01", host), "tap csStory.OnSwitchSkip", "tap csRegistNamePopup.OnOk", "tap csStory.OnSwitchSkip",
+            "click btnSelects0", "tap csStory.OnSwitchSkip", "", "");
         return host;
     }
 
