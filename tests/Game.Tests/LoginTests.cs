@@ -18,6 +18,12 @@ public class LoginTests
         return host;
     }
 
+    internal static string Run(GameHost host, params string[] lines)
+    {
+        foreach (string line in lines) host.Run(line);
+        return host.Run("show");
+    }
+
     [Fact]
     public void AFirstStartDownloadsLogsInAsANewUserAndASecondStartKeepsBoth()
     {
