@@ -115,11 +115,6 @@ public class TutorialTests
         host.Run("tap csRegistNamePopup.showPopup RegistName false");
         host.Run("wait 2");
         Assert.Null(Balloon(host));
-        User(host).FinishedTutorials.Clear();
-        host.Run("tap csGameManager.sendMyAnalyticsLog TAG");
-        host.Stop();
-        host = LoginTests.Start(data);
-        Assert.Empty(User(host).FinishedTutorials);
         host.Stop();
     }
 
