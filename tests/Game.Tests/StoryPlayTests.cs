@@ -20,14 +20,21 @@ public class StoryPlayTests
         return Said(host);
     }
 
-    [Fact]
-    public void TheFirstPlaysMoneyStoryPlaysRowByRowToItsQRow()
+    // A new user's first play (auto play off): its money story's first row.
+    internal static GameHost FirstStory()
     {
         GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
         host.Run("tap csGameManager.SaveStorySettingData True False False");
-        foreach (string step in new[] { "tap csTopProjectTopPage.OnTapToStart", "wait 2", "tap csLoginBonusPopup.OnBack", "wait 1", "tap csPopup.OnOk",
-            "wait 1", "tap csPopup.OnOk", "wait 1", "click toggleCheck", "tap csCheckTermPopup.OnToggleCheck", "tap csCheckTermPopup.OnOK", "wait 5" })
+        foreach (string step in new[] { "tap csTopProjectTopPage.OnTapToStart", "wait 2", "tap csLoginBonusPopup.OnBack", "wait 1", "tap csPopup.OnBack",
+            "wait 1", "click toggleCheck", "tap csCheckTermPopup.OnToggleCheck", "tap csCheckTermPopup.OnOK", "wait 5" })
             host.Run(step);
+        return host;
+    }
+
+    [Fact]
+    public void TheFirstPlaysMoneyStoryPlaysRowByRowToItsQRow()
+    {
+        GameHost host = FirstStory();
         Assert.Equal(": 月末。事務所の金庫が空になっていた。", Said(host));
         Assert.Equal("社長: 百万円が消えた！見つけてくれたら報酬は弾むぞ。", Next(host));
         Assert.Equal("あなた: 必ず見つけてみせます！", Next(host));

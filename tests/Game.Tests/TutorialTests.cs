@@ -60,11 +60,7 @@ public class TutorialTests
     [Fact]
     public void TheFirstStorysLastRowPlaysItsTutorialOverTheStoryAndTheClearShowsTheHpInTheHeader()
     {
-        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
-        host.Run("tap csGameManager.SaveStorySettingData True False False");
-        foreach (string step in new[] { "tap csTopProjectTopPage.OnTapToStart", "wait 2", "tap csLoginBonusPopup.OnBack", "wait 1", "tap csPopup.OnBack",
-            "wait 1", "click toggleCheck", "tap csCheckTermPopup.OnToggleCheck", "tap csCheckTermPopup.OnOK", "wait 5" })
-            host.Run(step);
+        GameHost host = StoryPlayTests.FirstStory();
         for (int i = 0; i < 3; i++) { host.Run("tap csStory.OnUpdateToStory"); host.Run("wait 3"); }
         Assert.Equal("最初の事件、おつかれさまでした。", Balloon(host));
         host.Run("tap csStory.OnUpdateToStory");
