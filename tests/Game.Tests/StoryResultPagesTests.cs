@@ -7,10 +7,8 @@ public class StoryResultPagesTests
 {
     static GameHost InStory(string sceMasterId)
     {
-        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
-        host.Run("tap csGameManager.SaveStorySettingData True False False");
-        host.Run("tap GameHandlerTheif.moveNextStory TOPPAGE MAINSTORY " + sceMasterId + " 1");
-        host.Run("wait 5");
+        GameHost host = StoryChoiceTests.Scene(sceMasterId);
+        host.Run("wait 2");
         return host;
     }
 
