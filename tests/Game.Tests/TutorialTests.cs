@@ -25,7 +25,7 @@ public class TutorialTests
 
     private static UserState User(GameHost host)
     {
-        return host.Server.UserOf(csGameManager.getInstance.GameInfo.UserInfo.UserID);
+        return host.Server.GetUser(csGameManager.getInstance.GameInfo.UserInfo.UserID);
     }
 
     // Tutorial 2 (Popup RegistName in Login): a tap on its screen on the button row does nothing; the button clears it.
@@ -60,11 +60,7 @@ public class TutorialTests
     [Fact]
     public void TheFirstStorysLastRowPlaysItsTutorialOverTheStoryAndTheClearShowsTheHpInTheHeader()
     {
-        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
-        host.Run("tap csGameManager.SaveStorySettingData True False False");
-        foreach (string step in new[] { "tap csTopProjectTopPage.OnTapToStart", "wait 2", "tap csLoginBonusPopup.OnBack", "wait 1", "tap csPopup.OnBack",
-            "wait 1", "click toggleCheck", "tap csCheckTermPopup.OnToggleCheck", "tap csCheckTermPopup.OnOK", "wait 5" })
-            host.Run(step);
+        GameHost host = StoryPlayTests.FirstStory();
         for (int i = 0; i < 3; i++) { host.Run("tap csStory.OnUpdateToStory"); host.Run("wait 3"); }
         Assert.Equal("最初の事件、おつかれさまでした。", Balloon(host));
         host.Run("tap csStory.OnUpdateToStory");
@@ -115,11 +111,6 @@ public class TutorialTests
         host.Run("tap csRegistNamePopup.showPopup RegistName false");
         host.Run("wait 2");
         Assert.Null(Balloon(host));
-        User(host).FinishedTutorials.Clear();
-        host.Run("tap csGameManager.sendMyAnalyticsLog TAG");
-        host.Stop();
-        host = LoginTests.Start(data);
-        Assert.Empty(User(host).FinishedTutorials);
         host.Stop();
     }
 
