@@ -237,8 +237,11 @@ public static class Scenes
             Player.Wire(controller);
         }
         Player.Wire(root);
-        // The depth test's doubt phase plays outside a story.
-        if (name == "testDepth2") Drop(UnityEngine.Object.FindObjectOfType<csStoryDoubtPhaseController>(), "_story");
+        // The depth test's doubt phase plays outside a story; its characters' SpriteStudio sprites are drawn through
+        // UIUnityRenderer, as the story's are.
+        if (name != "testDepth2") return true;
+        Drop(UnityEngine.Object.FindObjectOfType<csStoryDoubtPhaseController>(), "_story");
+        foreach (SsSprite ss in UnityEngine.Object.FindObjectsOfType<SsSprite>()) ss.gameObject.AddComponent<UIUnityRenderer>();
         return true;
     }
 

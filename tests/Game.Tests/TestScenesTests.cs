@@ -45,7 +45,7 @@ public class TestScenesTests
     public void Depth2DrawsAPortraitAndStartsTheDoubtPhase()
     {
         GameHost host = Scene("TEST_DEPTH2");
-        host.Run("tap csTestDepth2.OnGUI set1");
+        Assert.Equal("", host.Run("tap csTestDepth2.OnGUI set1"));
         csTalkChar talk = Get<csTalkChar[]>(Object.FindObjectOfType<csTestDepth2>(), "_talkChar")[0];
         Assert.Equal("barista_01_01", talk.TexRear.mainTexture.name);
         host.Run("tap csTestDepth2.OnGUI set3");
