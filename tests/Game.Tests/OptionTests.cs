@@ -68,7 +68,7 @@ public class OptionTests
         host.Run("tap csPopup.OnOk");
         host.Run("wait 1");
         Assert.DoesNotContain("WebInquiry", host.Run("show"));
-        var kept = host.Server.UserOf(csGameManager.getInstance.GameInfo.UserInfo.UserID).Inquiries.Single();
+        var kept = host.Server.GetUser(csGameManager.getInstance.GameInfo.UserInfo.UserID).Inquiries.Single();
         Assert.Equal(new[] { "taro@example.com", "etc", "遅いです" }, new[] { kept["email"], kept["category"], kept["content"] });
         host.Stop();
     }

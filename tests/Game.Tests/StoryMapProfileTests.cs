@@ -25,7 +25,7 @@ public class StoryMapProfileTests
         host.Run("wait 2");
         Assert.DoesNotContain("csStoryMapDetectProfile", host.Run("show"));
 
-        host.Server.UserOf(csGameManager.getInstance.GameInfo.UserInfo.UserID).ClearedStages.Add("01_01_01");
+        host.Server.GetUser(csGameManager.getInstance.GameInfo.UserInfo.UserID).ClearedStages.Add("01_01_01");
         Assert.Contains("profileItems1/labelTitle: 主人の秘密", ShowProfileOf2(host));
         Assert.Empty(Player.Exceptions);
         host.Stop();

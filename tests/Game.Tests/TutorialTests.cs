@@ -25,7 +25,7 @@ public class TutorialTests
 
     private static UserState User(GameHost host)
     {
-        return host.Server.UserOf(csGameManager.getInstance.GameInfo.UserInfo.UserID);
+        return host.Server.GetUser(csGameManager.getInstance.GameInfo.UserInfo.UserID);
     }
 
     // Tutorial 2 (Popup RegistName in Login): a tap on its screen on the button row does nothing; the button clears it.
