@@ -183,23 +183,15 @@ public sealed partial class GameServer
     {
         UserState user = User(form);
         Dictionary<string, object> bonus = LoginBonus(user);
-        Dictionary<string, string> scene = Table("t_sce_master").First(r => r["sce_master_id"] == user.SceMasterId);
-        Dictionary<string, string> stage = Table("t_sce_stage").FirstOrDefault(r => user.SceMasterId.StartsWith(r["sce_stage_id"])) ?? new Dictionary<string, string>();
-        Dictionary<string, string> route = Table("t_sce_route").FirstOrDefault(r => user.SceMasterId.StartsWith(r["sce_route_id"])) ?? new Dictionary<string, string>();
         List<string> unfinished = Table("t_tutorial_master").Select(r => r["tutorial_master_id"]).Where(id => !user.FinishedTutorials.Contains(id)).ToList();
-        return new Dictionary<string, object>
+        return Header(user.SceMasterId, new Dictionary<string, object>
         {
             { "user_id", user.UserId }, { "age", "" }, { "paypossible", 0 }, { "level", user.Level },
             { "unfinished_tutorial_cnt", unfinished.Count }, { "unfinished_tutorial", string.Join(":", unfinished) },
             { "regist_name", user.RegistName }, { "first_name", user.FirstName }, { "last_name", user.LastName },
-            { "sce_master_id", user.SceMasterId },
-            { "route_title", Get(route, "route_title") }, { "route_sub_title", Get(route, "route_sub_title") },
-            { "stage_title", Get(stage, "stage_title") }, { "stage_sub_title", Get(stage, "stage_sub_title") },
-            { "scene_title", scene["scene_title"] }, { "scene_sub_title", scene["scene_sub_title"] },
-            { "consumed_hp", Get(scene, "consumed_hp") }, { "scene_thumbnail", Get(scene, "thumbnail") },
-            { "scene_thumbnail_url", "" }, { "scene_thumbnail_ver", 0 },
+            { "scene_thumbnail", Get(Scene(user.SceMasterId), "thumbnail") }, { "scene_thumbnail_url", "" }, { "scene_thumbnail_ver", 0 },
             { "pt", 0 }, { "item_cnt", user.Items.Count }, { "items", user.Items.Select(kv => new { item_id = kv.Key, cnt = kv.Value }) },
-        }.Concat(bonus).Concat(HpState(user)).ToDictionary(kv => kv.Key, kv => kv.Value);
+        }).Concat(bonus).Concat(HpState(user)).ToDictionary(kv => kv.Key, kv => kv.Value);
     }
 
     // HP recovers one point per KeyItems detect_hp_period seconds from HpTime, up to MaxHp. The answer: coins, HP, the next

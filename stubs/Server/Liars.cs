@@ -38,10 +38,6 @@ public sealed partial class GameServer
         user.Accusations[stage] = right;
         user.SceMasterId = Table("t_sce_master").Select(r => r["sce_master_id"]).Last(s => s.StartsWith(stage));
         int pt = StagePoints * user.ClearedStages.Count;
-        return new Dictionary<string, object>
-        {
-            { "sce_master_id", user.SceMasterId }, { "stage_title", Get(Stage(stage), "stage_title") }, { "consumed_hp", Get(Scene(user.SceMasterId), "consumed_hp") },
-            { "liar_result", right ? "1" : "2" }, { "old_exp", pt }, { "exp", pt }, { "u_sce_status", "0" },
-        };
+        return Header(user.SceMasterId, new Dictionary<string, object> { { "liar_result", right ? "1" : "2" }, { "old_exp", pt }, { "exp", pt }, { "u_sce_status", "0" } });
     }
 }

@@ -67,14 +67,7 @@ public sealed partial class GameServer
     private Dictionary<string, object> Scenario(string id, string file, Dictionary<string, object> reply)
     {
         XElement root = ScenarioFile(file);
-        Dictionary<string, string> scene = Scene(id);
-        Dictionary<string, string> stage = Table("t_sce_stage").FirstOrDefault(r => id.StartsWith(r["sce_stage_id"])) ?? new Dictionary<string, string>();
-        Dictionary<string, string> route = Table("t_sce_route").FirstOrDefault(r => id.StartsWith(r["sce_route_id"])) ?? new Dictionary<string, string>();
-        reply["sce_master_id"] = id;
-        foreach (string c in "scene_title scene_sub_title scene_ed_flag stage_ed_flag route_ed_flag ed_type consumed_hp".Split(' ')) reply[c] = Get(scene, c);
-        foreach (string c in "stage_title stage_sub_title".Split(' ')) reply[c] = Get(stage, c);
-        foreach (string c in "route_title route_sub_title".Split(' ')) reply[c] = Get(route, c);
-        reply["first_bad_end"] = "0";
+        Header(id, reply)["first_bad_end"] = "0";
         foreach (XAttribute a in root == null ? new XAttribute[0] : root.Attributes()) reply[a.Name.LocalName] = a.Value;
         List<Dictionary<string, string>> rows = Items(root, "row").Select(r => RowColumns.ToDictionary(c => c, c => Get(r, c))).ToList();
         List<Dictionary<string, string>> suspects = Items(root, "suspect"), selects = Items(root, "select");
@@ -87,6 +80,18 @@ public sealed partial class GameServer
             { "scenario_cnt", rows.Count }, { "scenarios", rows }, { "pres_sce_img_cnt", images.Count }, { "pres_sce_img", images },
             { "next_sce_img_cnt", nextImages.Count }, { "next_sce_img", nextImages },
         }).ToDictionary(kv => kv.Key, kv => kv.Value);
+    }
+
+    // The header of scene id: its titles, end flags and HP (t_sce_master), its stage's and route's titles.
+    private Dictionary<string, object> Header(string id, Dictionary<string, object> reply)
+    {
+        Dictionary<string, string> scene = Scene(id), stage = Stage(id);
+        Dictionary<string, string> route = Table("t_sce_route").FirstOrDefault(r => id.StartsWith(r["sce_route_id"])) ?? new Dictionary<string, string>();
+        reply["sce_master_id"] = id;
+        foreach (string c in "scene_title scene_sub_title scene_ed_flag stage_ed_flag route_ed_flag ed_type consumed_hp".Split(' ')) reply[c] = Get(scene, c);
+        foreach (string c in "stage_title stage_sub_title".Split(' ')) reply[c] = Get(stage, c);
+        foreach (string c in "route_title route_sub_title".Split(' ')) reply[c] = Get(route, c);
+        return reply;
     }
 
     // Each file the rows' images name in t_imgs / t_bgs / t_efs / t_btns ("I:key:..." or "key:..."; "NONE" hides), once,
