@@ -186,12 +186,12 @@ public sealed partial class GameServer
         List<string> unfinished = Table("t_tutorial_master").Select(r => r["tutorial_master_id"]).Where(id => !user.FinishedTutorials.Contains(id)).ToList();
         return Header(user.SceMasterId, new Dictionary<string, object>
         {
-            { "user_id", user.UserId }, { "age", "" }, { "paypossible", 0 }, { "level", user.Level },
+            { "user_id", user.UserId }, { "age", "" }, { "paypossible", 0 },
             { "unfinished_tutorial_cnt", unfinished.Count }, { "unfinished_tutorial", string.Join(":", unfinished) },
             { "regist_name", user.RegistName }, { "first_name", user.FirstName }, { "last_name", user.LastName },
             { "scene_thumbnail", Get(Scene(user.SceMasterId), "thumbnail") }, { "scene_thumbnail_url", "" }, { "scene_thumbnail_ver", 0 },
-            { "pt", 0 }, { "item_cnt", user.Items.Count }, { "items", user.Items.Select(kv => new { item_id = kv.Key, cnt = kv.Value }) },
-        }).Concat(bonus).Concat(HpState(user)).ToDictionary(kv => kv.Key, kv => kv.Value);
+            { "item_cnt", user.Items.Count }, { "items", user.Items.Select(kv => new { item_id = kv.Key, cnt = kv.Value }) },
+        }).Concat(bonus).Concat(Points(user, HpState(user))).ToDictionary(kv => kv.Key, kv => kv.Value);
     }
 
     // HP recovers one point per KeyItems detect_hp_period seconds from HpTime, up to MaxHp. The answer: coins, HP, the next

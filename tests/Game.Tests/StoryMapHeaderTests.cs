@@ -5,7 +5,7 @@ using Xunit;
 
 public class StoryMapHeaderTests
 {
-    // A later play whose server HP is 2, its next point 100 s along, at the StoryMap after tap to start.
+    // A later play whose server HP is 2, its next point 100 s along, its first stage cleared, at the StoryMap after tap to start.
     private static GameHost Arrive(out UserState user)
     {
         string data = LoginTests.NewDataFolder();
@@ -16,6 +16,7 @@ public class StoryMapHeaderTests
         user = host.Server.GetUser(id);
         user.Hp = 2;
         user.HpTime = DateTime.Now.AddSeconds(-100);
+        user.ClearedStages.Add("01_01_01");
         host.Boot(null);
         host.Run("wait 8");
         host.Run("tap csTopProjectTopPage.OnTapToStart");
@@ -39,6 +40,7 @@ public class StoryMapHeaderTests
         Assert.Contains("StoryHPLabelCount/labelCountLabel: 01:28:", screen);
         Assert.Contains("StoryHPLabelCount/labelStatus: 次の回復まで", screen);
         Assert.Contains("GemLabelCount/countupEffect: 30", screen);
+        Assert.Contains("KitaPointLabelCount/countupEffect: 10", screen);
         Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<UISprite>().Count(s => s.spriteName == "img_header_tkcircle1"));
         Assert.Equal((5, 4, 2), (Count("LinePrefab(Clone)"), Count("PointPrefab(Clone)"), Count("PointMiniPrefab(Clone)")));
 
