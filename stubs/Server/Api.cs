@@ -190,8 +190,7 @@ public sealed partial class GameServer
             { "unfinished_tutorial_cnt", unfinished.Count }, { "unfinished_tutorial", string.Join(":", unfinished) },
             { "regist_name", user.RegistName }, { "first_name", user.FirstName }, { "last_name", user.LastName },
             { "scene_thumbnail", Get(Scene(user.SceMasterId), "thumbnail") }, { "scene_thumbnail_url", "" }, { "scene_thumbnail_ver", 0 },
-            { "item_cnt", user.Items.Count }, { "items", user.Items.Select(kv => new { item_id = kv.Key, cnt = kv.Value }) },
-        }).Concat(bonus).Concat(Points(user, HpState(user))).ToDictionary(kv => kv.Key, kv => kv.Value);
+        }).Concat(bonus).Concat(ItemList(user)).Concat(Points(user, HpState(user))).ToDictionary(kv => kv.Key, kv => kv.Value);
     }
 
     // HP recovers one point per KeyItems detect_hp_period seconds from HpTime, up to MaxHp. The answer: coins, HP, the next
@@ -235,10 +234,8 @@ public sealed partial class GameServer
         Dictionary<string, string> day = days[user.LoginBonusDays % days.Count];
         user.LoginBonusDate = today;
         user.LoginBonusDays = user.LoginBonusDays % days.Count + 1;
-        int before = day["item_id"] == "" ? user.FreeCoin : (user.Items.ContainsKey(day["item_id"]) ? user.Items[day["item_id"]] : 0);
-        int after = before + int.Parse(day["cnt"]);
-        if (day["item_id"] == "") { user.FreeCoin = after; Record(user, after - before); }
-        else user.Items[day["item_id"]] = after;
+        int cnt = int.Parse(day["cnt"]), before = day["item_id"] == "" ? user.FreeCoin : Give(user, day["item_id"], cnt), after = before + cnt;
+        if (day["item_id"] == "") { user.FreeCoin = after; Record(user, cnt); }
         return new Dictionary<string, object>
         {
             { "loginbonus_bonus_id", day["bonus_id"] }, { "loginbonus_daydiff", days.Count - user.LoginBonusDays },

@@ -52,9 +52,7 @@ public sealed partial class GameServer
         Dictionary<string, string> row = Table("t_sce_sub_attribute").FirstOrDefault(r => r["sce_stage_id"] == stage && r["view_type"] == "stage_clear");
         if (row == null) return new Dictionary<string, object>();
         Dictionary<string, string> sale = Table("t_items").First(r => r["sale_id"] == row["sale_id"]);
-        int have;
-        user.Items.TryGetValue(sale["item_id"], out have);
-        user.Items[sale["item_id"]] = have + int.Parse(sale["cnt"]);
+        int have = Give(user, sale["item_id"], int.Parse(sale["cnt"]));
         return new Dictionary<string, object> { { "sce_sub_attribute_idx", row["idx"] }, { "sce_sub_attribute_prev_cnt", have }, { "sce_sub_attribute_cur_cnt", have + int.Parse(sale["cnt"]) } };
     }
 

@@ -20,10 +20,9 @@ public sealed partial class GameServer
         UserState user = User(form);
         Dictionary<string, string> sale = Table(table).FirstOrDefault(r => r["sale_id"] == form["sale_id"]);
         if (sale == null) throw new ServerError(404, "No such item");
-        int cnt = int.Parse(form["cnt"]), have;
+        int cnt = int.Parse(form["cnt"]);
         Spend(user, cnt * int.Parse(sale["coin"]));
-        user.Items.TryGetValue(sale["item_id"], out have);
-        user.Items[sale["item_id"]] = have + cnt * int.Parse(sale["cnt"]);
+        Give(user, sale["item_id"], cnt * int.Parse(sale["cnt"]));
         return new Dictionary<string, object>(HpState(user)) { { "item_id", sale["item_id"] }, { "cnt", user.Items[sale["item_id"]] } };
     }
 
@@ -54,6 +53,21 @@ public sealed partial class GameServer
         user.FreeCoin -= free;
         user.Coin -= cnt - free;
         Record(user, -cnt);
+    }
+
+    // Gives cnt of item id to the user; the count it had.
+    private static int Give(UserState user, string id, int cnt)
+    {
+        int have;
+        user.Items.TryGetValue(id, out have);
+        user.Items[id] = have + cnt;
+        return have;
+    }
+
+    // The user's items as the client reads them (item_cnt, items[]: item_id, cnt).
+    private static Dictionary<string, object> ItemList(UserState user)
+    {
+        return new Dictionary<string, object> { { "item_cnt", user.Items.Count }, { "items", user.Items.Select(kv => new { item_id = kv.Key, cnt = kv.Value }) } };
     }
 
     private static void Record(UserState user, int coin)

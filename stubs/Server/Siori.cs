@@ -16,7 +16,7 @@ public sealed partial class GameServer
         user.Sioris.Add(new Dictionary<string, string> { { "siori_no", (user.Sioris.Count + 1).ToString() }, { "sce_master_id", user.SceMasterId },
             { "scene_title", Get(Scene(user.SceMasterId), "scene_title") }, { "siori_idx", Get(form, "siori_idx") },
             { "siori_selection_info", Get(form, "siori_selection_info") }, { "siori_selection_link", Get(form, "siori_selection_link") } });
-        return new { item_cnt = user.Items.Count, items = user.Items.Select(kv => new { item_id = kv.Key, cnt = kv.Value }) };
+        return ItemList(user);
     }
 
     private object GetSiori(Dictionary<string, string> form)

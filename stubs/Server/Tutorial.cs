@@ -11,13 +11,11 @@ public sealed partial class GameServer
         UserState user = User(form);
         Dictionary<string, string> row = Table("t_tutorial_master").FirstOrDefault(r => r["tutorial_master_id"] == form["tutorial_master_id"]);
         if (row == null) throw new ServerError(404, "No such tutorial");
-        int have;
         HpState(user);
         user.Hp += int.Parse(row["hp"]);
         user.FreeCoin += int.Parse(row["free_coin"]);
         if (row["free_coin"] != "0") Record(user, int.Parse(row["free_coin"]));
-        user.Items.TryGetValue(row["item_id"], out have);
-        if (row["item_id"] != "") user.Items[row["item_id"]] = have + int.Parse(row["cnt"]);
-        return new Dictionary<string, object>(HpState(user)) { { "item_cnt", user.Items.Count }, { "items", user.Items.Select(kv => new { item_id = kv.Key, cnt = kv.Value }) } };
+        if (row["item_id"] != "") Give(user, row["item_id"], int.Parse(row["cnt"]));
+        return HpState(user).Concat(ItemList(user)).ToDictionary(kv => kv.Key, kv => kv.Value);
     }
 }
