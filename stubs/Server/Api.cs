@@ -66,7 +66,7 @@ public sealed partial class GameServer
             { "/apiUser/tryMoveDevice", TryMoveDevice },
             { "/apiMy/registUserName", RegistUserName },
             { "/apiScenario/getScenario", GetScenario },
-            { "/apiTest/getScenario", f => Scenario("", "test_" + f["stage_no"], SpendHp(User(f), 0)) },
+            { "/apiTest/getScenario", f => Scenario("", "test_" + f["stage_no"], HpState(User(f))) },
             { "/apiScenario/getSiori", GetSiori },
             { "/apiScenario/setSiori", SetSiori },
             { "/apiScenario/getSioriList", f => new { siori_cnt = User(f).Sioris.Count, siori_list = User(f).Sioris } },

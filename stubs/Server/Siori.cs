@@ -24,7 +24,7 @@ public sealed partial class GameServer
         UserState user = User(form);
         Dictionary<string, string> siori = user.Sioris.FirstOrDefault(s => s["siori_no"] == Get(form, "siori_no"));
         string id = siori == null ? user.SceMasterId : siori["sce_master_id"];
-        Dictionary<string, object> reply = Scenario(id, id, SpendHp(user, 0));
+        Dictionary<string, object> reply = Scenario(id, id, HpState(user));
         if (siori != null) reply["siori_temp_info"] = new[] { siori };
         return reply;
     }
