@@ -71,7 +71,7 @@ public sealed partial class GameServer
         foreach (XAttribute a in root == null ? new XAttribute[0] : root.Attributes()) reply[a.Name.LocalName] = a.Value;
         List<Dictionary<string, string>> rows = Items(root, "row").Select(r => RowColumns.ToDictionary(c => c, c => Get(r, c))).ToList();
         List<Dictionary<string, string>> suspects = Items(root, "suspect"), selects = Items(root, "select");
-        string next = Table("t_sce_master").Select(r => r["sce_master_id"]).SkipWhile(s => s != id).Skip(1).FirstOrDefault(s => s.StartsWith(id.Substring(0, Math.Min(8, id.Length))));
+        string next = NextScene(id) is string n && n.StartsWith(id.Substring(0, Math.Min(8, id.Length))) ? n : null;
         List<Dictionary<string, object>> images = Images(rows, "pres_sce_img"), nextImages = next == null ? new List<Dictionary<string, object>>() : Images(Items(ScenarioFile(next), "row"), "next_sce_img");
         return reply.Concat(new Dictionary<string, object>
         {
