@@ -26,7 +26,8 @@ public sealed partial class GameServer
         return new Dictionary<string, object>(HpState(user)) { { "item_id", sale["item_id"] }, { "cnt", user.Items[sale["item_id"]] } };
     }
 
-    // The coins of the pack (t_coins), for a receipt the store has paid and no one has credited yet; others are refused.
+    // The coins of the pack (t_coins), for a receipt the store has paid and no one has credited yet; others are refused. The
+    // reply: the user's coins (HpState).
     private object ChargeCoin(Dictionary<string, string> form)
     {
         UserState user = User(form);
@@ -34,7 +35,7 @@ public sealed partial class GameServer
         if (!StoreBilling.Consume(form["receipt"])) throw new ServerError(9301, "購入を確認できませんでした。");
         user.Coin += cnt;
         Record(user, cnt);
-        return new { coin = user.Coin.ToString(), free_coin = user.FreeCoin.ToString() };
+        return HpState(user);
     }
 
     // The user's coin gains and spends, newest first.
