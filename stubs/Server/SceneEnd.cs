@@ -7,9 +7,9 @@ public sealed partial class GameServer
 {
     private const int StagePoints = 10;
 
-    // next_type: the scene file's root attribute
-    // next_type, else "scene" while the stage has a next scene, else "liar"; for "scene" the next row of t_sce_master becomes the user's scene. The reply's header is that next scene's
-    // (or this scene's at the stage's end), with the stage's HP for a reinvestigation.
+    // next_type: the scene file's root attribute next_type, else "scene" while the stage has a next scene, else "liar"; for
+    // "scene" the next row of t_sce_master becomes the user's scene. The reply's header is that next scene's (or this scene's
+    // at the stage's end), with the stage's HP for a reinvestigation.
     private object EndScene(Dictionary<string, string> form)
     {
         UserState user = User(form);
