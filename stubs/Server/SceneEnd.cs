@@ -7,9 +7,9 @@ public sealed partial class GameServer
 {
     private const int StagePoints = 10;
 
-    // next_type: the scene file's root attribute
-    // next_type, else "scene" while the stage has a next scene, else "liar"; for "scene" the next row of t_sce_master becomes the user's scene. The reply's header is that next scene's
-    // (or this scene's at the stage's end), with the stage's HP for a reinvestigation.
+    // next_type: the scene file's root attribute next_type, else "scene" while the stage has a next scene, else "liar"; for
+    // "scene" the next row of t_sce_master becomes the user's scene. The reply's header is that next scene's (or this scene's
+    // at the stage's end), with the stage's HP for a reinvestigation.
     private object EndScene(Dictionary<string, string> form)
     {
         UserState user = User(form);
@@ -52,9 +52,7 @@ public sealed partial class GameServer
         Dictionary<string, string> row = Table("t_sce_sub_attribute").FirstOrDefault(r => r["sce_stage_id"] == stage && r["view_type"] == "stage_clear");
         if (row == null) return new Dictionary<string, object>();
         Dictionary<string, string> sale = Table("t_items").First(r => r["sale_id"] == row["sale_id"]);
-        int have;
-        user.Items.TryGetValue(sale["item_id"], out have);
-        user.Items[sale["item_id"]] = have + int.Parse(sale["cnt"]);
+        int have = Give(user, sale["item_id"], int.Parse(sale["cnt"]));
         return new Dictionary<string, object> { { "sce_sub_attribute_idx", row["idx"] }, { "sce_sub_attribute_prev_cnt", have }, { "sce_sub_attribute_cur_cnt", have + int.Parse(sale["cnt"]) } };
     }
 
