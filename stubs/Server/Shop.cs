@@ -38,11 +38,12 @@ public sealed partial class GameServer
         return HpState(user);
     }
 
-    // The user's coin gains and spends, newest first.
+    // The user's coin gains and spends, newest first; a record has one date, its time, answered under both date names the client reads.
     private object CoinRecords(Dictionary<string, string> form)
     {
         UserState user = User(form);
-        var records = Enumerable.Reverse(user.CoinRecords).Select(r => new { coin = r.Coin.ToString(), registdate = r.Time.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) }).ToList();
+        var records = Enumerable.Reverse(user.CoinRecords).Select(r => new { coin = r.Coin.ToString(), date = r.Time.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) })
+            .Select(r => new { r.coin, registdate = r.date, deletedate = r.date }).ToList();
         return new { current_user_coin = user.Coin + user.FreeCoin, coin_record_cnt = records.Count, total_coin_record_cnt = records.Count, coin_record = records };
     }
 

@@ -126,7 +126,7 @@ public class csGemHistoryPopup : csPopupComponentBase
                         string deleteDate = jsoUtil.jsoStringRead(jso, "res_data", "coin_record", i, "deletedate");
 
                         string strTemp = csGameManager.GetString("CM000030");
-                        strTemp = strTemp.Replace("@date", registDate.Substring(0,10).Replace("-","/"));
+                        strTemp = strTemp.Replace("@date", deleteDate.Substring(0,10).Replace("-","/"));
                         strTemp = strTemp.Replace("@d",coin);
                         strHistory += strTemp + "\n";
                     }
