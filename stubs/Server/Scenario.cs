@@ -36,12 +36,12 @@ public sealed partial class GameServer
         return reply;
     }
 
-    // HP as HpState computes it; short of the scene's HP, an error. Spending from full starts the recovery.
+    // HP as HpState computes it; short of the scene's HP, an error. Spending from full (or above it) starts the recovery.
     private Dictionary<string, object> SpendHp(UserState user, int spend)
     {
         HpState(user);
         if (user.Hp < spend) throw new ServerError(400, "HPが足りません。");
-        if (user.Hp == UserState.MaxHp) user.HpTime = DateTime.Now;
+        if (user.Hp >= UserState.MaxHp) user.HpTime = DateTime.Now;
         user.Hp -= spend;
         return HpState(user);
     }
