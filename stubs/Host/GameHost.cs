@@ -174,10 +174,15 @@ public sealed class GameHost
         return null;
     }
 
-    // A touch on the named object: NGUI sends it OnClick; the touch goes down and up at its position in the next two frames.
-    private string Click(string name)
+    // A touch on the named object (the newest, or the N-th of that name as `show` lists them with "Name N"): NGUI sends it
+    // OnClick; the touch goes down and up at its position in the next two frames.
+    private string Click(string arg)
     {
-        GameObject go = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).LastOrDefault(g => g.name == name);
+        int space = arg.LastIndexOf(' '), n = 0;
+        bool nth = space > 0 && int.TryParse(arg.Substring(space + 1), out n);
+        string name = nth ? arg.Substring(0, space) : arg;
+        List<GameObject> named = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name).ToList();
+        GameObject go = nth ? named.ElementAtOrDefault(n - 1) : named.LastOrDefault();
         if (go == null) return "no active object " + name + "\n";
         UnityEngine.Input.TouchesAt[Time.frameCount + 1] = new Touch { position = go.transform.position, phase = TouchPhase.Began };
         UnityEngine.Input.TouchesAt[Time.frameCount + 2] = new Touch { position = go.transform.position, phase = TouchPhase.Ended };

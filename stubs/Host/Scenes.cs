@@ -91,6 +91,8 @@ public static class Scenes
             Player.Wire(root);
             foreach (csStoryResultSpeechesSubListItem item in root.GetComponentsInChildren<csStoryResultSpeechesSubListItem>(true)) item.gameObject.AddComponent<ButtonCall>().Method = "OnSelectSpeech";
         };
+        // A help question is a button that selects it.
+        Player.PrefabBuilders["Project/Detect/Prefabs/Help/HelpQuestionItem"] = root => root.AddComponent<ButtonCall>().Method = "OnSelectItem";
         // The tutorial: a panel over the screen with the story's drawing; its button tells the tutorial its event.
         Player.PrefabBuilders["Project/Detect/Prefabs/Tutorial/Tutorial"] = root =>
         {

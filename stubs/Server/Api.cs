@@ -62,6 +62,7 @@ public sealed partial class GameServer
             { "/apiTutorial/clearActionEachTutorialStep", ClearTutorialStep },
             { "/apiMy/getUserState", GetUserState },
             { "/apiNotice/getNotice", f => { var notices = Rows("notices.xml"); return new { notice_list_cnt = notices.Count, notice_list = notices }; } },
+            { "/apiHelp/getQuestionAndAnswerList", f => { var qa = Rows("help.xml"); return new { qa_list_cnt = qa.Count, qa_list = qa }; } },
             { "/apiMy/registMoveDevice", f => { UserState u = User(f); u.AuthCode = f["auth_code"]; u.AuthPass = f["auth_pass"]; return null; } },
             { "/apiUser/tryMoveDevice", TryMoveDevice },
             { "/apiMy/registUserName", RegistUserName },

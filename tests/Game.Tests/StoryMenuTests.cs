@@ -39,20 +39,20 @@ public class StoryMenuTests
         host.Stop();
     }
 
-    // Help opens and leaves; a question row shows its title and reports its index.
+    // Help from the story menu lists the server's questions; a tapped one shows its answer; back leaves.
     [Fact]
-    public void HelpOpensAndLeavesAndAQuestionRowReportsItsIndex()
+    public void HelpListsTheQuestionsAndATappedOneShowsItsAnswer()
     {
-        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
-        host.Run("tap csGameManager.MoveScene HELP");
-        host.Run("wait 3");
-        Assert.StartsWith("scene: Help", host.Run("show"));
-        csHelpQuestionItem item = csHelpQuestionItem.GetItem(C.MAINROOT(), 2, "HPとは？");
-        int selected = -1;
-        item.evSelectedItem += i => selected = i;
-        host.Run("tap csHelpQuestionItem.OnSelectItem");
-        Assert.Equal(2, selected);
-        Assert.Contains("HelpQuestionItem(Clone)/titleLabel: HPとは？", host.Run("show"));
+        GameHost host = StoryChoiceTests.Scene("01_01_02_01_01");
+        StoryChoiceTests.Play(host, "tap csStoryMenuMoney.OnOpenClose", "tap csStoryMenuMoney.OnHelp");
+        string shown = host.Run("show");
+        Assert.StartsWith("scene: Help", shown);
+        Assert.Equal(new[] { "HPとは？", "コインの使い方は？", "しおりとは？" }, shown.Split('\n').Where(l => l.Contains("titleLabel")).Select(l => l.Split(": ")[1]));
+        host.Run("click HelpQuestionItem(Clone) 2");
+        shown = host.Run("show");
+        Assert.Contains("lbTitle: コインの使い方は？", shown);
+        Assert.Contains("lbMessage: コインでHPの回復やアイテムを買えます。", shown);
+        host.Run("tap csPopup.OnOk");
         host.Run("tap csGameManager.MovePrevScene");
         host.Run("wait 3");
         Assert.DoesNotContain("scene: Help", host.Run("show"));
