@@ -60,5 +60,8 @@ public class OfferTests
 
         Assert.Empty(Player.Exceptions);
         host.Stop();
+        host = LoginTests.Start(Application.DataFolder);
+        Assert.Equal((DateTime.Today.Year - 1985).ToString(), csGameManager.getInstance.GameInfo.UserInfo.Age);
+        host.Stop();
     }
 }
