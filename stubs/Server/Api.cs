@@ -57,7 +57,6 @@ public sealed partial class GameServer
             { "/apiUser/setActiveLog", f => { User(f).LastActiveLog = f["active_type"]; return null; } },
             { "/apiTracking/doTrack", f => { User(f).TrackingTags.Add(f["tag"]); return null; } },
             { PushAddUser, PushAddUserToken },
-            { "/apiPayment/coinBeforeRecord", f => null },
             { "/apiMy/endTutorial", EndTutorial },
             { "/apiTutorial/clearActionEachTutorialStep", ClearTutorialStep },
             { "/apiMy/getUserState", GetUserState },
@@ -186,11 +185,11 @@ public sealed partial class GameServer
         List<string> unfinished = Table("t_tutorial_master").Select(r => r["tutorial_master_id"]).Where(id => !user.FinishedTutorials.Contains(id)).ToList();
         return Header(user.SceMasterId, new Dictionary<string, object>
         {
-            { "user_id", user.UserId }, { "age", "" }, { "paypossible", 0 },
+            { "user_id", user.UserId },
             { "unfinished_tutorial_cnt", unfinished.Count }, { "unfinished_tutorial", string.Join(":", unfinished) },
             { "regist_name", user.RegistName }, { "first_name", user.FirstName }, { "last_name", user.LastName },
             { "scene_thumbnail", Get(Scene(user.SceMasterId), "thumbnail") }, { "scene_thumbnail_url", "" }, { "scene_thumbnail_ver", 0 },
-        }).Concat(bonus).Concat(ItemList(user)).Concat(Points(user, HpState(user))).ToDictionary(kv => kv.Key, kv => kv.Value);
+        }).Concat(bonus).Concat(Age(user)).Concat(ItemList(user)).Concat(Points(user, HpState(user))).ToDictionary(kv => kv.Key, kv => kv.Value);
     }
 
     // HP recovers one point per KeyItems detect_hp_period seconds from HpTime, up to MaxHp. The answer: coins, HP, the next
