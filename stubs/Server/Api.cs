@@ -86,7 +86,7 @@ public sealed partial class GameServer
             { "/apiScenario/endScene", EndScene },
             { "/apiScenario/endRoute", EndScene },
             { "/apiScenario/endStage", EndStage },
-            { "/apiScenario/endSideScene", f => new Dictionary<string, object>(HpState(User(f))) { { "icpt_before", 0 }, { "icpt_after", 0 }, { "mission_type", "" } } },
+            { "/apiScenario/endSideScene", EndSideScene },
             { "/apiReinvestigation/getReinvestigationInfo", GetReinvestigationInfo },
             { "/apiLiar/getLiarSelection", GetLiarSelection },
             { "/apiLiar/endLiarSelection", EndLiarSelection },

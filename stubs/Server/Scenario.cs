@@ -23,7 +23,7 @@ public sealed partial class GameServer
 
     // The scene asked for: a scene id as it is; a stage id (detect's stage_id): the user's current scene when it is in
     // that stage (retry "Y": the stage's first scene); none: the current scene. Its HP is spent; a scene of t_sce_master
-    // becomes the current one.
+    // but a side story (sce_type "S") becomes the current one.
     private object GetScenario(Dictionary<string, string> form)
     {
         UserState user = User(form);
@@ -32,7 +32,7 @@ public sealed partial class GameServer
             id = id == "" || (user.SceMasterId.StartsWith(id) && Get(form, "retry") != "Y") ? user.SceMasterId
                 : Table("t_sce_master").Select(r => r["sce_master_id"]).FirstOrDefault(s => s.StartsWith(id)) ?? id;
         Dictionary<string, object> reply = Scenario(id, id, SpendHp(user, Get(Scene(id), "consumed_hp").ToInt()));
-        if (Scene(id).Count > 0) user.SceMasterId = id;
+        if (Scene(id).Count > 0 && Scene(id)["sce_type"] != "S") user.SceMasterId = id;
         return reply;
     }
 

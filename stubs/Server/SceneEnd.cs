@@ -3,6 +3,12 @@
 using System.Collections.Generic;
 using System.Linq;
 
+public sealed partial class UserState
+{
+    public int IcPoint { get; set; }
+    public HashSet<string> EndedSideStories { get; set; } = new HashSet<string>();
+}
+
 public sealed partial class GameServer
 {
     private const int StagePoints = 10;
@@ -56,10 +62,25 @@ public sealed partial class GameServer
         return new Dictionary<string, object> { { "sce_sub_attribute_idx", row["idx"] }, { "sce_sub_attribute_prev_cnt", have }, { "sce_sub_attribute_cur_cnt", have + int.Parse(sale["cnt"]) } };
     }
 
-    // The row after id in t_sce_master (none after the last).
+    // A side story's first end gives its IC points (data/sidelist.xml icpt); the mission type is the user's scene's:
+    // MISSION_FLAG1 where data/missions.xml has its mission, else MISSION_FLAG0 (by number).
+    private object EndSideScene(Dictionary<string, string> form)
+    {
+        UserState user = User(form);
+        string id = form["sce_master_id"];
+        int before = user.IcPoint;
+        if (user.EndedSideStories.Add(id)) user.IcPoint += Rows("sidelist.xml").First(r => r["sce_master_id"] == id)["icpt"].ToInt();
+        bool mission = Rows("missions.xml").Any(r => r["sce_master_id"] == user.SceMasterId);
+        return new Dictionary<string, object>(HpState(user))
+        {
+            { "icpt_before", before }, { "icpt_after", user.IcPoint }, { "mission_type", (mission ? StoryMissionType.MISSION_FLAG1 : StoryMissionType.MISSION_FLAG0).ToString("d") },
+        };
+    }
+
+    // The row after id in t_sce_master (none after the last), side stories (sce_type "S") left out.
     private string NextScene(string id)
     {
-        return Table("t_sce_master").Select(r => r["sce_master_id"]).SkipWhile(s => s != id).Skip(1).FirstOrDefault();
+        return Table("t_sce_master").Where(r => r["sce_type"] != "S").Select(r => r["sce_master_id"]).SkipWhile(s => s != id).Skip(1).FirstOrDefault();
     }
 
     // Points: StagePoints a cleared stage; the level: one more a cleared stage.

@@ -48,7 +48,8 @@ public class StoryMapSwapTests
         host.Run("wait 20");
         Assert.StartsWith("scene: StoryResult", host.Run("show"));
         Assert.Equal(csStoryResult.StoryResultType.KaitouSideResult, csGameManager.getInstance.CheckSwapData<csStoryResultSwapData>().ResultType);
-        Assert.Contains("StoryResultSidePage(Clone)/labelHP: labelHP = 5", host.Run("show"));
+        Assert.Contains("StoryResultSidePage(Clone)/labelHP: labelHP = 4", host.Run("show"));
+        Assert.Equal(20, csGameManager.getInstance.GameInfo.StatusInfo.IcPoint);
         host.Run("tap csStoryResultSidePage.OnThiefNextStory");
         host.Run("wait 2");
         Assert.StartsWith("scene: StoryMap", host.Run("show"));
