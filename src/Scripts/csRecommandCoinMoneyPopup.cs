@@ -90,7 +90,7 @@ public class csRecommandCoinMoneyPopup : csRecommandCoinPopup
 
 		if( object.ReferenceEquals( _info, null ) == false )
 		{
-			_labelTitlePlaying.text = _info.Title.Replace( "@n", "\n" );
+			_labelTitlePlaying.text = _info.Title;
 			_texBG.mainTexture = ResourcesLoadFromLocal.loadTexFromDocZmgFile( "THUMB/" + _info.ImgPath );
 
 			if( _info.BtnList.Count == 1 )

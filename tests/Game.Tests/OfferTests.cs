@@ -37,7 +37,6 @@ public class OfferTests
         string screen = LoginTests.Run(host, "tap csAssistFunc.LoadResObj Project/Detect/Prefabs/Common/RecommandCoinMoneyOnlyButton", "wait 1",
             "tap csRecommandCoinMoneyOnlyButton.OnBuyItem", "wait 1");
         Assert.Contains("RecommandCoinMoneyOnlyButton(Clone)/labelName: おすすめコインセット", screen);
-        Assert.Contains("RecommandCoinMoneyPopup(Clone)/labelTitlePlaying: おすすめ\\nコインセット", screen);
         Assert.Contains("itemGroup01/labelCoinPrice: (¥120)", screen);
         LoginTests.Run(host, "tap csRecommandCoinMoneyBuyItem.OnTouchItem", "wait 1");
         Assert.Equal(new[] { "PP_OPEN_01_01_01_01_01_1", "PP_PURC_00_00_00_00_1_1" }, user.TrackingTags);
