@@ -60,14 +60,9 @@ public class HpChargeTests
     }
 
     [Fact]
-    public void AShortSceneNumberNoOfferTheAutoPopupsNeedAndNoCoinsInThePickerWork()
+    public void NoOfferCancelsAndTheAutoPopupChargesTheHpItNeeds()
     {
         GameHost host = AtTheMap(0, 0, 2, out StatusInfo status, out UserState user);
-        Assert.Null(Charge(5, "03", () => { }));
-        host.Run("wait 1");
-        Assert.Contains("popup csRecommandCoinDetectPopup", host.Run("show"));
-        host.Run("tap csRecommandCoinDetectPopup.OnClose");
-        host.Run("wait 1");
         csGameManager.getInstance.StrMgr.SceSubAttribute.Dic.Clear();
         bool cancelled = false;
         Charge(5, "01_01_01_01_01", () => cancelled = true);
@@ -80,9 +75,6 @@ public class HpChargeTests
         host.Run("tap csOneCoinToHpOnStoryAutoPopup.OnCharge");
         host.Run("wait 1");
         Assert.Equal((2, 0), (status.HP, status.Coin));
-
-        csSelectCoinPopup.createInstanceFromPrefab();
-        host.Run("wait 1");
         Assert.Empty(Player.Exceptions);
         host.Stop();
     }

@@ -64,7 +64,7 @@ public class csHpChargePopupBase : csPopupComponentBase {
 
 			// 推奨コイン情報を取得
 			var recInfo = C.GM().StrMgr.SceSubAttribute.getRecomandCoinNoTicket(
-                              oldSceneNo != null && oldSceneNo.Length >= ("00_00_00").Length ? oldSceneNo.Substring(0, ("00_00_00").Length) : oldSceneNo
+                              !string.IsNullOrEmpty(oldSceneNo) ? oldSceneNo.Substring(0, ("00_00_00").Length) : oldSceneNo
 			                , oldSceneNo, C.GM().GameInfo.StatusInfo.isHavepurchaseHistory, C.GM().GameInfo.StatusInfo.isHavePurchaseHistoryToday);
 			// 推奨コインポップアップ生成
 			var popup = csRecommandCoinDetectPopup.createInstanceFromPrefab();

@@ -155,7 +155,7 @@ public class csSelectCoinPopup : csPopupComponentBase
 		int wrapIndex_ = realIndex - divCnt;
 		wrapIndex_ *= -1;
 
-		wrapIndex_ %= Mathf.Max(GM.GameInfo.StatusInfo.Coin, 1);
+		wrapIndex_ %= GM.GameInfo.StatusInfo.Coin;
 		
 		if(wrapIndex_ < 0)
 		{
