@@ -112,7 +112,7 @@ public class csNetManager : MonoBehaviour {
 		_proccessorType = csAssistFunc.getDicObject(dicSysInfo, "processorType");
 		
 		gm = GameObject.FindGameObjectWithTag("GameManager").GetComponent<csGameManager>();
-		gi = gm.GetComponent<csGameInfo>();
+		gi = gm.GameInfo;
 	}
 	
 	// Use this for initialization
