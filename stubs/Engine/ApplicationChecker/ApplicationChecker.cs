@@ -1,9 +1,9 @@
+// Stand-in for the phone's check of the series' other installed apps: none is installed; starting one logs its URL.
 using UnityEngine;
 
-// Looks for and starts the other apps of the series: none is installed on a PC.
 public static class ApplicationChecker
 {
-    public static bool IsItInstalled(C.PROJECT project)
+    public static bool IsItInstalled(System.Enum project)
     {
         return false;
     }
