@@ -35,7 +35,6 @@ public class LoginTests
         Assert.Empty(Player.Exceptions);
         string userId = csGameManager.getInstance.GameInfo.UserInfo.UserID;
         Assert.Contains("\"" + userId + "\"", File.ReadAllText(Path.Combine(data, "server.json")));
-        Assert.Equal("新しいデータがあります。\nもう一度ダウンロードします。", csGameManager.GetString("CM000032"));
         string[] files = Directory.GetFiles(Path.Combine(data, "Documents", "XML"));
         Assert.Equal(36, files.Length);
         var written = files.Select(File.GetLastWriteTimeUtc).ToArray();

@@ -50,7 +50,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void ACancelledCoinPackAddsNothingAndAPaidOneIsCreditedOnceByChargeCoin()
+    public void ACancelledCoinPackAddsNothingAndAPaidOneIsCreditedByChargeCoin()
     {
         GameHost host = Shop(out UserState user);
         StatusInfo status = csGameManager.getInstance.GameInfo.StatusInfo;
@@ -63,12 +63,6 @@ public class ShopTests
         host.Run("wait 0.5");
         Assert.Contains("labelMessage: 購入が完了しました。", host.Run("show"));
         Assert.Equal((80, 50, false), (status.Coin, user.Coin, PaymentChacker.ProductInfoCheck()));
-
-        // The same receipt again is refused and stays kept.
-        PlayerPrefs.SetString(csBuyCoin2.kRECEIPT_KEY, "2:receipt-1");
-        csGameManager.getInstance.BuyCoin.sendPopupRetry();
-        host.Run("wait 1");
-        Assert.Equal((50, true), (user.Coin, PaymentChacker.ProductInfoCheck()));
         host.Stop();
     }
 

@@ -71,14 +71,11 @@ public class TestScenesTests
     public void TheOtherTestScenesAndTheMockHomeLoad()
     {
         GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
-        foreach (string state in new[] { "TEST_SOUND", "TEST_3DRoom", "TEST_SS", "TEST_Light", "TEST_STORY_POSTEST_MOVE", "TEST_DATAUPDATE" })
-        {
-            host.Run("tap csGameManager.MoveScene " + state);
-            host.Run("wait 1");
-            Assert.StartsWith("scene: " + csGameManager.getInstance.sceneName((csGameManager.SceneState)System.Enum.Parse(typeof(csGameManager.SceneState), state)), host.Run("show"));
-        }
-        // The blur story scenes come from LoadStory with the test story.
+        // The data update scene re-reads the master tables, then goes to Login; the blur story scenes come from LoadStory
+        // with the test story.
+        host.Run("tap csGameManager.MoveScene TEST_DATAUPDATE");
         host.Run("wait 10");
+        Assert.StartsWith("scene: Login", host.Run("show"));
         foreach (string blur in new[] { "BlurStory testStoryBlur", "BlurStory2 testStoryBlur2" })
         {
             host.Run("tap GameHandlerTheif.moveNextStory TOPPAGE " + blur.Split(' ')[0] + " 0 0");

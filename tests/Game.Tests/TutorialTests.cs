@@ -99,24 +99,10 @@ public class TutorialTests
         host.Stop();
     }
 
-    // The next login sends tt.ztx once (the server marks them done), so the tutorial does not fire again.
+    // A start that cannot reach the server keeps tt.ztx; the next login sends it once (the server marks them done), so
+    // the tutorial does not fire again.
     [Fact]
     public void ARestartSendsTheClearedTutorialsOnceAndTheyDoNotFireAgain()
-    {
-        string data = LoginTests.NewDataFolder();
-        NamePopupTutorial(data).Stop();
-        GameHost host = LoginTests.Start(data);
-        Assert.Equal(new[] { "2" }, User(host).FinishedTutorials);
-        Assert.Equal("", csFileManager.readFile("tt.ztx"));
-        host.Run("tap csRegistNamePopup.showPopup RegistName false");
-        host.Run("wait 2");
-        Assert.Null(Balloon(host));
-        host.Stop();
-    }
-
-    // A start that cannot reach the server keeps tt.ztx; the next one sends it.
-    [Fact]
-    public void ARestartBeforeTheServerGotTheClearedTutorialsSendsThemAtLogin()
     {
         string data = LoginTests.NewDataFolder();
         NamePopupTutorial(data).Stop();
@@ -128,6 +114,9 @@ public class TutorialTests
         host = LoginTests.Start(data);
         Assert.Equal(new[] { "2" }, User(host).FinishedTutorials);
         Assert.Equal("", csFileManager.readFile("tt.ztx"));
+        host.Run("tap csRegistNamePopup.showPopup RegistName false");
+        host.Run("wait 2");
+        Assert.Null(Balloon(host));
         host.Stop();
     }
 
