@@ -39,8 +39,8 @@ public class csStorySaveManagerDetect : csStorySaveManager
 		src += _idx +	kSEP;
 		src += _select +	kSEP;
 		src += _oldSelect +	kSEP;
-		src += _suspect;
-		src += _finalDecisionCharNo;
+		src += _suspect +	kSEP;
+		src += _finalDecisionCharNo +	kSEP;
 		src += _suspectLastLink;
 
 		if(!string.IsNullOrEmpty(_sceneMasterId))
@@ -71,7 +71,7 @@ public class csStorySaveManagerDetect : csStorySaveManager
 			//指定した文字 (Strtingではないので注意)でsplit。
 			string[] strs = src.Split(kSEP);
 
-			if(5 == strs.Length)
+			if(7 == strs.Length)
 			{
 				//選択肢の遷移先情報が入っている
 				_sceneMasterId = strs[0];
@@ -79,11 +79,13 @@ public class csStorySaveManagerDetect : csStorySaveManager
 				_select = strs[2];
 				_oldSelect = strs[3];
 				_suspect = strs[4];
-
+				_finalDecisionCharNo = strs[5];
+				_suspectLastLink = strs[6];
 
 				//Dictionaryにも入れていく
 				loadConvertOldSelectStrToDic();
 				loadConvertSuspectToDic();
+				loadConvertSuspectLastLinkToDic();
 				return true;
 			}
 			else
@@ -113,6 +115,11 @@ public class csStorySaveManagerDetect : csStorySaveManager
 			_idx = null;
 			_select = null;
 			_oldSelect = null;
+			_suspect = null;
+			_finalDecisionCharNo = null;
+			_suspectLastLink = null;
+			_dicSuspect.Clear();
+			_dicSuspectLastLink.Clear();
 		}
 	}
 	
@@ -127,6 +134,11 @@ public class csStorySaveManagerDetect : csStorySaveManager
 			_idx = null;
 			_select = null;
 			_oldSelect = null;
+			_suspect = null;
+			_finalDecisionCharNo = null;
+			_suspectLastLink = null;
+			_dicSuspect.Clear();
+			_dicSuspectLastLink.Clear();
 		}
 	}
 
@@ -242,7 +254,7 @@ public class csStorySaveManagerDetect : csStorySaveManager
 		if(!string.IsNullOrEmpty(_suspectLastLink))
 		{
 			//セミコロンで区切る
-			string[] suspects = _suspect.Split(kSEP_SEMICOLON);
+			string[] suspects = _suspectLastLink.Split(kSEP_SEMICOLON);
 			foreach(string suspect in suspects)
 			{
 				//SeleceMasterID:Idのペア
@@ -250,7 +262,7 @@ public class csStorySaveManagerDetect : csStorySaveManager
 				if(2 <= ids.Length)
 				{
 					//選択肢は１度り遷移しないので、setではなくadd
-					if(!_dicSuspect.ContainsKey(ids[0]))
+					if(!_dicSuspectLastLink.ContainsKey(ids[0]))
 					{
 						_dicSuspectLastLink.Add(ids[0], ids[1]);
 					}

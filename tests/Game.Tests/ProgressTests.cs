@@ -35,6 +35,32 @@ public class ProgressTests
         host.Stop();
     }
 
+    // The suspect cards, the final decision and the cards' last links (the story's suspect popup records them) are saved
+    // with the row and come back with it; another scene of the stage starts without them, its OS row still takes the choice.
+    [Fact]
+    public void APausedScenesSuspectsComeBackWithItAndAnotherSceneOfTheStageStartsWithout()
+    {
+        string data = LoginTests.NewDataFolder();
+        GameHost host = LoginTests.Start(data);
+        ToTheHall(host);
+        csStorySaveManagerDetect save = Object.FindObjectOfType<csStory>().GetSaveManager<csStorySaveManagerDetect>();
+        save.addSuspect("1", "3", "sus_3");
+        save.FinalDesisionCharNo = "3";
+        host.Run("pause");
+        host.Stop();
+        host = LoginTests.Start(data);
+        Run(host, "tap GameHandlerTheif.moveNextStory TOPPAGE MAINSTORY 01_01_02_01_01 1\nwait 3");
+        save = Object.FindObjectOfType<csStory>().GetSaveManager<csStorySaveManagerDetect>();
+        Assert.Equal("1:3 3 1:sus_3", save.Suspect + " " + save.FinalDesisionCharNo + " " + save.SuspectLastLink);
+        save.addSuspect("2", "4", "sus_4");
+        Assert.Equal("1:sus_3;2:sus_4", save.SuspectLastLink);
+        Run(host, "tap GameHandlerTheif.moveNextStory TOPPAGE MAINSTORY 01_01_02_02_01 1\nwait 3");
+        save = Object.FindObjectOfType<csStory>().GetSaveManager<csStorySaveManagerDetect>();
+        Assert.Equal("", save.Suspect + save.FinalDesisionCharNo + save.SuspectLastLink);
+        Assert.Equal("hall", save.getOldSelectedLink("1"));
+        host.Stop();
+    }
+
     [Fact]
     public void ABookmarkItemKeepsThePlaceAndTheListStartsItAgain()
     {
