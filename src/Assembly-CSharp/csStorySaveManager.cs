@@ -84,6 +84,8 @@ public class csStorySaveManager
 	/// </summary>
 	protected void loadConvertOldSelectStrToDic()
 	{
+		_dicOldSelect.Clear();
+
 		if(!string.IsNullOrEmpty(_oldSelect))
 		{
 			//セミコロンで区切る
@@ -101,10 +103,6 @@ public class csStorySaveManager
 					}
 				}
 			}
-		}
-		else
-		{
-			_dicOldSelect.Clear();
 		}
 	}
 

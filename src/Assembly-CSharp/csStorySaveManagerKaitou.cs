@@ -71,6 +71,7 @@ public class csStorySaveManagerKaitou : csStorySaveManager
 				
 				//Dictionaryにも入れていく
 				loadConvertOldSelectStrToDic();
+				loadConvertOldDoubtToDic();
 				return true;
 			}
 			else
@@ -94,6 +95,8 @@ public class csStorySaveManagerKaitou : csStorySaveManager
 		base.reset();
 			
 		_doubt = null;
+		_doubtTry = null;
+		_currentDoubtCnt = 0;
 		_dicOldSelect.Clear();
 		_dicOldDoubt.Clear();
 		
@@ -117,6 +120,7 @@ public class csStorySaveManagerKaitou : csStorySaveManager
 		
 		//Dictionaryにも入れていく
 		loadConvertOldSelectStrToDic();
+		loadConvertOldDoubtToDic();
 	}
 
 	/// <summary>
@@ -124,6 +128,8 @@ public class csStorySaveManagerKaitou : csStorySaveManager
 	/// </summary>
 	private void loadConvertOldDoubtToDic()
 	{
+		_dicOldDoubt.Clear();
+
 		if(!string.IsNullOrEmpty(_doubt))
 		{
 			//セミコロンで区切る
@@ -137,10 +143,6 @@ public class csStorySaveManagerKaitou : csStorySaveManager
 					_dicOldDoubt.Add(ids[0], csStory.convertToDoubtResultFromStr(ids[1]));
 				}
 			}
-		}
-		else
-		{
-			_dicOldDoubt.Clear();
 		}
 	}
 
