@@ -1,9 +1,9 @@
 // Stand-in for the game server's scenario answers (getScenario, the test's getScenario, getSiori): the reply that
 // csLoadStoryManager parses, built from the scene's file data/scenario/<sce_master_id>.xml (a test's: test_<stage_no>.xml)
 // and from the user's state (HP and its recovery times, the current scene). A file is a <rows> of <row> elements with
-// the row columns the scene uses (the others go out empty), its choices (<select>) and suspects (<suspect>); the
-// root's attributes add to the header (detect_id, suspect_id, ...), whose titles and end flags come from the master
-// tables. A scene with no file has no rows.
+// the row columns the scene uses (the others go out empty), its choices (<select>), suspects (<suspect>) and their
+// master rows (<suspect_master>); the root's attributes add to the header (detect_id, suspect_id, ...), whose titles
+// and end flags come from the master tables. A scene with no file has no rows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,12 +70,12 @@ public sealed partial class GameServer
         Header(id, reply)["first_bad_end"] = "0";
         foreach (XAttribute a in root == null ? new XAttribute[0] : root.Attributes()) reply[a.Name.LocalName] = a.Value;
         List<Dictionary<string, string>> rows = Items(root, "row").Select(r => RowColumns.ToDictionary(c => c, c => Get(r, c))).ToList();
-        List<Dictionary<string, string>> suspects = Items(root, "suspect"), selects = Items(root, "select");
+        List<Dictionary<string, string>> suspects = Items(root, "suspect"), masters = Items(root, "suspect_master"), selects = Items(root, "select");
         string next = NextScene(id) is string n && n.StartsWith(id.Substring(0, Math.Min(8, id.Length))) ? n : null;
         List<Dictionary<string, object>> images = Images(rows, "pres_sce_img"), nextImages = next == null ? new List<Dictionary<string, object>>() : Images(Items(ScenarioFile(next), "row"), "next_sce_img");
         return reply.Concat(new Dictionary<string, object>
         {
-            { "suspect_cnt", suspects.Count }, { "suspect", suspects }, { "suspect_master_cnt", 0 }, { "suspect_master", new object[0] },
+            { "suspect_cnt", suspects.Count }, { "suspect", suspects }, { "suspect_master_cnt", masters.Count }, { "suspect_master", masters },
             { "siori_temp_info", new object[0] }, { "select_cnt", selects.Count }, { "selects", selects }, { "selected_cnt", 0 }, { "selecteds", new object[0] },
             { "scenario_cnt", rows.Count }, { "scenarios", rows }, { "pres_sce_img_cnt", images.Count }, { "pres_sce_img", images },
             { "next_sce_img_cnt", nextImages.Count }, { "next_sce_img", nextImages },

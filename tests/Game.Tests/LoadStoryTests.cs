@@ -38,6 +38,7 @@ public class LoadStoryTests
         Assert.Equal("01_01_02_03_01", csGameManager.getInstance.GameInfo.CurrentStoryInfo.SceMasterId);
         csStoryDatasDetect datas = Object.FindObjectOfType<csStory>().GetStoryDatas<csStoryDatasDetect>();
         Assert.Equal(new[] { "sus_3", "sus_4" }, datas.ListSuspectData.Select(d => d.Link));
+        Assert.Equal(new[] { "1:2:sus_3", "2:2:sus_4" }, datas.ListSuspectMasterData.Select(d => d.SuspectId + ":" + d.Limit + ":" + d.LinkDicision));
         Assert.Equal(new[] { "美咲を疑う", "執事を疑う" }, datas.getSelectList().Select(d => d.text));
         Assert.NotEqual("0", csGameManager.getInstance.GameInfo.StatusInfo.NextHPRecoveryDateTime);
         Assert.True(File.Exists(Path.Combine(data, "Documents", "IMG", "chara04_01.png")));

@@ -399,7 +399,7 @@ public class csLoadStoryManager : MonoBehaviour
             string link = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "link");
             string linkOver = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "link_over");
             string linkMax = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "link_max");
-            string playCnt = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "");
+            string playCnt = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "play_cnt");
 
             SuspectData addData = new SuspectData(suspectPersnalId, charNo, relationship, pt, hint, link, playCnt);
             storyDatasBelroria.addSuspectData(addData);
@@ -407,13 +407,14 @@ public class csLoadStoryManager : MonoBehaviour
 
         string strSuspectMaster = "suspect_master";
         int suspectMasterCnt = jsoUtil.jsoIntRead(jso, "res_data", "suspect_master_cnt");
-        for (int i = 0; i < suspectCnt; i++)
+        for (int i = 0; i < suspectMasterCnt; i++)
         {
-            string suspect_id = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "suspect_id");
-            string limit = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "limit");
-            string linkDicision = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "link_dicision");
+            string suspect_id = jsoUtil.jsoStringRead(jso, "res_data", strSuspectMaster, i, "suspect_id");
+            string limit = jsoUtil.jsoStringRead(jso, "res_data", strSuspectMaster, i, "limit");
+            string linkDicision = jsoUtil.jsoStringRead(jso, "res_data", strSuspectMaster, i, "link_dicision");
 
             SuspectMasterData addData = new SuspectMasterData(suspect_id, limit, linkDicision);
+            storyDatasBelroria.addSuspectMasterData(addData);
         }
 
 
@@ -683,7 +684,7 @@ public class csLoadStoryManager : MonoBehaviour
 					}
 				}
 
-				if (s != null && !listPos.Contains(objKey))
+				if (s != null && !listPos.Contains(s))
 				{
 					listPos.Add(s);
 				}
@@ -723,7 +724,7 @@ public class csLoadStoryManager : MonoBehaviour
 					}
 				}
 				
-				if (s != null && !listPos.Contains(imgNames[i]))
+				if (s != null && !listPos.Contains(s))
 				{
 					listPos.Add(s);
 				}
