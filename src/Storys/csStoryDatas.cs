@@ -144,10 +144,12 @@ public class csStoryDatas
         _sceneMasterId = string.Empty;
         _stageTitle = string.Empty;
         _stageSubTitle = string.Empty;
+        _sceneSubTitle = string.Empty;
         _sioriData.clearData();
 
         _stageEndFlag = false;
         _sceneEndFlag = false;
+        _routeEndFlag = false;
         _firstBadEndFlag = false;
 
         _endType = string.Empty;

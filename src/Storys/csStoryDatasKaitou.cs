@@ -201,8 +201,9 @@ public class csStoryDatasKaitou : csStoryDatas
 
         base.clearData();
 
+        _doubtsFlag = false;
         _doubtSuccesssCount = 0;
-        _doubtMaxCount = 0;
+        _doubtMaxCount = int.MaxValue;
     }
 }
 
