@@ -399,7 +399,7 @@ public class csLoadStoryManager : MonoBehaviour
             string link = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "link");
             string linkOver = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "link_over");
             string linkMax = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "link_max");
-            string playCnt = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "play_cnt");
+            string playCnt = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "");
 
             SuspectData addData = new SuspectData(suspectPersnalId, charNo, relationship, pt, hint, link, playCnt);
             storyDatasBelroria.addSuspectData(addData);
