@@ -49,6 +49,12 @@ public class LoadStoryTests
     {
         string data = LoginTests.NewDataFolder();
         GameHost host = LoginTests.Start(data);
+        // Entered without its swap data the scene loads nothing and breaks nothing.
+        host.Run("tap csGameManager.MoveScene LOAD_STORY");
+        host.Run("wait 2");
+        Assert.StartsWith("scene: LoadStory", host.Run("show"));
+        Assert.Empty(Player.Exceptions);
+
         host.Run("tap GameHandlerTheif.moveNextStory TOPPAGE MAINSTORY 01_01_09_01_01 1");
         host.Run("wait 3");
         string screen = host.Run("show");

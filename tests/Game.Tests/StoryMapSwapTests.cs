@@ -89,4 +89,15 @@ public class StoryMapSwapTests
         }
         host.Stop();
     }
+
+    [Fact]
+    public void WithoutAGameManagerTheMapGoesToTheBootScene()
+    {
+        GameHost host = new GameHost(LoginTests.NewDataFolder(), false);
+        Application.LoadLevel("StoryMap");
+        host.Run("wait 1");
+        Assert.DoesNotContain(Player.Exceptions, e => e.StackTrace.Contains("csStoryMap."));
+        Assert.NotNull(csGameManager.getInstance);
+        host.Stop();
+    }
 }

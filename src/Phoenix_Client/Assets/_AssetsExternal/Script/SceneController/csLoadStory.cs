@@ -47,7 +47,7 @@ public class csLoadStory : csSceneBase
 		}
 
 
-		switch (_swapData.SceneInitType) {
+		switch (_swapData != null ? _swapData.SceneInitType : (byte)InitType.None) {
 			case (int)InitType.MoneyReadyPage:
 				if (_swapData.MoneyReadySwapData != null) {
 					csReadyStoryMoneyPage moneyReadyPage = csAssistFunc.LoadTargetProjectPrefab<csReadyStoryMoneyPage>(C.MAINROOT(),"ReadyStory","ReadyStoryMoneyPage");

@@ -11,6 +11,8 @@ public class csStoryMap : csSceneBase
 	{
 		base.Awake();
 
+		if(GM==null) return;
+
 		csStoryMapMoneySwapData moneyData = GM.CheckSwapData<csStoryMapMoneySwapData>();
 		csStoryMapKaitouSwapData kaitouData = GM.CheckSwapData<csStoryMapKaitouSwapData>();
 
@@ -27,6 +29,7 @@ public class csStoryMap : csSceneBase
 	protected override void Start()
 	{
 		base.Start();
+		if(GM==null) return;
 		GM.NetMgr.SendPacket( new string[0], csNetManager.Url_Type.MyGetMapUserState, gameObject, receiveData );
 	}
 
