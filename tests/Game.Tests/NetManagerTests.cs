@@ -32,4 +32,18 @@ public class NetManagerTests
         Assert.Equal(1, backgroundErrors);
         host.Stop();
     }
+
+    // A reply's escaped quote, backslash and line break reach the handler as the server sent them.
+    [Fact]
+    public void EscapedCharactersOfAReplyAreKept()
+    {
+        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
+        csNetManager net = csGameManager.getInstance.NetMgr;
+        string ok = null;
+        net.SendPacket(new[] { "first_name", "太郎 \"タロ\" A\\B", "last_name", "山田\n" }, csNetManager.Url_Type.MyRegistUserName, net.gameObject, (t, s) => { ok = s; return true; });
+        host.Run("wait 1");
+        Assert.Equal("太郎 \"タロ\" A\\B", jsoUtil.jsoStringRead(new JSONObject(ok), "res_data", "first_name"));
+        Assert.Equal("山田\n", jsoUtil.jsoStringRead(new JSONObject(ok), "res_data", "last_name"));
+        host.Stop();
+    }
 }

@@ -290,7 +290,9 @@ public class csNetManager : MonoBehaviour {
 			}
 			yield return null;
 		}
-		yield return w;
+		if (!isTimeOut) {
+			yield return w;
+		}
 		
 		if (isTimeOut) {
 			if (funcError != null) {
@@ -333,6 +335,7 @@ public class csNetManager : MonoBehaviour {
 				funcError(type, string.Empty);
 			}
 		}
+		w.Dispose();
 	}
 
 	private IEnumerator send(string[] param, Url_Type type, GameObject obj, Func<Url_Type, string, bool> func, Func<Url_Type, string, bool> errorFunc, Func<string[], Url_Type, string, bool> errorFunc2, string timestamp) {
@@ -487,6 +490,7 @@ public class csNetManager : MonoBehaviour {
 					gm.StopLoading();
 				}
 			}
+			w.Dispose();
 		}
 	}
 
@@ -566,6 +570,9 @@ public class csNetManager : MonoBehaviour {
 					reader.Read(encodedChars, 0, 4);
 					character = (char)Convert.ToInt32(new string(encodedChars), 16);
 					buffer.Append(character);
+					break;
+				default:
+					buffer.Append('\\').Append(character);
 					break;
 				}
 				escape = false;
