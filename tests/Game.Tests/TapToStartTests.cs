@@ -45,6 +45,17 @@ public class TapToStartTests
         host.Stop();
     }
 
+    // A page loaded before the web view was installed is not lost.
+    [Fact]
+    public void TheFirstPageOfTheWebViewIsShown()
+    {
+        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
+        WebMediator.LoadUrl("https://www.example/terms");
+        WebMediator.Show();
+        Assert.Contains("webview https://www.example/terms", host.Run("show"));
+        host.Stop();
+    }
+
     [Fact]
     public void TheLoginBonusIsGivenOnceADayAndALaterPlayGoesToTheStoryMap()
     {

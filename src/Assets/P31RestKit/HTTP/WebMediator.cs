@@ -112,7 +112,6 @@ public class WebMediator : MonoBehaviour {
 		
 		if(instance == null) {
 			Install("GameManager", "WebviewEvent");
-			return;
 		}
 		
 		instance.lastRequestedUrl = url;
