@@ -25,5 +25,15 @@ public class XMLManagerTests
         Assert.Equal("World@n!", single["CM000002"]);
         Assert.Equal("Hello", dual["CM000001"]["a_string"]);
         Assert.Equal("CM000001", dual["CM000001"]["a_strIdx"]);
+
+        // Not from Resources: the downloaded file goes to the load's callback; the call itself gives nothing.
+        Application.DataFolder = root;
+        Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "XML"));
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "XML", "t_test.zxt"), csFileManager.EncriptString(File.ReadAllText(Path.Combine(root, "XML", "t_test.xml"))));
+        Dictionary<string, Dictionary<string, string>> loaded = null;
+        manager.evFinishedLoadDual += d => loaded = d;
+        manager.XMLDeserialize("XML/t_test", out dual, false);
+        Assert.Null(dual);
+        Assert.Equal("World@n!", loaded["CM000002"]["a_string"]);
     }
 }

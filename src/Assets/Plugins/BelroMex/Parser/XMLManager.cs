@@ -105,7 +105,14 @@ public class XMLManager : MonoBehaviour {
 				
 			}
 			
-			dic.Add(keyValue, value);
+			if(dic.ContainsKey(keyValue))
+			{
+				Debug.LogWarning ("SAME KEY = " + keyValue);
+			}
+			else
+			{
+				dic.Add(keyValue, value);
+			}
 			
 			nCount++;
 		}
@@ -357,7 +364,7 @@ public class XMLManager : MonoBehaviour {
             load.LoadFromAssetbundleXML(ResourcesLoadFromLocal.pathForDocumentsFile(filename.Substring(0, filename.LastIndexOf('/'))), filename.Substring(filename.LastIndexOf('/') + 1), fileContents, evLoadCompDual);
         }
 
-		dic = parsingDual (fileContents);
+		dic = isResourceLoad ? parsingDual (fileContents) : null;
 	}
 	
 	public void XMLDeserialize(string filename, out Dictionary<string ,Dictionary<string, string>> dic)
