@@ -931,7 +931,7 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
 
     public void SaveStorySettingData(bool isVibe, bool isPlaySpeedFast, bool isAutoPlay)
     {
-        if (_gameInfo.Vibe == isVibe && _gameInfo.PlaySpeed == isPlaySpeedFast && _gameInfo.AutoPlay == isAutoPlay)
+        if (_gameInfo.Vibe == isVibe && _gameInfo.PlaySpeed == isPlaySpeedFast && _gameInfo.AutoPlay == isAutoPlay && PlayerPrefs.HasKey(csAssistFunc.EncriptString("kuserkeysettingvibe")))
         {
             return;
         }
@@ -1172,7 +1172,7 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
             string propertyName = GM.StrMgr.KeyItems.getString("item_property_" + itemId);
             if (!string.IsNullOrEmpty(propertyName))
             {
-                PropertyInfo p = typeof(ItemInfoDetect).GetProperty(propertyName);
+                PropertyInfo p = typeof(ItemInfoKaitou).GetProperty(propertyName);
                 if (p != null)
                 {
                     p.SetValue(info, cnt, null);
