@@ -43,7 +43,7 @@ public class ResourcesLoadFromLocal : MonoBehaviour
     // An image of the documents folder: a blank texture named after the path, of the size of the PNG/JPEG in the file.
     public static Texture2D loadTextureFromZmgFile(string path)
     {
-        Texture2D tex = new Texture2D();
+        Texture2D tex = new Texture2D(2, 2);
         string docs = Application.persistentDataPath + Path.DirectorySeparatorChar;
         tex.name = path.StartsWith(docs) ? path.Substring(docs.Length) : path;
         if (File.Exists(path))

@@ -83,6 +83,7 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D() { width = 2; height = 2; }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
         // Reads the size of a PNG or JPEG; the pixels themselves are never drawn.
         public bool LoadImage(byte[] data)
         {
