@@ -50,7 +50,7 @@ public class csSoundManager : MonoBehaviour
 	public void loadSeFile(string fileName, FinishedLoadSe ev)
 	{
 		if (string.IsNullOrEmpty (fileName)) {
-			ev(null);
+			if (ev != null) ev(null);
 			return;
 		}
 

@@ -330,6 +330,8 @@ public class csTutorialManager : MonoBehaviour
 
 		if (_sceneDataList.Count == 0)
 		{
+			_dataManager.Unload(null, true);
+			Destroy(_resourceLoadmanager.AtlasTarget);
 			ErrorTutorial(_loadingTutorialMasterInfo);
 			_loadingTutorialMasterInfo = null;
 			return;

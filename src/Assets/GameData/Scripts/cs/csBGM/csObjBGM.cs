@@ -116,6 +116,7 @@ public class csObjBGM : MonoBehaviour {
 		this._fadeOutSpeed = fadeOutSpeed;
 		this._isFadeIn = true;
 		this._audioSource.volume = 0;
+		this._curVolume = 0;
 		this._audioSource.Play();
 	}
 
