@@ -50,7 +50,7 @@ public class OptionTests
     public void TheInquiryChecksTheEmailAndTheContentThenTheServerKeepsIt()
     {
         GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
-        host.Run("tap csWebInquiry.createInstanceFromPrefab");
+        Assert.IsType<csWebInquiry>(csWebInquiry.createInstanceFromPrefab());
         host.Run("tap csWebInquiry.OnCategoryEtc");
         host.Run("input inputEmail taro@example");
         host.Run("input inputContent 遅いです");

@@ -41,6 +41,21 @@ public class ReadyPageTests
         host.Stop();
     }
 
+    // The ready page given a title number shows it beside the title; the money ready page started without data throws nothing.
+    [Fact]
+    public void TheReadyPageShowsItsTitleNumberAndTheMoneyPageStartsWithoutData()
+    {
+        GameHost host = LoginTests.Start(LoginTests.NewDataFolder());
+        csAssistFunc.LoadTargetProjectPrefab<csReadyStoryPage>(C.MAINROOT(), "ReadyStory", "ReadyStoryPage").Init("01_01_01_01_01", "第1話", "消えた百万円");
+        csAssistFunc.LoadTargetProjectPrefab<csReadyStoryMoneyPage>(C.MAINROOT(), "ReadyStory", "ReadyStoryMoneyPage");
+        host.Run("wait 1");
+        string screen = host.Run("show");
+        Assert.Contains("labelTitleNumber: 第1話", screen);
+        Assert.Contains("labelTitle: 消えた百万円", screen);
+        Assert.Empty(Player.Exceptions);
+        host.Stop();
+    }
+
     [Fact]
     public void TheThiefReadyPageGoesBackToTheFirstSceneOfTheStage()
     {

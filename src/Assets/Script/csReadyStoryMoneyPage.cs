@@ -19,7 +19,10 @@ public class csReadyStoryMoneyPage : csFullSCComponentBase
 		base.Start();
 		csMoveSceneAnimation.FadeInStar(null);
 		this._objBtn.SetActive(this._data == null || !this._data.MoneyData.IsNoBtn);
-		this.updateView();
+		if (this._data != null)
+		{
+			this.updateView();
+		}
 	}
 
 	public void Init(csReadyStorySwapData data)

@@ -51,10 +51,10 @@ public class csReadyStoryPage : csFullSCComponentBase
 
 	private void UpdateView()
 	{
-		string textLblTitle;
-		string textLblTitleNumber = textLblTitle = this._strTitle;
-		this._labelTitleNumber.text = textLblTitle;
-		this._labelTitle.text = textLblTitleNumber;
+		string textLblTitle = this._strTitle;
+		string textLblTitleNumber = this._strTitleNumber;
+		this._labelTitleNumber.text = textLblTitleNumber;
+		this._labelTitle.text = textLblTitle;
 	}
 
 	private void moveToStory(bool isUsedHPTicket, bool isNetabare)

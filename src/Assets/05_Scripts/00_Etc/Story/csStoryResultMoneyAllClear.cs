@@ -22,10 +22,10 @@ public class csStoryResultMoneyAllClear : csStoryResultBase {
 				if (obj == null && bundle != null) {
 					if (!string.IsNullOrEmpty(_data.AllEndAnimation)) {
 						obj = bundle.Load(_data.AllEndAnimation, typeof(SsAnimation));
-						if (obj != null) {
-							spriteAnimation = (SsAnimation)obj;
-						}
 					}
+				}
+				if (obj != null) {
+					spriteAnimation = (SsAnimation)obj;
 				}
 						
 				if (bundle != null) {

@@ -37,10 +37,10 @@ public class csStoryResultMoneyPage : csStoryResultBase {
 		if (obj == null && bundle != null) {
 			if (!string.IsNullOrEmpty(_data.EndAnimation)) {
 				obj = bundle.Load(_data.EndAnimation, typeof(SsAnimation));
-				if (obj != null) {
-					_ani = (SsAnimation)obj;
-				}
 			}
+		}
+		if (obj != null) {
+			_ani = (SsAnimation)obj;
 		}
 				
 		if (bundle != null) {

@@ -39,9 +39,9 @@ public class csWebInquiry : csFullSCComponentBase
 	private bool isFirst = true;
 
 
-	public static csWebView createInstanceFromPrefab() {
+	public static csWebInquiry createInstanceFromPrefab() {
 		GameObject obj = csAssistFunc.LoadResObj(C.MAINROOT(), "Prefabs/Common/WebInquiry");
-		return obj.GetComponent<csWebView>();
+		return obj.GetComponent<csWebInquiry>();
 	}
 
 

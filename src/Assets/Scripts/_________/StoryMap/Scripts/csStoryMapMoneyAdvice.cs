@@ -68,10 +68,10 @@ public class csStoryMapMoneyAdvice : csFullSCComponentBase
 		if ( obj == null && bundle != null && !string.IsNullOrEmpty(_data.MapAni) )
 		{
 			obj = bundle.Load(_data.MapAni, typeof(SsAnimation));
-			if(obj != null)
-			{
-				_ani = (SsAnimation)obj;
-			}
+		}
+		if(obj != null)
+		{
+			_ani = (SsAnimation)obj;
 		}
 		if ( bundle != null )
 		{
