@@ -20,7 +20,7 @@ public class csMoveDevicePage : csMoveDevicePopup
             pupup_com.Init( key);
         }
 
-        return popup.GetComponent<csMoveDevicePage>();
+        return popup != null ? popup.GetComponent<csMoveDevicePage>() : null;
     }
 
     private static GameObject getPopup()

@@ -39,7 +39,7 @@ public class csMoveDevicePopup : MonoBehaviour
             pupup_com.Init( key);
         }
 
-        return popup.GetComponent<csMoveDevicePopup>();
+        return popup != null ? popup.GetComponent<csMoveDevicePopup>() : null;
     }
 
     private static GameObject getPopup()

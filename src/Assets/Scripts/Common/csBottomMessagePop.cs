@@ -151,7 +151,7 @@ public class csBottomMessagePop : MonoBehaviour
 	}
 	
 	
-	void OnDestory() {
+	void OnDestroy() {
 		
 		_strMessage = null;
 	}

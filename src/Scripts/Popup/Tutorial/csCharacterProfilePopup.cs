@@ -25,7 +25,7 @@ public class csCharacterProfilePopup : csPopupComponentBase
             
             pupup_com.Init( profileType);
         }
-        return popup.GetComponent<csCharacterProfilePopup>();
+        return popup != null ? popup.GetComponent<csCharacterProfilePopup>() : null;
     }
 
     // ----------------------------------------------

@@ -27,7 +27,7 @@ public class csCharcterInfoPopup : csPopupComponentBase
             pupup_com.Init(filename );
         }
 
-        return popup.GetComponent<csCharcterInfoPopup>();
+        return popup != null ? popup.GetComponent<csCharcterInfoPopup>() : null;
     }
 
     // ----------------------------------------------

@@ -468,6 +468,7 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase {
 		}
 		JSONObject resultJson = new JSONObject(jsonStr);
 		string message = jsoUtil.jsoStringRead(resultJson, "res_message");
+		_directMoveNextSceneData = null;
 		csPopup.showPopupOK(string.Empty, string.Empty, message, null, string.Empty);
 
 		return true;

@@ -129,7 +129,7 @@ public class csPopupComponentBase : MonoBehaviour
 		if(C.IsShowComponentLifeCycleDebugLog) MyDebug.Log("== POPUP COMPONENT CREATE ==. Type is = " + this.GetType());
 
 
-		if(GM.bDebugMode) {
+		if(GM != null && GM.bDebugMode) {
 			Extras.sendGAEvent("GameSystem-Debug", "ShowPopupBase", this.GetType().ToString());
 			Extras.sendGAScreen("DEBUG pop - " + this.GetType().ToString());
 		} else {

@@ -44,6 +44,7 @@ public class csStoryResultSpeechesSubList : MonoBehaviour
             {
                 csStoryResultSpeechesSubListItem target = _speechItems[i];
                 target.init(info);
+                _listItems.Add(target);
                 target.evSelectSpeechItem += (csStoryResultSpeechesSubListItem item) =>
                 {
                     if (item.IsSelect)

@@ -162,7 +162,7 @@ public class csMoveSceneAnimation : MonoBehaviour
         return maxDepth;
     }
 
-    void OnDestory()
+    void OnDestroy()
     {
         this.evMoveSceneAnimationEnd = null;
     }

@@ -29,7 +29,7 @@ public class csRegistNamePopup : MonoBehaviour
             pop.Init(key,cancelButton);
         }
 
-        return popup.GetComponent<csRegistNamePopup>();
+        return popup != null ? popup.GetComponent<csRegistNamePopup>() : null;
     }
     //名前登録ポップアップのresourceをロード
     private static GameObject getPopup()
@@ -96,7 +96,7 @@ public class csRegistNamePopup : MonoBehaviour
         imgbtnCancel.SetActive(cancelButton);
     }
 
-    void OnDestory()
+    void OnDestroy()
     {
         this.evActionNameRegist = null;
     }

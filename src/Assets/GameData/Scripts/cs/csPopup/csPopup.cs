@@ -343,7 +343,7 @@ public class csPopup : MonoBehaviour
             this.evActionBack += actionBack;
     }
 
-    void OnDestory()
+    void OnDestroy()
     {
         this.evActionYes = null;
         this.evActionNo = null;

@@ -219,7 +219,7 @@ public class csStoryMapFieldGenerator : MonoBehaviour
 		// 線の長さをセット
 		int diffXLen = Mathf.Abs( (int)(pos2.x - pos1.x) );
 		int diffYLen = Mathf.Abs( (int)(pos2.y - pos1.y) );
-		int lineLength = (int)(diffXLen < diffYLen ? diffYLen * CELL_H + sprite.width : diffXLen * CELL_W + sprite.height);
+		int lineLength = (int)(diffXLen < diffYLen ? diffYLen * CELL_H + sprite.height : diffXLen * CELL_W + sprite.height);
 		sprite.SetDimensions(lineLength, sprite.height);
 
 		return go;

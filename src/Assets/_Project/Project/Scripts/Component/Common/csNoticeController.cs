@@ -27,8 +27,8 @@ public class csNoticeController : MonoBehaviour
 		_currentIdx = 0;
 	}
 
-	// OnDestory 이벤트
-	private void OnDestory()
+	// OnDestroy 이벤트
+	private void OnDestroy()
 	{
 		evFinishedNotice = null;
 	}
