@@ -2157,7 +2157,7 @@ public class csStory : csSceneBase {
 		}
 		_waitAutoDelay = true;
 
-		StartCoroutine(updateAutoToStoryDelay(delay));
+		StartCoroutine("updateAutoToStoryDelay", delay);
 	}
 
 	private void upateAutoToStory() {
@@ -2165,7 +2165,7 @@ public class csStory : csSceneBase {
 			return ;
 		}
 		_waitAutoDelay = true;
-		StartCoroutine(updateAutoToStoryDelay(GM.GameInfo.CurrentAutoPlaySpeed));
+		StartCoroutine("updateAutoToStoryDelay", GM.GameInfo.CurrentAutoPlaySpeed);
 
 	}
 
