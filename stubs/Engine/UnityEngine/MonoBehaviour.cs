@@ -14,7 +14,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
-            return Player.StartCoroutine(this, routine, Coroutine.NameOf(routine));
+            return Player.StartCoroutine(this, routine, null);   // as in Unity, StopCoroutine(string) stops only what was started by name
         }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
@@ -56,13 +56,6 @@ namespace UnityEngine
         {
             this.owner = owner; this.routine = routine; this.methodName = methodName;
             _stack.Push(routine);
-        }
-
-        internal static string NameOf(IEnumerator routine)
-        {
-            string n = routine.GetType().Name;   // compiler's iterator class: "<Method>d__12"
-            int a = n.IndexOf('<'), b = n.IndexOf('>');
-            return a >= 0 && b > a ? n.Substring(a + 1, b - a - 1) : n;
         }
 
         internal void Stop()
