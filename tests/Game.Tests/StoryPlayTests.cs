@@ -82,4 +82,32 @@ public class StoryPlayTests
         Assert.Empty(Player.Exceptions);
         host.Stop();
     }
+
+    // A character hidden before its eyes start (a second after its picture is drawn) keeps them still.
+    [Fact]
+    public void ACharacterHiddenBeforeItsEyesStartKeepsThemStill()
+    {
+        GameHost host = StoryChoiceTests.Scene("01_01_02_02_01");
+        csStory story = Object.FindObjectOfType<csStory>();
+        foreach (string[] pic in new[] { new[] { "NONE", "……" }, new[] { "chara01_02", "えっ？" } })
+        {
+            SceneData row = new SceneData();
+            row.setData(20, "", "", "", "", pic[1], "", "", "", "", false, 0, 0, 0, 10, "", 0, "", 0, "", "", "", "", "");
+            row.img[0] = new SceneData.SpriteData();
+            row.img[0].Init(pic[0], "left");
+            story.ListStoryData.Insert(story.Row.CurrentIndex, row);
+        }
+        csTalkChar ch = story.Draw.TalkChars[0];
+        foreach (string text in new[] { "えっ？", "……" })
+            for (int i = 0; i < 30 && ProgressTests.Text(host) != text; i++)
+            {
+                host.Run("tap csStory.OnUpdateToStory");
+                host.Run("wait 0.1");
+            }
+        Assert.True(ch.IsHide);
+        host.Run("wait 1.5");
+        Assert.False(ch.AniSpriteE.IsPlaying());
+        Assert.Empty(Player.Exceptions);
+        host.Stop();
+    }
 }

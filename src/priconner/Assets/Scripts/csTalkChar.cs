@@ -559,7 +559,7 @@ public class csTalkChar : csStoryViewObjBase {
     public void playAnimationE(float speed, float delay) {
         AniSpriteE.Pause();
         AniSpriteE.Speed = speed;
-        StartCoroutine(playAnimationEye(delay));
+        StartCoroutine("playAnimationEye", delay);
 
     }
 
