@@ -131,6 +131,7 @@ public class csStoryCameraWork : MonoBehaviour
 	/// <param name="info"></param>
 	private void CameraWorkPlay( CameraWorkInfo info )
 	{
+		info = info.Copy();
 		info.AdjustPositionWithCamType();
 
 		switch ( info.CamType )
@@ -148,7 +149,7 @@ public class csStoryCameraWork : MonoBehaviour
 					if ( !_isAnimating )
 						_isAnimating = true;
 					_camInfo.Delay = info.Delay;
-					StartCoroutine( DelayStop( info.Delay ) );
+					StartCoroutine( "DelayStop", info.Delay );
 				}
 				break;
 			default:
@@ -254,7 +255,7 @@ public class csStoryCameraWork : MonoBehaviour
 		}
 		else if ( duration <= 0 )
 		{
-			StartCoroutine( delayEvEnd( delay ) );
+			StartCoroutine( "delayEvEnd", delay );
 		}
 		else
 		{
@@ -288,7 +289,7 @@ public class csStoryCameraWork : MonoBehaviour
 	}
 	public void RotateToZ( float rotateZ, float duration, float delay, iTween.EaseType easeType, iTween.LoopType loopType )
 	{
-		RotateToZFromZ( rotateZ, _camera.gameObject.transform.localRotation.z, duration, delay, easeType, loopType );
+		RotateToZFromZ( rotateZ, _camera.gameObject.transform.localEulerAngles.z, duration, delay, easeType, loopType );
 	}
 
 	private void SetMove( Vector3 to, Vector3 from )
@@ -372,6 +373,8 @@ public class csStoryCameraWork : MonoBehaviour
 	}
 	public void Stop()
 	{
+		StopCoroutine( "delayEvEnd" );
+		StopCoroutine( "DelayStop" );
 		_camInfo.Init( 0.0f, 0.0f, CameraWorkType.stop, iTween.EaseType.linear, iTween.LoopType.none, Vector3.zero, Vector3.zero, 0.0f, 0.0f, false );
 		iTweenManager.Stop( this.gameObject );
 		_isAnimating = false;
@@ -410,6 +413,11 @@ public class csStoryCameraWork : MonoBehaviour
 			string to = base.Description();
 			to += "CAMTYPE:" + CamType.ToString() + ",ISCAMERASHAKE:" + IsCamerashake;
 			return to;
+		}
+
+		public CameraWorkInfo Copy()
+		{
+			return ( CameraWorkInfo ) MemberwiseClone();
 		}
 
 		public void ClearCameraWorkInfo()

@@ -83,6 +83,33 @@ public class StoryPlayTests
         host.Stop();
     }
 
+    // The camera: a replay of a row's camera work on a speaker goes to the same place; a rotation goes on from the
+    // camera's angle; a new move stops a pending delayed end, which would snap the camera to the move's end.
+    [Fact]
+    public void TheCameraReplaysRotatesAndMovesFromWhereItIs()
+    {
+        GameHost host = StoryChoiceTests.Scene("01_01_02_02_01");
+        csStoryCameraWork cam = Object.FindObjectOfType<csStory>().CameraWork;
+        Transform t = cam.ContentCamera.transform;
+        Assert.Equal("では昨夜、書斎の鍵を持っていたのは？", StoryChoiceTests.Play(host, "", ""));
+        Vector3 zoomed = t.localPosition;
+        cam.CameraWorkReplay();
+        host.Run("wait 1");
+        Assert.Equal(zoomed, t.localPosition);
+
+        csAssistFunc.RotationformSetZ(t, 30f);
+        cam.RotateToZ(60f, 1f, 0f, iTween.EaseType.linear, iTween.LoopType.none);
+        host.Run("wait 0.1");
+        Assert.InRange(t.localEulerAngles.z, 30f, 40f);
+
+        cam.MoveToPosition(new Vector3(0, 0, -100), 0f, 1f, iTween.EaseType.linear, iTween.LoopType.none);
+        cam.MoveToPosition(new Vector3(100, 0, 0), 2f, 0f, iTween.EaseType.linear, iTween.LoopType.none);
+        host.Run("wait 1.2");
+        Assert.True(cam.IsAnimating && t.localPosition.x < 90f);
+        Assert.Empty(Player.Exceptions);
+        host.Stop();
+    }
+
     // A character hidden before its eyes start (a second after its picture is drawn) keeps them still.
     [Fact]
     public void ACharacterHiddenBeforeItsEyesStartKeepsThemStill()
