@@ -73,6 +73,22 @@ public class SceneData
     }
 
     /// <summary>
+    /// A copy of the row whose image slots can be set without changing the row's.
+    /// </summary>
+    public static SceneData Copy(SceneData data)
+    {
+        SceneData copy = (SceneData)data.MemberwiseClone();
+        copy.bg = (SpriteData[])data.bg.Clone();
+        copy.img = (SpriteData[])data.img.Clone();
+        copy.ef_cg = (SpriteData[])data.ef_cg.Clone();
+        copy.ef_bg = (SpriteData[])data.ef_bg.Clone();
+        copy.heroine = (SpriteData[])data.heroine.Clone();
+        copy.ef_f = (SpriteData[])data.ef_f.Clone();
+        copy.btn = (SpriteData[])data.btn.Clone();
+        return copy;
+    }
+
+    /// <summary>
     /// One image slot of a row (bg, img, ef_*, heroine, btn); names resolved from t_imgs / t_bgs / t_efs / t_btns.
     /// </summary>
     public class SpriteData

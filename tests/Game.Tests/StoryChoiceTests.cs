@@ -71,7 +71,8 @@ public class StoryChoiceTests
         host.Stop();
     }
 
-    // A doubt on a D row lights an orb, on an N row it does not; a doubt on another row gets the speaker's fail line.
+    // A doubt on a D row lights an orb, on an N row it does not; a doubt on another row gets the speaker's fail line as a
+    // row of its own (the doubted row keeps its text), or none when the speaker has no fail line.
     [Fact]
     public void ADoubtOnADRowLightsAnOrbAndOnAnotherRowGetsTheFailLine()
     {
@@ -90,6 +91,14 @@ public class StoryChoiceTests
         host.Run("wait 2.3");
         Assert.Equal("いや、それは違うな…", Play(host));
         Assert.Equal(1, orbs.DoubtOrbCnt);
+        csStory story = Object.FindObjectOfType<csStory>();
+        Assert.Contains(story.ListStoryData, row => row.content == "美咲さん、あなたですね？");
+        Assert.Equal("そんな…違います！", Play(host, ""));
+        int rows = story.ListStoryData.Count;
+        host.Run("tap csStory.OnDoubt");
+        host.Run("wait 2.3");
+        Assert.Equal("真実は、いつもひとつだ。", Play(host));
+        Assert.Equal(rows, story.ListStoryData.Count);
         host.Stop();
     }
 }

@@ -547,7 +547,7 @@ public class csStory : csSceneBase {
 			}
 
 			bool isNullCharImg = string.IsNullOrEmpty(charImg);
-			SceneData arData = _arrayDatas[preIdx];
+			SceneData arData = SceneData.Copy(_arrayDatas[preIdx]);
 			SceneData nextData = null;
 
 			SceneData.SpriteData imgData = null;
@@ -2063,7 +2063,7 @@ public class csStory : csSceneBase {
 				str_fail_dialogue = charDic["fail_dialogue"];
 			}
 			
-			if(str_fail_dialogue != null){
+			if(!string.IsNullOrEmpty(str_fail_dialogue)){
 				string charImgKey = string.Empty;
 				if(break_talkChar != null) {
 					SceneData.ImgNameData imgData = break_talkChar.ImgNameData;
