@@ -156,7 +156,7 @@ public class csStoryTranslate : MonoBehaviour
     private void SetAlpha(float to, float from)
     {
         _isAnimating = true;
-        _orgAlpha = 1f;
+        _orgAlpha = _alphaTarget != null ? _alphaTarget.alpha : 1f;
         _homeAlpha = from;
         _difAlpha = to - from;
     }
@@ -248,7 +248,7 @@ public class csStoryTranslate : MonoBehaviour
         }
         else if (duration <= 0)
         {
-            StartCoroutine(delayEvEnd(delay));
+            StartCoroutine("delayEvEnd", delay);
         }
         else
         {
@@ -289,7 +289,7 @@ public class csStoryTranslate : MonoBehaviour
 
         // Scale
         Vector2 scale = new Vector3(_homeScale.x + (_difScale.x * v), _homeScale.y + (_difScale.y * v));
-        gameObject.transform.localScale = scale;
+        gameObject.transform.localScale = new Vector3(scale.x, scale.y, 1f);
         if (evUpdateScale != null) evUpdateScale(scale);
 
         // Alpha
@@ -332,6 +332,7 @@ public class csStoryTranslate : MonoBehaviour
     public void Stop()
     {
         translateName = null;
+        StopCoroutine("delayEvEnd");
         iTween.StopByName(gameObject, kANIMATION_NAME);
         _isAnimating = false;
     }
@@ -348,7 +349,7 @@ public class csStoryTranslate : MonoBehaviour
         if (evUpdatePos != null) evUpdatePos(_orgPos);
 
         Vector2 scale = new Vector2(_orgScale.x, _orgScale.y);
-        gameObject.transform.localScale = scale;
+        gameObject.transform.localScale = new Vector3(scale.x, scale.y, 1f);
         if (evUpdateScale != null) evUpdateScale(scale);
 
         if (_alphaTarget != null) _alphaTarget.alpha = _orgAlpha;

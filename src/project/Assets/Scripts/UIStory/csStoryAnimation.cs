@@ -99,13 +99,17 @@ public class csStoryAnimation : MonoBehaviour
 		{
 			Debug.Log("NOT FOUND csStoryFadePhaseController");
 			UnityEngine.Object.Destroy(this);
+			return;
 		}
 		_fadePhaseController.evFadeEnd += evFadeEnd;
 	}
 
 	private void OnDestroy()
 	{
-		_fadePhaseController.evFadeEnd -= evFadeEnd;
+		if (_fadePhaseController != null)
+		{
+			_fadePhaseController.evFadeEnd -= evFadeEnd;
+		}
 	}
 
 	public void loadAnimations(HashSet<string> animations)

@@ -110,7 +110,7 @@ public class csStoryBtnImg : csStoryViewObjBase
 		}
 		_labelTextureTitle.width = _tex.width;
 		_labelTextureTitle.height = _tex.height;
-		GameObject gameObject = _sprite.gameObject;
+		GameObject gameObject = _tex.gameObject;
 		if (gameObject != null)
 		{
 			BoxCollider component = gameObject.GetComponent<BoxCollider>();
