@@ -32,6 +32,13 @@ public class ProgressTests
         Run(host, "tap GameHandlerTheif.moveNextStory TOPPAGE MAINSTORY 01_01_02_01_01 1\nwait 3");
         Assert.Equal("廊下の窓が開いている。雨が吹き込んでいた。", Text(host));
         Assert.Equal("hall", Object.FindObjectOfType<csStory>().GetSaveManager<csStorySaveManagerDetect>().getOldSelectedLink("1"));
+        // The stage's next scene, run on to from this one, is saved under its own id.
+        Assert.Equal("では昨夜、書斎の鍵を持っていたのは？", StoryChoiceTests.Play(host, "", "", ""));
+        host.Run("pause");
+        host.Stop();
+        host = LoginTests.Start(data);
+        Run(host, "tap GameHandlerTheif.moveNextStory TOPPAGE MAINSTORY 01_01_02_02_01 1\nwait 3");
+        Assert.Equal("では昨夜、書斎の鍵を持っていたのは？", Text(host));
         host.Stop();
     }
 

@@ -2858,6 +2858,7 @@ public class csStory : csSceneBase {
 		_rowData.setFirstRow(_listStoryData);
 		DEBUG_LOG_PRE_IDX.Clear();
 		_saveManager.reset();
+		_saveManager.SceneMasterId = _storyDatas.SceneMasterId;
 		_draw.resetDrawObjs();
 		_draw.updatePositions(_storyDatas.ListUsedPosKey);
 		setPage();
