@@ -84,10 +84,9 @@ public class csStorySaveManager
 	/// </summary>
 	protected void loadConvertOldSelectStrToDic()
 	{
-		_dicOldSelect.Clear();
-
 		if(!string.IsNullOrEmpty(_oldSelect))
 		{
+			_dicOldSelect.Clear();
 			//セミコロンで区切る
 			string[] selectInfos = _oldSelect.Split(kSEP_SEMICOLON);
 			foreach(string selectInfo in selectInfos)
@@ -103,6 +102,10 @@ public class csStorySaveManager
 					}
 				}
 			}
+		}
+		else
+		{
+			_dicOldSelect.Clear();
 		}
 	}
 

@@ -128,10 +128,9 @@ public class csStorySaveManagerKaitou : csStorySaveManager
 	/// </summary>
 	private void loadConvertOldDoubtToDic()
 	{
-		_dicOldDoubt.Clear();
-
 		if(!string.IsNullOrEmpty(_doubt))
 		{
+			_dicOldDoubt.Clear();
 			//セミコロンで区切る
 			string[] doubtInfos = _doubt.Split(kSEP_SEMICOLON);
 			foreach(string doubtInfo in doubtInfos)
@@ -143,6 +142,10 @@ public class csStorySaveManagerKaitou : csStorySaveManager
 					_dicOldDoubt.Add(ids[0], csStory.convertToDoubtResultFromStr(ids[1]));
 				}
 			}
+		}
+		else
+		{
+			_dicOldDoubt.Clear();
 		}
 	}
 
