@@ -44,8 +44,7 @@ public class csStorySaveManager
 	/// </summary>
 	public virtual bool IsHaveContinue()
 	{
-		bool c = load();
-		return c;
+		return load();
 	}
 
 	/// <summary>

@@ -202,13 +202,13 @@ public class csStorySaveManagerDetect : csStorySaveManager
 
 		//素行の最終選択肢を求める
 		_suspectLastLink = string.Empty;
-		foreach(string key1 in _dicSuspectLastLink.Keys)
+		foreach(string key in _dicSuspectLastLink.Keys)
 		{
 			if(!string.IsNullOrEmpty(_suspectLastLink))
 			{
 				_suspectLastLink += kSEP_SEMICOLON;
 			}
-			_suspectLastLink += key1 + kSEP_COLON + _dicSuspectLastLink[key1];
+			_suspectLastLink += key + kSEP_COLON + _dicSuspectLastLink[key];
 		}
 
 	}

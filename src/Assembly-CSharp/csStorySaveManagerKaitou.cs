@@ -256,9 +256,9 @@ public class csStorySaveManagerKaitou : csStorySaveManager
 	public int getDoubtSuccessCount()
 	{
 		int cnt = 0;
-		foreach(string key1 in _dicOldDoubt.Keys)
+		foreach(string doubtLocalId in _dicOldDoubt.Keys)
 		{
-			if(_dicOldDoubt[key1] == csStory.DoubtResult.Success)
+			if(_dicOldDoubt[doubtLocalId] == csStory.DoubtResult.Success)
 			{
 				cnt++;
 			}
