@@ -83,7 +83,7 @@ public class csLoadStoryManager : MonoBehaviour
 
 	[HideInInspector]
 	public bool isLoading = false;
-	public void LoadScenario(string[] str, csNetManager.Url_Type type, GameObject o, string s, bool isDifferenceLoad)
+	public void LoadScenario(string[] param, csNetManager.Url_Type type, GameObject target, string messageFunc, bool isDifferenceLoad)
 	{
 		this.isLoading = true;
 		if (evProcessName != null) evProcessName(C.GM().GetLocalStringFromXML("LT000009"));
@@ -99,10 +99,10 @@ public class csLoadStoryManager : MonoBehaviour
 			this._netManager = csGameManager.ShareInstance<csGameManager>().NetMgr;
 		}
 
-		this._objCallBack = o;
-		this._messageCallBack = s;
+		this._objCallBack = target;
+		this._messageCallBack = messageFunc;
 		this._isDifferenceLoad = isDifferenceLoad;
-		this._netManager.SendPacket(str, type, this.gameObject, receiveData);
+		this._netManager.SendPacket(param, type, this.gameObject, receiveData);
 	}
 
 	private IEnumerator afterDownloadImageCheck(JSONObject jso)
