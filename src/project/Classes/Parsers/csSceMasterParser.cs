@@ -50,7 +50,7 @@ public class csSceMasterParser : csXmlParserBase
 				{
 					//	설정값 변환
 					string sceMasterId	= dic[kSCE_MASTER_ID];
-					string kSceneTitle	= dic[kSCENE_TITLE];
+					string sceneTitle	= dic[kSCENE_TITLE];
 					string subTitle		= dic[kSCENE_SUB_TITLE];
 					string sceneEdFlag	= dic[kSCENE_ED_FLAG];
 					string stageEdFlag	= dic[kSTAGE_ED_FLAG];
@@ -64,7 +64,7 @@ public class csSceMasterParser : csXmlParserBase
 					string reward		= string.Empty;
 					int period			= 0;
 					
-					MoneySceneData data = new MoneySceneData(sceMasterId, string.Empty, string.Empty, kSceneTitle, subTitle, sceneEdFlag,stageEdFlag, routeEdFlag, sceType, can,akashicEd, thumbnail, consumedHp, quest, reward, period);
+					MoneySceneData data = new MoneySceneData(sceMasterId, string.Empty, string.Empty, sceneTitle, subTitle, sceneEdFlag,stageEdFlag, routeEdFlag, sceType, can,akashicEd, thumbnail, consumedHp, quest, reward, period);
 					list.Add(data);
 				}
 			}

@@ -42,11 +42,11 @@ public class csSceRouteParser : csXmlParserBase
 
 				//	설정값 변환
 				string sceSeasonId	= dic[kSCE_ROUTE_ID];
-				string kRouteTitle	= dic[kROUTE_TITLE];
+				string routeTitle	= dic[kROUTE_TITLE];
 				string subTitle		= dic[kROUTE_SUB_TITLE];
-				string stageFlag	= dic[kTHUMBNAIL];
+				string thumbnail	= dic[kTHUMBNAIL];
 
-				MoneySeasonData data = new MoneySeasonData(sceSeasonId , kRouteTitle , subTitle , stageFlag);
+				MoneySeasonData data = new MoneySeasonData(sceSeasonId , routeTitle , subTitle , thumbnail);
 				data.IsFocus = (data.SceSeasonNum == focusSeasonIdNum);
 
 				list.Add(data);
