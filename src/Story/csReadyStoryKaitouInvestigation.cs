@@ -81,8 +81,7 @@ public class csReadyStoryKaitouInvestigation : csFullSCComponentBase
 		{
 			if (_strParamSceneId.Length > 11)
 			{
-				string s = _strParamSceneId.Substring(9, 2);
-				int scenarioID = csAssistFunc.ToInt(s);
+				int scenarioID = csAssistFunc.ToInt(_strParamSceneId.Substring(9, 2));
 				_objBtnReturnFirst.SetActive(scenarioID > 1);
 			}
 		}

@@ -50,8 +50,7 @@ public class csFadeParser : csXmlParserBase
 		if(string.IsNullOrEmpty(key)) return value;
 
 		Dictionary<string,string> arg = csAssistFunc.GetSubValues(key);
-		string[] strArray = key.Split('(');
-		key = strArray[0];
+		key = key.Split('(')[0];
 
 		if(_dualDic.ContainsKey(key))
 		{
