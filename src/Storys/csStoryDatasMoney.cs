@@ -20,7 +20,7 @@ using ICSharpCode.SharpZipLib.GZip;
 public class csStoryDatasMoney : csStoryDatas
 {
     // 泥棒エンド条件テーブル
-    private static Dictionary<string, int> kx;
+    private static Dictionary<string, int> _endConditionTable;
 
     /// <summary>
     /// 終了種別
