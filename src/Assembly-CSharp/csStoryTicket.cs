@@ -47,9 +47,9 @@ public class csStoryTicket : csStoryUserStatusPartsBase
 		if(null != _spriteTicket)
 		{
 			//数字の表示（9まで）
-			int i = this.Parent.GM.GameInfo.StatusInfo.HP;
-			if(9 < i) i = 9;
-			_spriteTicket.spriteName = kKEY_COMMONNUMBER + i.ToString();
+			int hp = this.Parent.GM.GameInfo.StatusInfo.HP;
+			if(9 < hp) hp = 9;
+			_spriteTicket.spriteName = kKEY_COMMONNUMBER + hp.ToString();
 		}
 	}
 }
