@@ -375,8 +375,8 @@ public class csLoadStoryManager : MonoBehaviour
 		string sioriSelectedInfo = jsoUtil.jsoStringRead(jso, TAG_RESDATA, "siori_temp_info", 0, "siori_selection_info");
 		string sioriSelectedLinks = jsoUtil.jsoStringRead(jso, TAG_RESDATA, "siori_temp_info", 0, "siori_selection_link");
 
-		csStoryDatasDetect storyDatasBelroria = this._storyDatas as csStoryDatasDetect;
-		storyDatasBelroria.clearData();
+		csStoryDatasDetect storyDatasDetect = this._storyDatas as csStoryDatasDetect;
+		storyDatasDetect.clearData();
 
 
         string detectId = jsoUtil.jsoStringRead(jso, TAG_RESDATA, "detect_id");
@@ -384,7 +384,7 @@ public class csLoadStoryManager : MonoBehaviour
         string decisionId = jsoUtil.jsoStringRead(jso, TAG_RESDATA, "decision_id");
         string groupId = jsoUtil.jsoStringRead(jso, TAG_RESDATA, "sce_group_id");
 
-		storyDatasBelroria.setData(sceneMasterId, stageTitle, stageSubTitle, sceneSubTitle,
+		storyDatasDetect.setData(sceneMasterId, stageTitle, stageSubTitle, sceneSubTitle,
             stageEdFlag, sceneEdFlag, routeEdFlag, edType, firstBadEndFlag, groupId, detectId, suspectId, decisionId);
 
         string strSuspect = "suspect";
@@ -402,7 +402,7 @@ public class csLoadStoryManager : MonoBehaviour
             string playCnt = jsoUtil.jsoStringRead(jso, "res_data", strSuspect, i, "");
 
             SuspectData addData = new SuspectData(suspectPersnalId, charNo, relationship, pt, hint, link, playCnt);
-            storyDatasBelroria.addSuspectData(addData);
+            storyDatasDetect.addSuspectData(addData);
         }
 
         string strSuspectMaster = "suspect_master";
@@ -414,7 +414,7 @@ public class csLoadStoryManager : MonoBehaviour
             string linkDicision = jsoUtil.jsoStringRead(jso, "res_data", strSuspectMaster, i, "link_dicision");
 
             SuspectMasterData addData = new SuspectMasterData(suspect_id, limit, linkDicision);
-            storyDatasBelroria.addSuspectMasterData(addData);
+            storyDatasDetect.addSuspectMasterData(addData);
         }
 
 
