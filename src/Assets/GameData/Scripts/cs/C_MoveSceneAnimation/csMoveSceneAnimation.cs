@@ -182,13 +182,7 @@ public class csMoveSceneAnimation : MonoBehaviour
             to = 0f;
         }
 
-        iTween.EaseType _ease = ease;
-        float _from = from;
-        float _to = to;
-        float _duration = this.duration;
-        float _delay = this.delay;
-
-        iTweenManager.PlayWithHashTable(_from, _to, _duration, _delay, "evUpdate", _ease.ToString(), iTween.LoopType.none, gameObject, "evEnd", gameObject);
+        iTweenManager.PlayWithHashTable(from, to, this.duration, this.delay, "evUpdate", ease.ToString(), iTween.LoopType.none, gameObject, "evEnd", gameObject);
         evUpdate(from);
     }
 
