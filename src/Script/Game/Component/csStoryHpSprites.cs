@@ -13,8 +13,7 @@ public class csStoryHpSprites : MonoBehaviour {
 	}
 
 	protected void Start() {
-		int temp = -99;
-		_hp = temp;
+		_hp = -99;
 		UpdateView();
 	}
 	
