@@ -307,8 +307,7 @@ public class csPopup : MonoBehaviour
         UILabel _message = lbMessage.GetComponent<UILabel>();
         if (!string.IsNullOrEmpty(message))
         {
-            var replace_message = message.Replace("@n", "\n");
-            message = replace_message;
+            message = message.Replace("@n", "\n");
         }
         _message.text = message;
 
