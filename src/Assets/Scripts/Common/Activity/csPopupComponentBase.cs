@@ -200,11 +200,11 @@ public class csPopupComponentBase : MonoBehaviour
 	
 	
 	private void evUpdate(float v) {
-		float value = Mathf.Clamp01(1.1f - v);
-		csAssistFunc.ScaleformSetXAndY(gameObject.transform, value, value);
+		float scale = Mathf.Clamp01(1.1f - v);
+		csAssistFunc.ScaleformSetXAndY(gameObject.transform, scale, scale);
 
-		float value2 = 1f - v;
-		if(_animationPanel != null) _animationPanel.alpha = value2;
+		float alpha = 1f - v;
+		if(_animationPanel != null) _animationPanel.alpha = alpha;
 
 	}
 	private void evEnd() {

@@ -405,8 +405,8 @@ public class csPopup : MonoBehaviour
 
     void evUpdate(float v)
     {
-        var alpha = Mathf.Clamp01(1.1f - v);
-        csAssistFunc.ScaleformSetXAndY(base.gameObject.transform, alpha, alpha);
+        var scale = Mathf.Clamp01(1.1f - v);
+        csAssistFunc.ScaleformSetXAndY(base.gameObject.transform, scale, scale);
 
         var opacity = 1.0f - v;
         if (popupPanel != null)
