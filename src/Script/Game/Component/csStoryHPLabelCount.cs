@@ -158,8 +158,8 @@ public class csStoryHPLabelCount : MonoBehaviour {
 	private void refresh() {
 		long pastTime = 0L;
 		string result = string.Empty;
-		bool flag = csTimeChecker.getInstance.getTimeLeft(_targetTime, out result, out pastTime);
-		if ( flag ) {
+		bool isTimeLeft = csTimeChecker.getInstance.getTimeLeft(_targetTime, out result, out pastTime);
+		if ( isTimeLeft ) {
 			if (_labelCountLabel != null) {
 				if (_isOnceTimer && !string.IsNullOrEmpty(_labelStringKey)) {
 					_labelCountLabel.text = csGameManager.GetString(_labelStringKey).Replace("@s", result);
