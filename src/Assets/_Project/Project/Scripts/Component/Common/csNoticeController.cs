@@ -113,7 +113,7 @@ public class csNoticeController : MonoBehaviour
 		{
 		case csNetManager.Url_Type.NoticeGetNotice:
 
-			List<csNoticeInfo> _noticeList = new List<csNoticeInfo>();
+			List<csNoticeInfo> noticeList = new List<csNoticeInfo>();
 			int cnt = jsoUtil.jsoIntRead(jso, "res_data", "notice_list_cnt");
 			for(int i = 0; i < cnt; i++)
 			{
@@ -123,10 +123,10 @@ public class csNoticeController : MonoBehaviour
 
 				csNoticeInfo data = new csNoticeInfo(noticeType, title, content);
 
-				_noticeList.Add(data);
+				noticeList.Add(data);
 			}
 
-			Reset(_noticeList);
+			Reset(noticeList);
 			// 노티스 리스트 뽑아옴
 
 			if (C.GM().GameInfo.LoginbonusInfo.IsLoginBonus)
