@@ -74,19 +74,19 @@ public class csTestDepth2 : csSceneBase {
 		
 		if ( GUI.Button(new Rect(x, y, w, h), "set1") )
 		{
-			setset2(_list[index], _talkChar[index]);
+			drawChar(_list[index], _talkChar[index]);
 		}
 		x += w;
 		if ( GUI.Button(new Rect(x, y, w, h), "set11") )
 		{
-			setset2(_list[4], _talkChar[index]);
+			drawChar(_list[4], _talkChar[index]);
 		}
 		x = 0;
 		y += h;
 		if ( GUI.Button(new Rect(x, y, w, h), "set2") )
 		{
 			index = 1;
-			setset2(_list[index], _talkChar[0]);
+			drawChar(_list[index], _talkChar[0]);
 		}
 		y += h;
 		if ( GUI.Button(new Rect(x, y, w, h), "set3") )
@@ -108,7 +108,7 @@ public class csTestDepth2 : csSceneBase {
 		}
 	}
 
-	private void setset2(SceneData.SpriteData data, csTalkChar imgChar)
+	private void drawChar(SceneData.SpriteData data, csTalkChar imgChar)
 	{
 		// REAR IMG
 		if ( !string.IsNullOrEmpty(data.rearImgFilename) )
