@@ -1195,10 +1195,10 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
     {
         csGameManager GM = C.GM();
         {
-            int itemList = jsoUtil.jsoIntRead(jso, "res_data", "item_cnt");
+            int itemCount = jsoUtil.jsoIntRead(jso, "res_data", "item_cnt");
 
 
-            for (int i = 0; i < itemList; i++)
+            for (int i = 0; i < itemCount; i++)
             {
                 string itemId = jsoUtil.jsoStringRead(jso, "res_data", "items", i, "item_id");
                 int cnt = jsoUtil.jsoIntRead(jso, "res_data", "items", i, "cnt");
