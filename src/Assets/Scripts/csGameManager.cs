@@ -243,7 +243,7 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
         {
             _fApplicationOnPauseTime = csAssistFunc.ConvertToUnixTimestamp(DateTime.UtcNow);
         }
-        setLoadlPush(pauseStatus);
+        setLocalPush(pauseStatus);
         if (pauseStatus)
         {
             _fApplicationOnPauseTime = csAssistFunc.ConvertToUnixTimestamp(DateTime.UtcNow);
@@ -273,7 +273,7 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
         }
     }
     
-    private void setLoadlPush(bool pauseStatus)
+    private void setLocalPush(bool pauseStatus)
     {
         if (!_isHaveNextHpDateTime)
         {
