@@ -99,7 +99,7 @@ public class csResourcesDownload : csSceneBase
             }
             float progressValue = dp;
             
-            string downloadInfo = ((float)(dp *100) ).ToString("0");
+            string downloadInfo = (dp *100).ToString("0");
             string hour = string.Empty;
             string minute = string.Empty;
             

@@ -25,7 +25,7 @@ public class csBannerImage : MonoBehaviour {
 		if(downloadObj.texture == null) {
 			gameObject.GetComponent<UITexture>().mainTexture = null;
 		} else {
-			gameObject.GetComponent<UITexture>().mainTexture = (Texture)downloadObj.texture;
+			gameObject.GetComponent<UITexture>().mainTexture = downloadObj.texture;
 		}
 	}
 }
