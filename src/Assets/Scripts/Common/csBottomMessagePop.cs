@@ -140,8 +140,8 @@ public class csBottomMessagePop : MonoBehaviour
 	}
 	
 	
-	void Init(IconType type, string title, float viewingTime) {
-		_strMessage = title;
+	void Init(IconType type, string message, float viewingTime) {
+		_strMessage = message;
 		_viewingTime = viewingTime;
 		_iconType = type;
 
