@@ -290,11 +290,11 @@ public class csTutorialManager : MonoBehaviour
 			MyDebug.Log("match tuto!! type:" + info.StartTutorialType + ",scene:" + info.Scene + ", typeDetail:" + info.TypeDetail);
 		}
 
-		List<SceneData> field;
-		field = csTutorialManager.GM.StrMgr.TutorialData.getScenario(info.TutorialMasterId);
+		List<SceneData> scenario;
+		scenario = csTutorialManager.GM.StrMgr.TutorialData.getScenario(info.TutorialMasterId);
 
 		List<SceneData.SpriteData> dataSprites = new List<SceneData.SpriteData>();
-		foreach (var f in field)
+		foreach (var f in scenario)
 		{
 			dataSprites.AddRange(f.bg);
 			dataSprites.AddRange(f.img);
@@ -305,7 +305,7 @@ public class csTutorialManager : MonoBehaviour
 			dataSprites.AddRange(f.btn);
 		}
 
-		_sceneDataList = field;
+		_sceneDataList = scenario;
 
 		GameObject atlasRoot = csAssistFunc.GetNewObject(GameObject.FindWithTag("MainRoot"), "Atlases");
 		_resourceLoadmanager.AtlasTarget = atlasRoot;
