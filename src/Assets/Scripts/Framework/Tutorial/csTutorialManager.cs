@@ -434,8 +434,8 @@ public class csTutorialManager : MonoBehaviour
 
 					RemoveTutorialInfo(_clearActionEachTutorialStepInfo);
 
-					string[] tutorialMasterId = { _clearActionEachTutorialStepInfo.TutorialMasterId };
-					saveEndTutorial(tutorialMasterId);
+					string[] tutorialMasterIds = { _clearActionEachTutorialStepInfo.TutorialMasterId };
+					saveEndTutorial(tutorialMasterIds);
 
 					if (_clearActionEachTutorialStepInfo.Flow == csTutorialMasterInfo.FlowType.First && evTutorialCallback != null)
 					{
@@ -443,9 +443,9 @@ public class csTutorialManager : MonoBehaviour
 					}
 					evTutorialCallback = null;
 					
-					foreach(string i in tutorialMasterId)
+					foreach(string id in tutorialMasterIds)
 					{
-						csTutorialManager.CheckTutorial(csTutorialMasterInfo.StartType.FinishTutorial, i);
+						csTutorialManager.CheckTutorial(csTutorialMasterInfo.StartType.FinishTutorial, id);
 					}
 
 					_clearActionEachTutorialStepInfo = null;
