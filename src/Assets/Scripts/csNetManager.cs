@@ -422,8 +422,8 @@ public class csNetManager : MonoBehaviour {
 							csPopup.showPopupOK(string.Empty, string.Empty, jsoUtil.jsoStringRead(jso, "res_message"), evShutdown, evShutdown, null);
 							break;
 						case 9200:
-							string utl = jsoUtil.jsoStringRead(jso, kRESDATA, "url");
-							csPopup.showPopupOK(utl, string.Empty, jsoUtil.jsoStringRead(jso, "res_message"), evMoveStore, evMoveStore, null);
+							string url = jsoUtil.jsoStringRead(jso, kRESDATA, "url");
+							csPopup.showPopupOK(url, string.Empty, jsoUtil.jsoStringRead(jso, "res_message"), evMoveStore, evMoveStore, null);
 							break;
 						case 9301: // error
 							if (errorFunc != null) {
