@@ -45,7 +45,7 @@ public class csNoticeList : csFullSCComponentBase
 		
 		// Get Compoent
 		csNoticeListItem item = obj.GetComponent<csNoticeListItem>();
-		item.evTouchItem += new csNoticeListItem.TouchItem(evTouchResourceItem);
+		item.evTouchItem += new csNoticeListItem.TouchItem(evTouchNoticeItem);
 		
 		// Init
 		item.Init(data);
@@ -55,7 +55,7 @@ public class csNoticeList : csFullSCComponentBase
 		_scroll.ResetPosition();
 	}
 
-	private void evTouchResourceItem(csNoticeListItem.NoticeInfo data)
+	private void evTouchNoticeItem(csNoticeListItem.NoticeInfo data)
 	{
 		Debug.Log("TOUCH title = " + data.Title);
 	}
