@@ -45,21 +45,21 @@ public class csStoryResultKaitouLiars : csStoryResultLiars {
 					int charNo = jsoUtil.jsoIntRead(jsonObj, "res_data", "liar_char", i, "char_no");
 					string charSurvey = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_char", i, "char_survey");
 					string judgement = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_char", i, "judgement");
-					string imageNo01 = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_char", i, "char_thumb_char");
-					string imageNo02 = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_char", i, "char_thumb_speech");
+					string thumbChar = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_char", i, "char_thumb_char");
+					string thumbMessage = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_char", i, "char_thumb_speech");
 					csStoryResultLiarInfo liarInfo = new csStoryResultLiarInfo();
-					liarInfo.Init(charNo, charSurvey, judgement, imageNo01, imageNo02);
+					liarInfo.Init(charNo, charSurvey, judgement, thumbChar, thumbMessage);
 					liarList.Add(liarInfo);
 				}
 				int speechCnt = jsoUtil.jsoIntRead(jsonObj, "res_data", "liar_speech_cnt");
 				for (int j = 0; j < speechCnt; j++) {
 					string speechId = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_speech", j, "speech_id");
-					int charNo2 = jsoUtil.jsoIntRead(jsonObj, "res_data", "liar_speech", j, "char_no");
+					int charNo = jsoUtil.jsoIntRead(jsonObj, "res_data", "liar_speech", j, "char_no");
 					string speech = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_speech", j, "speech");
-					string judgement2 = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_speech", j, "judgement");
-					csStoryResultSpeechInfo csStoryResultSpeechInfo = new csStoryResultSpeechInfo();
-					csStoryResultSpeechInfo.Init(speechId, charNo2, speech, judgement2);
-					speechList.Add(csStoryResultSpeechInfo);
+					string judgement = jsoUtil.jsoStringRead(jsonObj, "res_data", "liar_speech", j, "judgement");
+					csStoryResultSpeechInfo speechInfo = new csStoryResultSpeechInfo();
+					speechInfo.Init(speechId, charNo, speech, judgement);
+					speechList.Add(speechInfo);
 				}
 				base.FinishLoad(liarId, liarList, speechList);
 				break;
