@@ -50,7 +50,7 @@ public class csStoryResultLiars : csStoryResultBase {
 	public void OnPrev() {
 		if (this.IsPlaying()) return;
 		_nextScene = csStoryResultLiars.NextSceneType.Prev;
-		this.PlayAnimation("LiarsOP", true);
+		this.PlayAnimation(kANIKEY_OP, true);
 	}
 
 	public void OnInvestigateFile() {
@@ -60,7 +60,7 @@ public class csStoryResultLiars : csStoryResultBase {
 	public void OnReminisce() {
 		if (this.IsPlaying()) return;
 		_nextScene = csStoryResultLiars.NextSceneType.Reminisce;
-		this.PlayAnimation("LiarsOP", true);
+		this.PlayAnimation(kANIKEY_OP, true);
 	}
 
 	protected virtual void OnHint(int idx) {
