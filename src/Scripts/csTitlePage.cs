@@ -38,7 +38,7 @@ public class csTitlePage : csFullSCComponentBase
 	public void OnMoveStory()
 	{
 		string sceMasterId = GM.GameInfo.CurrentStoryInfo.SceMasterId;
-		csLoadStorySwapData swapData = new csLoadStorySwapData( csGameManager.SceneState.TOPPAGE, 1, 0, sceMasterId );
+		csLoadStorySwapData swapData = new csLoadStorySwapData( csGameManager.SceneState.TOPPAGE, (byte)StoryType.MAINSTORY, 0, sceMasterId );
 		GM.MoveScene( csGameManager.SceneState.LOAD_STORY, swapData );
 	}
 }

@@ -83,7 +83,7 @@ public class csReadyStoryMoneyPage : csFullSCComponentBase
 
 	private void moveToStory(bool isUsedHPTicket, bool isNetabare)
 	{
-		csLoadStorySwapData swapData = new csLoadStorySwapData(csGameManager.SceneState.TOPPAGE, 1, 0, this._data.MoneyData.SceMasterId);
+		csLoadStorySwapData swapData = new csLoadStorySwapData(csGameManager.SceneState.TOPPAGE, (byte)StoryType.MAINSTORY, 0, this._data.MoneyData.SceMasterId);
 		GM.MoveScene(csGameManager.SceneState.LOAD_STORY, swapData);
 	}
 

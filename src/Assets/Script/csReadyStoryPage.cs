@@ -59,7 +59,7 @@ public class csReadyStoryPage : csFullSCComponentBase
 
 	private void moveToStory(bool isUsedHPTicket, bool isNetabare)
 	{
-		csLoadStorySwapData swapData = new csLoadStorySwapData(csGameManager.SceneState.TOPPAGE, 1, 0, this._strParamSceneId);
+		csLoadStorySwapData swapData = new csLoadStorySwapData(csGameManager.SceneState.TOPPAGE, (byte)StoryType.MAINSTORY, 0, this._strParamSceneId);
 		GM.MoveScene(csGameManager.SceneState.LOAD_STORY, swapData);
 	}
 

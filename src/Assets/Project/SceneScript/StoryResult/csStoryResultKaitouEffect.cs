@@ -61,7 +61,7 @@ public class csStoryResultKaitouEffect : csStoryResultBase {
 	private IEnumerator delayMoveTest() {
 		yield return new WaitForSeconds(0.5f);
 
-		csLoadStorySwapData data = new csLoadStorySwapData(csGameManager.SceneState.NONE, 1, 0, GM.GameInfo.CurrentStoryInfo.SceMasterId);
+		csLoadStorySwapData data = new csLoadStorySwapData(csGameManager.SceneState.NONE, (byte)StoryType.MAINSTORY, 0, GM.GameInfo.CurrentStoryInfo.SceMasterId);
 		GM.MoveSceneNoStack(csGameManager.SceneState.LOAD_STORY, data);
 	}
 }

@@ -44,7 +44,7 @@ public class csStoryResultPage : csStoryResultBase {
 	public void OnReplay() {
 		if (GM.bMockMode) {
 			string currentLastPlayIdxForMock = GM.GameInfo._debugLastPlayIdx;
-			csLoadStorySwapData swapData = new csLoadStorySwapData(csGameManager.SceneState.TEST_MOCK, 6, 0, currentLastPlayIdxForMock);
+			csLoadStorySwapData swapData = new csLoadStorySwapData(csGameManager.SceneState.TEST_MOCK, (byte)StoryType.TESTSTORY, 0, currentLastPlayIdxForMock);
 			GM.MoveScene(csGameManager.SceneState.LOAD_STORY, swapData);
 		} else {
 			this.sendRetry();
