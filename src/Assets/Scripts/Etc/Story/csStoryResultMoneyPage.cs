@@ -116,7 +116,7 @@ public class csStoryResultMoneyPage : csStoryResultBase {
 	}
 
 	private void moveMapPage() {
-		csStoryMapMoneySwapData csStoryMapMoneySwapData = new csStoryMapMoneySwapData(csGameManager.SceneState.NONE, 2, 0);
+		csStoryMapMoneySwapData csStoryMapMoneySwapData = new csStoryMapMoneySwapData(csGameManager.SceneState.NONE, (byte)csStoryMapMoneySwapData.SceneType.Advice, 0);
 		csStoryMapMoneySwapData.setData(GM.GameInfo.CurrentStoryInfo.SceMasterId);
 		csStoryMapMoneySwapData.ClearInfoData.copyData(this._data.ClearInfoData);
 		GM.MoveSceneNoStack(csGameManager.SceneState.STORY_MAP, csStoryMapMoneySwapData);
