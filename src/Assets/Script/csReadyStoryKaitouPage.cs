@@ -50,9 +50,8 @@ public class csReadyStoryKaitouPage : csFullSCComponentBase
 		this._labelTitle.text = this._strTitle;
 		if (!string.IsNullOrEmpty(this._strParamSceneId) && this._strParamSceneId.Length > 11)
 		{
-			string value = this._strParamSceneId.Substring(9, 2);
-			int value2 = csAssistFunc.ToInt(value);
-			this._objBtnReturnFirst.SetActive(value2 > 1);
+			int sceneNo = csAssistFunc.ToInt(this._strParamSceneId.Substring(9, 2));
+			this._objBtnReturnFirst.SetActive(sceneNo > 1);
 		}
 	}
 

@@ -44,15 +44,15 @@ public class csReadyStoryMoneyPage : csFullSCComponentBase
 			}, null);
 			return;
 		}
-		string arg = this._data.MoneyData.SceMasterId.Substring(0, "01_01_01_".Length) + "01_01";
-		string text = "img_story_stage_" + this._data.MoneyData.SceMasterId.Substring("01_01_".Length, "01".Length);
-		this._texStageSubTitle.mainTexture = ResourcesLoadFromLocal.loadTexFromDocZmgFile("TITLES/" + text);
+		string firstSceMasterId = this._data.MoneyData.SceMasterId.Substring(0, "01_01_01_".Length) + "01_01";
+		string fileName = "img_story_stage_" + this._data.MoneyData.SceMasterId.Substring("01_01_".Length, "01".Length);
+		this._texStageSubTitle.mainTexture = ResourcesLoadFromLocal.loadTexFromDocZmgFile("TITLES/" + fileName);
 		this._texStageSubTitle.MakePixelPerfect();
-		text = "img_story_title_" + arg;
-		this._texStageTitle.mainTexture = ResourcesLoadFromLocal.loadTexFromDocZmgFile("TITLES/" + text);
+		fileName = "img_story_title_" + firstSceMasterId;
+		this._texStageTitle.mainTexture = ResourcesLoadFromLocal.loadTexFromDocZmgFile("TITLES/" + fileName);
 		this._texStageTitle.MakePixelPerfect();
-		text = "img_story_chap_" + csAssistFunc.ToInt(this._data.MoneyData.SceMasterId.Substring("01_01_01_".Length, "01".Length)).ToString();
-		this._texSceneSubTitle.mainTexture = ResourcesLoadFromLocal.loadTexFromDocZmgFile("TITLES/" + text);
+		fileName = "img_story_chap_" + csAssistFunc.ToInt(this._data.MoneyData.SceMasterId.Substring("01_01_01_".Length, "01".Length)).ToString();
+		this._texSceneSubTitle.mainTexture = ResourcesLoadFromLocal.loadTexFromDocZmgFile("TITLES/" + fileName);
 		this._texSceneSubTitle.MakePixelPerfect();
 		if (!string.IsNullOrEmpty(this._data.MoneyData.SceneThumbnailUrl))
 		{
