@@ -51,10 +51,8 @@ public class csReadyStoryPage : csFullSCComponentBase
 
 	private void UpdateView()
 	{
-		string textLblTitle = this._strTitle;
-		string textLblTitleNumber = this._strTitleNumber;
-		this._labelTitleNumber.text = textLblTitleNumber;
-		this._labelTitle.text = textLblTitle;
+		this._labelTitleNumber.text = this._strTitleNumber;
+		this._labelTitle.text = this._strTitle;
 	}
 
 	private void moveToStory(bool isUsedHPTicket, bool isNetabare)
