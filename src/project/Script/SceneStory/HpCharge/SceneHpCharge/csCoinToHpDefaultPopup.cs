@@ -33,20 +33,19 @@ public class csCoinToHpDefaultPopup : csHpChargePopupBase
         _labelNumber.text = _chargeCnt.ToString();
 
         //「恋人に1頼みますか?」
-        string str = csGameManager.GetString("CM000064").Replace("@d", _requiredHp.ToString());
-        _labelMessage.text = str;
+        _labelMessage.text = csGameManager.GetString("CM000064").Replace("@d", _requiredHp.ToString());
 
         //「恋人1を使い\nHP1回復しますか?」
-        string str2 = csGameManager.GetString("HP000004");
+        string message = csGameManager.GetString("HP000004");
         int curCoin = GM.GameInfo.StatusInfo.Coin;
         int afterCoin = curCoin - _chargeCnt;
         int curHp = GM.GameInfo.StatusInfo.HP;
         int afterHp = curHp + _chargeCnt;
-        str2 = str2.Replace("@d1", curCoin.ToString());
-        str2 = str2.Replace("@d2", afterCoin.ToString());
-        str2 = str2.Replace("@d3", curHp.ToString());
-        str2 = str2.Replace("@d4", afterHp.ToString());
-        _labelMessage02.text = str2;
+        message = message.Replace("@d1", curCoin.ToString());
+        message = message.Replace("@d2", afterCoin.ToString());
+        message = message.Replace("@d3", curHp.ToString());
+        message = message.Replace("@d4", afterHp.ToString());
+        _labelMessage02.text = message;
     }
 
     public void OnChange()
@@ -63,16 +62,16 @@ public class csCoinToHpDefaultPopup : csHpChargePopupBase
             _labelNumber.text = _chargeCnt.ToString();
 
             //「恋人1を使い\nHP1回復しますか?」
-            string str2 = csGameManager.GetString("HP000004");
+            string message = csGameManager.GetString("HP000004");
             int curCoin = GM.GameInfo.StatusInfo.Coin;
             int afterCoin = curCoin - _chargeCnt;
             int curHp = GM.GameInfo.StatusInfo.HP;
             int afterHp = curHp + _chargeCnt;
-            str2 = str2.Replace("@d1", curCoin.ToString());
-            str2 = str2.Replace("@d2", afterCoin.ToString());
-            str2 = str2.Replace("@d3", curHp.ToString());
-            str2 = str2.Replace("@d4", afterHp.ToString());
-            _labelMessage02.text = str2;
+            message = message.Replace("@d1", curCoin.ToString());
+            message = message.Replace("@d2", afterCoin.ToString());
+            message = message.Replace("@d3", curHp.ToString());
+            message = message.Replace("@d4", afterHp.ToString());
+            _labelMessage02.text = message;
         };
     }
 }
