@@ -150,30 +150,30 @@ public class csStoryMapFieldGenerator : MonoBehaviour
 		// i == 1 ... 正の方向 (右か下)
 		for (int i = 0; i < 2; ++i)
 		{
-			int lastX = 0;
-			int lastY = 0;
+			int stepX = 0;
+			int stepY = 0;
 
 			if (isVertLine)
 			{
 				// 縦方向
-				lastY = (i % 2 == 0) ? (-1) : (1);
-				lastX = 0;
+				stepY = (i % 2 == 0) ? (-1) : (1);
+				stepX = 0;
 			}
 			else
 			{
 				// 横方向
-				lastY = 0;
-				lastX = (i % 2 == 0) ? (-1) : (1);
+				stepY = 0;
+				stepX = (i % 2 == 0) ? (-1) : (1);
 			}
 
 			int newX = x;
 			int newY = y;
-			while (0 <= newX + lastX && newX + lastX < field.GetLength(1) &&
-				0 <= newY + lastY && newY + lastY < field.GetLength(0) &&
-				0 < field[newY + lastY, newX + lastX])
+			while (0 <= newX + stepX && newX + stepX < field.GetLength(1) &&
+				0 <= newY + stepY && newY + stepY < field.GetLength(0) &&
+				0 < field[newY + stepY, newX + stepX])
 			{
-				newX += lastX;
-				newY += lastY;
+				newX += stepX;
+				newY += stepY;
 
 				// 塗りつぶし済みフラグ
 				filledFlags[newY, newX] = 0;
