@@ -122,17 +122,17 @@ public class csMoveDevicePage : csMoveDevicePopup
         UILabel lbAlertWidget = lbAlert.GetComponent<UILabel>();
         lbAlertWidget.text = string.Empty;
         if (string.IsNullOrEmpty(authPass)) {
-            csPopup.showPopupOK( string.Empty, string.Empty,csGameManager.GetString("CM000092"), (string a)=>{}, null);             
+            csPopup.showPopupOK( string.Empty, string.Empty,csGameManager.GetString("CM000092"), (string key)=>{}, null);             
             return;
         }
 
         if (!csAssistFunc.IsAuthCode(authPass)) {
-            csPopup.showPopupOK( string.Empty, string.Empty, csGameManager.GetString("CM000094"),(string a)=>{}, null);                          
+            csPopup.showPopupOK( string.Empty, string.Empty, csGameManager.GetString("CM000094"),(string key)=>{}, null);                          
             return;
         }
 
         if (authPass.Length != 4) {
-            csPopup.showPopupOK( string.Empty, string.Empty, csGameManager.GetString("CM000095"), (string a)=>{}, null);             
+            csPopup.showPopupOK( string.Empty, string.Empty, csGameManager.GetString("CM000095"), (string key)=>{}, null);             
             return;
         }
 
@@ -195,7 +195,7 @@ public class csMoveDevicePage : csMoveDevicePopup
         }
 
         JSONObject jso = new JSONObject(errorMessage);
-        csPopup.showPopupOK( string.Empty, string.Empty, jsoUtil.jsoStringRead(jso, "res_message"), (string a)=>{}, null);             
+        csPopup.showPopupOK( string.Empty, string.Empty, jsoUtil.jsoStringRead(jso, "res_message"), (string key)=>{}, null);             
         return true;
     }
 

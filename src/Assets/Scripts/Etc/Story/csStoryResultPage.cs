@@ -57,7 +57,7 @@ public class csStoryResultPage : csStoryResultBase {
 		text = text.Replace("@2s", GM.GameInfo.CurrentStoryInfo.SceneNo);
 		csPopup.showPopupYESNO(string.Empty, string.Empty, text, delegate(string key) {
 			GM.MoveScene(csGameManager.SceneState.READY_STORY, new csSceneSwapData());
-		}, delegate(string key2) {
+		}, delegate(string key) {
 			GM.MoveSceneHome();
 		}, csGameManager.GetLocalString("TE000004"), csGameManager.GetLocalString("TE000005"));
 	}
