@@ -81,28 +81,28 @@ public class csStoryResultSpeechesSubList : MonoBehaviour
         GameObject objClone = csAssistFunc.LoadResObj(gameObject, prefabName);
         csStoryResultSpeechesSubListItem item = objClone.GetComponent<csStoryResultSpeechesSubListItem>();
         item.init(info);
-        item.evSelectSpeechItem += (csStoryResultSpeechesSubListItem u) =>
+        item.evSelectSpeechItem += (csStoryResultSpeechesSubListItem speechItem) =>
         {
-            if (u.IsSelect)
+            if (speechItem.IsSelect)
             {
                 if (evSpeechItemCommitDoubt != null)
                 {
-                    evSpeechItemCommitDoubt(u.SpeechInfo);
+                    evSpeechItemCommitDoubt(speechItem.SpeechInfo);
                 }
             }
             else
             {
                 foreach (csStoryResultSpeechesSubListItem parts in _listItems)
                 {
-                    parts.SetSelect(parts == u);
+                    parts.SetSelect(parts == speechItem);
                 }
             }
         };
 
-        item.evHintSpeechItem += (csStoryResultSpeechesSubListItem u) =>
+        item.evHintSpeechItem += (csStoryResultSpeechesSubListItem speechItem) =>
         {
             //メッセージウインドウに出力する
-            csPopup.showPopupOK(string.Empty, "hint", u.SpeechInfo.Judgement, (string key) =>
+            csPopup.showPopupOK(string.Empty, "hint", speechItem.SpeechInfo.Judgement, (string key) =>
             {
             }, null);
         };
