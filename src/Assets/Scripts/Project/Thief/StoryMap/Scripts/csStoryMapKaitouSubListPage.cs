@@ -114,9 +114,9 @@ public class csStoryMapKaitouSubListPage : csFullSCComponentBase
 	/// </summary>
 	private void sendGetSubList()
 	{
-		string[] getsubKos = new string[0];
+		string[] param = new string[0];
 
-		GM.NetMgr.SendPacket(getsubKos, csNetManager.Url_Type.STGetSubList, this.gameObject, receiveData);
+		GM.NetMgr.SendPacket(param, csNetManager.Url_Type.STGetSubList, this.gameObject, receiveData);
 	}
 
 	// << レスポンスメソッド >>
