@@ -51,15 +51,13 @@ public class csReadyStoryPage : csFullSCComponentBase
 
 	private void UpdateView()
 	{
-		string textLblTitle = this._strTitle;
-		string textLblTitleNumber = this._strTitleNumber;
-		this._labelTitleNumber.text = textLblTitleNumber;
-		this._labelTitle.text = textLblTitle;
+		this._labelTitleNumber.text = this._strTitleNumber;
+		this._labelTitle.text = this._strTitle;
 	}
 
 	private void moveToStory(bool isUsedHPTicket, bool isNetabare)
 	{
-		csLoadStorySwapData swapData = new csLoadStorySwapData(csGameManager.SceneState.TOPPAGE, 1, 0, this._strParamSceneId);
+		csLoadStorySwapData swapData = new csLoadStorySwapData(csGameManager.SceneState.TOPPAGE, (byte)StoryType.MAINSTORY, 0, this._strParamSceneId);
 		GM.MoveScene(csGameManager.SceneState.LOAD_STORY, swapData);
 	}
 

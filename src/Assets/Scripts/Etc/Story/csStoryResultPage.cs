@@ -44,7 +44,7 @@ public class csStoryResultPage : csStoryResultBase {
 	public void OnReplay() {
 		if (GM.bMockMode) {
 			string currentLastPlayIdxForMock = GM.GameInfo._debugLastPlayIdx;
-			csLoadStorySwapData swapData = new csLoadStorySwapData(csGameManager.SceneState.TEST_MOCK, 6, 0, currentLastPlayIdxForMock);
+			csLoadStorySwapData swapData = new csLoadStorySwapData(csGameManager.SceneState.TEST_MOCK, (byte)StoryType.TESTSTORY, 0, currentLastPlayIdxForMock);
 			GM.MoveScene(csGameManager.SceneState.LOAD_STORY, swapData);
 		} else {
 			this.sendRetry();
@@ -57,7 +57,7 @@ public class csStoryResultPage : csStoryResultBase {
 		text = text.Replace("@2s", GM.GameInfo.CurrentStoryInfo.SceneNo);
 		csPopup.showPopupYESNO(string.Empty, string.Empty, text, delegate(string key) {
 			GM.MoveScene(csGameManager.SceneState.READY_STORY, new csSceneSwapData());
-		}, delegate(string key2) {
+		}, delegate(string key) {
 			GM.MoveSceneHome();
 		}, csGameManager.GetLocalString("TE000004"), csGameManager.GetLocalString("TE000005"));
 	}
