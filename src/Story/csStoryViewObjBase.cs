@@ -30,14 +30,14 @@ public class csStoryViewObjBase : MonoBehaviour
     [SerializeField] protected bool _isAlphaAnimation;
 
     /// <summary> フェードの再生速度 </summary>
-    protected float _timeAlphaAnimation = 0.5f;
+    protected float _timeAlphaAnimation = kTimeAlphaAnimation;
     public float TimeAlphaAnimation {
         get {
             return _timeAlphaAnimation;
         }
         set {
             if( value < 0 ) {
-                _timeAlphaAnimation = 0.5f;
+                _timeAlphaAnimation = kTimeAlphaAnimation;
             } else {
                 _timeAlphaAnimation = value;
             }

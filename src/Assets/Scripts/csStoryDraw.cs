@@ -210,7 +210,9 @@ public class csStoryDraw : MonoBehaviour {
 	}
 
 	private csStoryViewObjBase getWaitView(int type) {
-		int[] starts = { 5, 100, 20, 110, 30, 120, 40, 90, 50, 80 };
+		int[] starts = { (int)csStory.ControllType.WAIT_IMG1_AUTOPLAY, (int)csStory.ControllType.WAIT_IMG1,
+			(int)csStory.ControllType.WAIT_EF_BG1_AUTOPLAY, (int)csStory.ControllType.WAIT_EF_BG1, (int)csStory.ControllType.WAIT_BG1_AUTOPLAY, (int)csStory.ControllType.WAIT_BG1,
+			(int)csStory.ControllType.WAIT_EF_CG1_AUTOPLAY, (int)csStory.ControllType.WAIT_EF_CG1, (int)csStory.ControllType.WAIT_EF_F1_AUTOPLAY, (int)csStory.ControllType.WAIT_EF_F1 };
 		csStoryViewObjBase[][] views = { _talkChars, _talkChars, _efBgs, _efBgs, _bgs, _bgs, _efCgs, _efCgs, _efFronts, _efFronts };
 		for (int i = 0; i < starts.Length; i++) {
 			if (starts[i] <= type && type < starts[i] + views[i].Length) {

@@ -147,13 +147,13 @@ public class csStoryAnimation : MonoBehaviour
 			{
 				_bgFilter.LoadFilter(key);
 			}
-			if (key.Equals("RegistName") && C.GM().GameInfo.UserInfo.RegistName.Equals("N"))
+			if (key.Equals(kANI_REGISTNAME) && C.GM().GameInfo.UserInfo.RegistName.Equals("N"))
 			{
 				result = true;
 				_registNamePop = csRegistNamePopup.showPopup("RegistName", false);
 				_registNamePop.evActionNameRegist += evActionNameRegist;
 			}
-			if (key.Equals("AutoPlay"))
+			if (key.Equals(kANI_AUTOPLAY))
 			{
 				if (C.GM().GameInfo.UserInfo.RegistName.Equals("N"))
 				{
@@ -166,17 +166,17 @@ public class csStoryAnimation : MonoBehaviour
 					StartCoroutine(delayActionSelectAutoPlay());
 				}
 			}
-			if (key.Equals("StatusOn"))
+			if (key.Equals(kANI_STATUS_ON))
 			{
 				_info.showStatus = true;
 				evAniEnd(_info);
 			}
-			if (key.Equals("StatusOff"))
+			if (key.Equals(kANI_STATUS_OFF))
 			{
 				_info.showStatus = false;
 				evAniEnd(_info);
 			}
-			if (key.Equals("StaffRoll") && _staffRollPage == null)
+			if (key.Equals(kANI_STAFFROLL) && _staffRollPage == null)
 			{
 				_staffRollPage = csStaffRollPage.showStaffRoll();
 				_staffRollPage.evActionFinishStaffRoll += evActionFinishStaffRoll;

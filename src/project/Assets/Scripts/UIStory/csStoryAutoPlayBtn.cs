@@ -35,7 +35,7 @@ public class csStoryAutoPlayBtn : MonoBehaviour
 		isAutoPlay = GM.GameInfo.AutoPlay;
 		if (isAutoPlay)
 		{
-			_sprite.spriteName = "img_auto";
+			_sprite.spriteName = kSpriteNameOn;
 			_colorUpdate.updateAlpha(0f);
 			Hashtable hashtable = new Hashtable();
 			hashtable.Add("from", 0f);
@@ -50,7 +50,7 @@ public class csStoryAutoPlayBtn : MonoBehaviour
 		}
 		else
 		{
-			_sprite.spriteName = "img_auto_off";
+			_sprite.spriteName = kSpriteNameOff;
 			iTween.Stop(_colorUpdate.gameObject);
 			_story.setSettingAutoPlay(isAutoPlay);
 		}

@@ -204,7 +204,7 @@ public class csStoryBGImg : csStoryViewObjBase
 		_isHide = false;
 		if (isAnimation)
 		{
-			iTweenManager.PlayWithHashTable("csStoryBGImg", 0f, 1f, _timeAlphaAnimation, "updateAlpha", "linear", base.gameObject);
+			iTweenManager.PlayWithHashTable(kANIMATION_NAME, 0f, 1f, _timeAlphaAnimation, "updateAlpha", "linear", base.gameObject);
 		}
 		else
 		{
@@ -222,7 +222,7 @@ public class csStoryBGImg : csStoryViewObjBase
 		_isHide = false;
 		if (isAnimation)
 		{
-			iTweenManager.PlayWithHashTable("csStoryBGImg", 0f, 1f, _timeAlphaAnimation, "updateAlpha", "linear", base.gameObject);
+			iTweenManager.PlayWithHashTable(kANIMATION_NAME, 0f, 1f, _timeAlphaAnimation, "updateAlpha", "linear", base.gameObject);
 		}
 		else
 		{
@@ -235,7 +235,7 @@ public class csStoryBGImg : csStoryViewObjBase
 		_isHide = true;
 		if (isAnimation)
 		{
-			iTweenManager.PlayWithHashTable("csStoryBGImg", 1f, 0f, _timeAlphaAnimation, "updateAlpha", "linear", base.gameObject, "completeHideUpdate", base.gameObject);
+			iTweenManager.PlayWithHashTable(kANIMATION_NAME, 1f, 0f, _timeAlphaAnimation, "updateAlpha", "linear", base.gameObject, "completeHideUpdate", base.gameObject);
 		}
 		else
 		{
