@@ -202,14 +202,14 @@ public class csStoryCameraWork : MonoBehaviour
 		ChainReset();
 
 		chainInfo.StoryCameraWork = this;
-		csGameManager gSM = SingletonMonoBehaviour<csGameManager>.ShareInstance<csGameManager>();
+		csGameManager gm = SingletonMonoBehaviour<csGameManager>.ShareInstance<csGameManager>();
 		for ( int i = 0; i < chainInfo.Chains.Count; i++ )
 		{
 			string cKey = chainInfo.Chains[i];
 			if ( C.IsShowCameraworkDebugLog )
 				Debug.Log( "cKey = " + cKey );
 
-			CameraWorkInfo cw = gSM.StrMgr.Cameraworks.GetCamerawork( cKey );
+			CameraWorkInfo cw = gm.StrMgr.Cameraworks.GetCamerawork( cKey );
 			cw.StoryCameraWork = this;
 			cw.LoopType = iTween.LoopType.none;
 			
@@ -410,9 +410,9 @@ public class csStoryCameraWork : MonoBehaviour
 		//for test
 		public string Description()
 		{
-			string to = base.Description();
-			to += "CAMTYPE:" + CamType.ToString() + ",ISCAMERASHAKE:" + IsCamerashake;
-			return to;
+			string desc = base.Description();
+			desc += "CAMTYPE:" + CamType.ToString() + ",ISCAMERASHAKE:" + IsCamerashake;
+			return desc;
 		}
 
 		public CameraWorkInfo Copy()

@@ -1267,14 +1267,14 @@ public class csStory : csSceneBase {
 	}
 
 	public void setSettingMessageSpeed(bool isFast) {
-		int newWord = 0;
+		int speed = 0;
 		if (isFast) {
-			newWord = 35;
+			speed = 35;
 		} else {
-			newWord = 20;
+			speed = 20;
 		}
 
-		setSettingMessageSpeed(newWord);
+		setSettingMessageSpeed(speed);
 	}
 	public void setSettingMessageSpeed(int speed) {
 		_draw.setMessageSpeed(speed);
@@ -1377,9 +1377,9 @@ public class csStory : csSceneBase {
 		_storyAni.loadAnimations(Row.GetAnimations());
 
 		if (_storyType == StoryType.MAINSTORY_SIORI) {
-			csStorySaveManagerDetect saveMgrDetail = this.GetSaveManager<csStorySaveManagerDetect>();
+			csStorySaveManagerDetect saveMgrDetect = this.GetSaveManager<csStorySaveManagerDetect>();
 			SioriDataDetect sioriData = _storyDatas.getSioriData<SioriDataDetect>();
-			saveMgrDetail.loadFromSiori(_storyDatas.SceneMasterId, sioriData.sioriSceneIdx, sioriData.sioriSelectInfo, sioriData.sioriSelectLinks, string.Empty, string.Empty);
+			saveMgrDetect.loadFromSiori(_storyDatas.SceneMasterId, sioriData.sioriSceneIdx, sioriData.sioriSelectInfo, sioriData.sioriSelectLinks, string.Empty, string.Empty);
 
 			if (_rowData.checkEnableSavedata(_saveManager.Idx)) {
 				_rowData.setContinueSceneData(_saveManager);
@@ -1882,9 +1882,9 @@ public class csStory : csSceneBase {
 	}
 	public void OnRefreshMasterDatas() {
 		if (gameObject.GetComponent<csTestDataUpdate>() == null) {
-			csTestDataUpdate testDateUpdate = gameObject.AddComponent<csTestDataUpdate>();
-			testDateUpdate.InitSetOtherScene();
-			testDateUpdate.evFinishedUpdate = delegate() {
+			csTestDataUpdate testDataUpdate = gameObject.AddComponent<csTestDataUpdate>();
+			testDataUpdate.InitSetOtherScene();
+			testDataUpdate.evFinishedUpdate = delegate() {
 				_draw.updatePositions(_storyDatas.ListUsedPosKey);
 			};
 		}
@@ -2042,8 +2042,8 @@ public class csStory : csSceneBase {
 
 		if (info.suspectSelectInfo != null) {
 			
-			csStorySaveManagerDetect saveMgrDetail = this.GetSaveManager<csStorySaveManagerDetect>();
-			saveMgrDetail.addSuspect(info.suspectSelectInfo.suspectId, info.suspectSelectInfo.charNo, info.suspectSelectInfo.link);
+			csStorySaveManagerDetect saveMgrDetect = this.GetSaveManager<csStorySaveManagerDetect>();
+			saveMgrDetect.addSuspect(info.suspectSelectInfo.suspectId, info.suspectSelectInfo.charNo, info.suspectSelectInfo.link);
 			setJumpPage(info.suspectSelectInfo.link);
 			OnUpdateToStory();
 		}
@@ -2232,7 +2232,7 @@ public class csStory : csSceneBase {
 			_draw.drawLabel ();
 			_rowData.setCurrentDataFromSceneData ();
 		}
-		int test = 0;
+		int skipCount = 0;
 		while (_isSuperSkip) {
 			if (_rowData.Page == PageType.SELECT ||
 			    _rowData.Page == PageType.SELECT_DOUBT ||
@@ -2258,8 +2258,8 @@ public class csStory : csSceneBase {
 			}
 			_rowData.setNextDataFromSceneData();
 			_rowData.setCurrentDataFromSceneData();
-			test++;
-			if (test > 500) {
+			skipCount++;
+			if (skipCount > 500) {
 				break;
 			}
 		}
@@ -3076,13 +3076,13 @@ public class csStory : csSceneBase {
 		List<KaitouSideSceneData> list = new List<KaitouSideSceneData>();
 		for (int i=0; i<sideCnt; i++) {
 			string masterId = jsoUtil.jsoStringRead(jso, "res_data", "sublist", i, "sce_master_id");
-			string status_2 = jsoUtil.jsoStringRead(jso, "res_data", "sublist", i, "status");
+			string sideStatus = jsoUtil.jsoStringRead(jso, "res_data", "sublist", i, "status");
 			string stageTitle = jsoUtil.jsoStringRead(jso, "res_data", "sublist", i, "stage_title");
 			string stageSubTitle = jsoUtil.jsoStringRead(jso, "res_data", "sublist", i, "stage_sub_title");
 			string sceType = jsoUtil.jsoStringRead(jso, "res_data", "sublist", i, "sce_type");
 			int consumedHp = jsoUtil.jsoIntRead(jso, "res_data", "sublist", i, "consumed_hp");
 			string thumbnailPath = jsoUtil.jsoStringRead(jso, "res_data", "sublist", i, "thumbnail");
-			KaitouSideSceneData kaitouData = new KaitouSideSceneData(masterId, status_2, stageTitle, stageSubTitle, sceType, consumedHp, thumbnailPath);
+			KaitouSideSceneData kaitouData = new KaitouSideSceneData(masterId, sideStatus, stageTitle, stageSubTitle, sceType, consumedHp, thumbnailPath);
 			list.Add(kaitouData);
 		}
 		csStoryResultSwapData data = new csStoryResultSwapData (csGameManager.SceneState.NONE, 0, 0, csStoryResult.StoryResultType.KaitouPage);

@@ -171,9 +171,9 @@ public class csStoryMenuMoney : MonoBehaviour
 		}
 		
 		csStoryDatas storyData = _story.GetStoryDatas<csStoryDatas>();
-		string storyDateStr = storyData.SceneMasterId.Substring(0, "01_01_01".Length);
+		string stageId = storyData.SceneMasterId.Substring(0, "01_01_01".Length);
 		
-		csStoryDetectReinvestigation detection = csStoryDetectReinvestigation.createInstanceFromPrefab(storyDateStr);
+		csStoryDetectReinvestigation detection = csStoryDetectReinvestigation.createInstanceFromPrefab(stageId);
 		detection.evDetectReinvestigationFinished += (csStoryDetectReinvestigation ret) => 
 			{
 				OnOpenClose();

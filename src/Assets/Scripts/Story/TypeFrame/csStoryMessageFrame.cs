@@ -350,19 +350,19 @@ public class csStoryMessageFrame : MonoBehaviour
 					}
 					else
 					{
-						float constant = 0;
+						float eyeY = 0;
 						
 						if (_storyDraw.StoryRow.Img[_storyDraw.StoryRow.UImgNoToIndex] != null)
 						{
-							string eyeOffset = _storyDraw.StoryRow.Img[_storyDraw.StoryRow.UImgNoToIndex].imgPoseName;
-							var offset = C.GM().StrMgr.EyeOffset.getOffset(eyeOffset);
+							string poseName = _storyDraw.StoryRow.Img[_storyDraw.StoryRow.UImgNoToIndex].imgPoseName;
+							var offset = C.GM().StrMgr.EyeOffset.getOffset(poseName);
 
-							constant = offset.y;
+							eyeY = offset.y;
 						}
 						
 						_follow.setForOnTargetAndRelativePosition(talkChar[_storyDraw.StoryRow.UImgNoToIndex].gameObject,
 					                                new Vector2(_storyDraw.StoryRow.FramePosition.x,_storyDraw.StoryRow.FramePosition.y),
-					                                constant,
+					                                eyeY,
 					                               	isFlipOn);
 					}
 				}

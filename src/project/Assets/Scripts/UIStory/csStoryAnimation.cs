@@ -121,10 +121,10 @@ public class csStoryAnimation : MonoBehaviour
 	public csSTAniInfo getAniInfoForKey(string key)
 	{
 		_info.clearData();
-		csStoryFadePhaseController.csFadeInfo csFadeInfo = _fadePhaseController.FadeInfoForKey(key);
-		if (csFadeInfo != null)
+		csStoryFadePhaseController.csFadeInfo fadeInfo = _fadePhaseController.FadeInfoForKey(key);
+		if (fadeInfo != null)
 		{
-			_info.fadeInfo = csFadeInfo;
+			_info.fadeInfo = fadeInfo;
 		}
 		return _info;
 	}
@@ -206,16 +206,16 @@ public class csStoryAnimation : MonoBehaviour
 
 	public void evFadeEnd(csStoryFadePhaseController.csFadeInfo info)
 	{
-		csSTAniInfo csSTAniInfo = new csSTAniInfo();
-		csSTAniInfo.fadeInfo = info;
-		evAniEnd(csSTAniInfo);
+		csSTAniInfo aniInfo = new csSTAniInfo();
+		aniInfo.fadeInfo = info;
+		evAniEnd(aniInfo);
 	}
 
 	public void evActionNameRegist(string firstName, string lastName)
 	{
-		csSTAniInfo csSTAniInfo = new csSTAniInfo();
-		csSTAniInfo.setRegistNameInfo(firstName, lastName);
-		evAniEnd(csSTAniInfo);
+		csSTAniInfo aniInfo = new csSTAniInfo();
+		aniInfo.setRegistNameInfo(firstName, lastName);
+		evAniEnd(aniInfo);
 	}
 
 	private IEnumerator delayActionSelectAutoPlay()
@@ -226,9 +226,9 @@ public class csStoryAnimation : MonoBehaviour
 
 	public void evActionSelectAutoPlay()
 	{
-		csSTAniInfo csSTAniInfo = new csSTAniInfo();
-		csSTAniInfo.setAutoPlayInfo(C.GM().GameInfo.AutoPlay);
-		evAniEnd(csSTAniInfo);
+		csSTAniInfo aniInfo = new csSTAniInfo();
+		aniInfo.setAutoPlayInfo(C.GM().GameInfo.AutoPlay);
+		evAniEnd(aniInfo);
 	}
 
 	public void evActionFinishStaffRoll(csStaffRollPage staffRollPage)

@@ -69,18 +69,18 @@ public class csStoryBGImg : csStoryViewObjBase
 		{
 			return;
 		}
-		Shader shader2 = C.GM().StrMgr.Shaders.getShader(shader);
-		bool flag = !shader.Equals("IGNORE");
-		if (flag)
+		Shader customShader = C.GM().StrMgr.Shaders.getShader(shader);
+		bool isShader = !shader.Equals("IGNORE");
+		if (isShader)
 		{
 			foreach (SsImageFile image in anime.ImageList)
 			{
 				Material[] materials = image.materials;
 				foreach (Material material in materials)
 				{
-					if (material != null && shader2 != null)
+					if (material != null && customShader != null)
 					{
-						material.shader = shader2;
+						material.shader = customShader;
 						C.GM().StrMgr.ShaderValues.setMaterialValues(shader, material);
 					}
 					else if (material != null && material.shader.name.Equals("Default") && material.HasProperty("_BlurSize"))
@@ -91,9 +91,9 @@ public class csStoryBGImg : csStoryViewObjBase
 			}
 		}
 		UIUnityRenderer component = aniSprite.GetComponent<UIUnityRenderer>();
-		component.isOverrideShader = flag;
+		component.isOverrideShader = isShader;
 		component.customShaderName = shader;
-		component.customShader = ((string.IsNullOrEmpty(shader) ? null : shader2));
+		component.customShader = ((string.IsNullOrEmpty(shader) ? null : customShader));
 		aniSprite.enabled = true;
 		aniSprite.gameObject.SetActive(true);
 		aniSprite.Animation = anime;
@@ -256,9 +256,9 @@ public class csStoryBGImg : csStoryViewObjBase
 			if (AniSprite.GetParts() != null)
 			{
 				SsPart[] parts = AniSprite.GetParts();
-				foreach (SsPart sstool in parts)
+				foreach (SsPart part in parts)
 				{
-					sstool.ForceAlpha(val);
+					part.ForceAlpha(val);
 				}
 			}
 		}
@@ -279,9 +279,9 @@ public class csStoryBGImg : csStoryViewObjBase
 		if (parts != null)
 		{
 			SsPart[] array = parts;
-			foreach (SsPart sstool in array)
+			foreach (SsPart part in array)
 			{
-				sstool.ForceAlpha(val);
+				part.ForceAlpha(val);
 			}
 		}
 	}

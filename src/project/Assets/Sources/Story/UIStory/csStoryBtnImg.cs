@@ -110,14 +110,14 @@ public class csStoryBtnImg : csStoryViewObjBase
 		}
 		_labelTextureTitle.width = _tex.width;
 		_labelTextureTitle.height = _tex.height;
-		GameObject gameObject = _tex.gameObject;
-		if (gameObject != null)
+		GameObject texObj = _tex.gameObject;
+		if (texObj != null)
 		{
-			BoxCollider component = gameObject.GetComponent<BoxCollider>();
-			if (component != null)
+			BoxCollider boxCollider = texObj.GetComponent<BoxCollider>();
+			if (boxCollider != null)
 			{
-				component.size = new Vector3(_tex.width, _tex.height, 0f);
-				Debug.Log("collider:" + gameObject.name + ",boxcollidersize:" + component.size + ",_sprite w:" + _tex.width + ",_sprite.h:" + _tex.height);
+				boxCollider.size = new Vector3(_tex.width, _tex.height, 0f);
+				Debug.Log("collider:" + texObj.name + ",boxcollidersize:" + boxCollider.size + ",_sprite w:" + _tex.width + ",_sprite.h:" + _tex.height);
 			}
 		}
 	}
@@ -151,13 +151,13 @@ public class csStoryBtnImg : csStoryViewObjBase
 		}
 		_labelSpriteTitle.width = _sprite.width;
 		_labelSpriteTitle.height = _sprite.height;
-		GameObject gameObject = _sprite.gameObject;
-		if (gameObject != null)
+		GameObject spriteObj = _sprite.gameObject;
+		if (spriteObj != null)
 		{
-			BoxCollider component = gameObject.GetComponent<BoxCollider>();
-			if (component != null)
+			BoxCollider boxCollider = spriteObj.GetComponent<BoxCollider>();
+			if (boxCollider != null)
 			{
-				component.size = new Vector3(_sprite.width, _sprite.height, 0f);
+				boxCollider.size = new Vector3(_sprite.width, _sprite.height, 0f);
 			}
 		}
 	}
