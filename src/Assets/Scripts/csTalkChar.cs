@@ -88,8 +88,7 @@ public class csTalkChar : csStoryViewObjBase {
         if (string.IsNullOrEmpty(uCharNo)) {
             return false;
         }
-        byte _u_cno = csAssistFunc.ToByte(uCharNo);
-        return _charNo == _u_cno;
+        return _charNo == csAssistFunc.ToByte(uCharNo);
     }
 
     /// <summary>

@@ -40,7 +40,6 @@ public class csStoryDoubtOrbs : csStoryUserStatusPartsBase
 	
 	public Vector2 GetCurrentOrbCenter()
 	{
-		Vector2 a = GetOrbCenter( this._doubtOrbCnt );
 		return GetOrbCenter( this._doubtOrbCnt );
 	}
 }

@@ -24,7 +24,7 @@ public class csStoryMessageFrame : MonoBehaviour
 		_typeEffect02.evFinishTypeEffect += evEf;
 		_typeEffect.evSetAnimationFrame += evAniFrame;
 		_typeEffect01.evSetAnimationFrame += evAniFrame;
-		_typeEffect02.evSetAnimationFrame += evAniFrame;;
+		_typeEffect02.evSetAnimationFrame += evAniFrame;
 		_typeEffectHorizon.evFinishTypeEffect += evEf;
 		_typeEffectHorizon.evSetAnimationFrame += evAniFrame;
 	}
@@ -36,7 +36,7 @@ public class csStoryMessageFrame : MonoBehaviour
 		_typeEffect02.evFinishTypeEffect -= evEf;
 		_typeEffect.evSetAnimationFrame -= evAniFrame;
 		_typeEffect01.evSetAnimationFrame -= evAniFrame;
-		_typeEffect02.evSetAnimationFrame -= evAniFrame;;
+		_typeEffect02.evSetAnimationFrame -= evAniFrame;
 		_typeEffectHorizon.evFinishTypeEffect -= evEf;
 		_typeEffectHorizon.evSetAnimationFrame -= evAniFrame;
 	}

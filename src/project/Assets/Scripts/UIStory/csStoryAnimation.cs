@@ -143,7 +143,7 @@ public class csStoryAnimation : MonoBehaviour
 			{
 				result = true;
 			}
-			if ((bool)_bgFilter)
+			if (_bgFilter)
 			{
 				_bgFilter.LoadFilter(key);
 			}
@@ -190,8 +190,7 @@ public class csStoryAnimation : MonoBehaviour
 
 	public bool startAnimationFinish(string key, csStory.RowData row, csStoryDatas storyDatas, csStorySaveManager saveManager)
 	{
-		bool result = false;
-		return result;
+		return false;
 	}
 
 	public bool startAnimationEnd(string key, csStory.RowData row, csStoryDatas storyDatas, csStorySaveManager saveManager)

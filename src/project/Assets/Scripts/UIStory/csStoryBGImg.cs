@@ -65,7 +65,7 @@ public class csStoryBGImg : csStoryViewObjBase
 	public void showAnimation(SsAnimation anime, int cnt, string shader)
 	{
 		SsSprite aniSprite = AniSprite;
-		if (!(anime != null))
+		if (anime == null)
 		{
 			return;
 		}
@@ -278,8 +278,7 @@ public class csStoryBGImg : csStoryViewObjBase
 		SsPart[] parts = AniSprite.GetParts();
 		if (parts != null)
 		{
-			SsPart[] array = parts;
-			foreach (SsPart part in array)
+			foreach (SsPart part in parts)
 			{
 				part.ForceAlpha(val);
 			}
