@@ -54,10 +54,10 @@ public class csStoryDoubtGlass : csStoryUserStatusPartsBase
 	{
 		for ( int i = 0; i < _spriteGlasses.Length; i++ )
 		{
-			float a = (i < _alphaList.Length ? _alphaList[i] : 0.0f );
-			if ( _spriteGlasses[i].alpha != a )
+			float alpha = (i < _alphaList.Length ? _alphaList[i] : 0.0f );
+			if ( _spriteGlasses[i].alpha != alpha )
 			{
-				_spriteGlasses[i].alpha = a;
+				_spriteGlasses[i].alpha = alpha;
 			}
 		}
 	}

@@ -19,14 +19,14 @@ public class csStoryHistoryPopup : csPopupComponentBase
 	    csStorySaveManager saveManager,
 		ColorTypes colorType)
 	{
-		GameObject prefab_detail_popup = getPopup();
-		if (prefab_detail_popup != null)
+		GameObject popup = getPopup();
+		if (popup != null)
 		{
-			csStoryHistoryPopup popupCmp = prefab_detail_popup.GetComponent<csStoryHistoryPopup>();
+			csStoryHistoryPopup popupCmp = popup.GetComponent<csStoryHistoryPopup>();
 			popupCmp.Init(row, listStoryData, listSelectData, saveManager, colorType);
 		}
 		
-		return prefab_detail_popup.GetComponent<csStoryHistoryPopup>();
+		return popup.GetComponent<csStoryHistoryPopup>();
 	}
 	
 	#region single object store
