@@ -121,10 +121,10 @@ public class csStoryAnimation : MonoBehaviour
 	public csSTAniInfo getAniInfoForKey(string key)
 	{
 		_info.clearData();
-		csStoryFadePhaseController.csFadeInfo csFadeInfo = _fadePhaseController.FadeInfoForKey(key);
-		if (csFadeInfo != null)
+		csStoryFadePhaseController.csFadeInfo fadeInfo = _fadePhaseController.FadeInfoForKey(key);
+		if (fadeInfo != null)
 		{
-			_info.fadeInfo = csFadeInfo;
+			_info.fadeInfo = fadeInfo;
 		}
 		return _info;
 	}
@@ -143,17 +143,17 @@ public class csStoryAnimation : MonoBehaviour
 			{
 				result = true;
 			}
-			if ((bool)_bgFilter)
+			if (_bgFilter)
 			{
 				_bgFilter.LoadFilter(key);
 			}
-			if (key.Equals("RegistName") && C.GM().GameInfo.UserInfo.RegistName.Equals("N"))
+			if (key.Equals(kANI_REGISTNAME) && C.GM().GameInfo.UserInfo.RegistName.Equals("N"))
 			{
 				result = true;
 				_registNamePop = csRegistNamePopup.showPopup("RegistName", false);
 				_registNamePop.evActionNameRegist += evActionNameRegist;
 			}
-			if (key.Equals("AutoPlay"))
+			if (key.Equals(kANI_AUTOPLAY))
 			{
 				if (C.GM().GameInfo.UserInfo.RegistName.Equals("N"))
 				{
@@ -166,17 +166,17 @@ public class csStoryAnimation : MonoBehaviour
 					StartCoroutine(delayActionSelectAutoPlay());
 				}
 			}
-			if (key.Equals("StatusOn"))
+			if (key.Equals(kANI_STATUS_ON))
 			{
 				_info.showStatus = true;
 				evAniEnd(_info);
 			}
-			if (key.Equals("StatusOff"))
+			if (key.Equals(kANI_STATUS_OFF))
 			{
 				_info.showStatus = false;
 				evAniEnd(_info);
 			}
-			if (key.Equals("StaffRoll") && _staffRollPage == null)
+			if (key.Equals(kANI_STAFFROLL) && _staffRollPage == null)
 			{
 				_staffRollPage = csStaffRollPage.showStaffRoll();
 				_staffRollPage.evActionFinishStaffRoll += evActionFinishStaffRoll;
@@ -190,8 +190,7 @@ public class csStoryAnimation : MonoBehaviour
 
 	public bool startAnimationFinish(string key, csStory.RowData row, csStoryDatas storyDatas, csStorySaveManager saveManager)
 	{
-		bool result = false;
-		return result;
+		return false;
 	}
 
 	public bool startAnimationEnd(string key, csStory.RowData row, csStoryDatas storyDatas, csStorySaveManager saveManager)
@@ -206,16 +205,16 @@ public class csStoryAnimation : MonoBehaviour
 
 	public void evFadeEnd(csStoryFadePhaseController.csFadeInfo info)
 	{
-		csSTAniInfo csSTAniInfo = new csSTAniInfo();
-		csSTAniInfo.fadeInfo = info;
-		evAniEnd(csSTAniInfo);
+		csSTAniInfo aniInfo = new csSTAniInfo();
+		aniInfo.fadeInfo = info;
+		evAniEnd(aniInfo);
 	}
 
 	public void evActionNameRegist(string firstName, string lastName)
 	{
-		csSTAniInfo csSTAniInfo = new csSTAniInfo();
-		csSTAniInfo.setRegistNameInfo(firstName, lastName);
-		evAniEnd(csSTAniInfo);
+		csSTAniInfo aniInfo = new csSTAniInfo();
+		aniInfo.setRegistNameInfo(firstName, lastName);
+		evAniEnd(aniInfo);
 	}
 
 	private IEnumerator delayActionSelectAutoPlay()
@@ -226,9 +225,9 @@ public class csStoryAnimation : MonoBehaviour
 
 	public void evActionSelectAutoPlay()
 	{
-		csSTAniInfo csSTAniInfo = new csSTAniInfo();
-		csSTAniInfo.setAutoPlayInfo(C.GM().GameInfo.AutoPlay);
-		evAniEnd(csSTAniInfo);
+		csSTAniInfo aniInfo = new csSTAniInfo();
+		aniInfo.setAutoPlayInfo(C.GM().GameInfo.AutoPlay);
+		evAniEnd(aniInfo);
 	}
 
 	public void evActionFinishStaffRoll(csStaffRollPage staffRollPage)

@@ -65,22 +65,22 @@ public class csStoryBGImg : csStoryViewObjBase
 	public void showAnimation(SsAnimation anime, int cnt, string shader)
 	{
 		SsSprite aniSprite = AniSprite;
-		if (!(anime != null))
+		if (anime == null)
 		{
 			return;
 		}
-		Shader shader2 = C.GM().StrMgr.Shaders.getShader(shader);
-		bool flag = !shader.Equals("IGNORE");
-		if (flag)
+		Shader customShader = C.GM().StrMgr.Shaders.getShader(shader);
+		bool isShader = !shader.Equals("IGNORE");
+		if (isShader)
 		{
 			foreach (SsImageFile image in anime.ImageList)
 			{
 				Material[] materials = image.materials;
 				foreach (Material material in materials)
 				{
-					if (material != null && shader2 != null)
+					if (material != null && customShader != null)
 					{
-						material.shader = shader2;
+						material.shader = customShader;
 						C.GM().StrMgr.ShaderValues.setMaterialValues(shader, material);
 					}
 					else if (material != null && material.shader.name.Equals("Default") && material.HasProperty("_BlurSize"))
@@ -91,9 +91,9 @@ public class csStoryBGImg : csStoryViewObjBase
 			}
 		}
 		UIUnityRenderer component = aniSprite.GetComponent<UIUnityRenderer>();
-		component.isOverrideShader = flag;
+		component.isOverrideShader = isShader;
 		component.customShaderName = shader;
-		component.customShader = ((string.IsNullOrEmpty(shader) ? null : shader2));
+		component.customShader = ((string.IsNullOrEmpty(shader) ? null : customShader));
 		aniSprite.enabled = true;
 		aniSprite.gameObject.SetActive(true);
 		aniSprite.Animation = anime;
@@ -204,7 +204,7 @@ public class csStoryBGImg : csStoryViewObjBase
 		_isHide = false;
 		if (isAnimation)
 		{
-			iTweenManager.PlayWithHashTable("csStoryBGImg", 0f, 1f, _timeAlphaAnimation, "updateAlpha", "linear", base.gameObject);
+			iTweenManager.PlayWithHashTable(kANIMATION_NAME, 0f, 1f, _timeAlphaAnimation, "updateAlpha", "linear", base.gameObject);
 		}
 		else
 		{
@@ -222,7 +222,7 @@ public class csStoryBGImg : csStoryViewObjBase
 		_isHide = false;
 		if (isAnimation)
 		{
-			iTweenManager.PlayWithHashTable("csStoryBGImg", 0f, 1f, _timeAlphaAnimation, "updateAlpha", "linear", base.gameObject);
+			iTweenManager.PlayWithHashTable(kANIMATION_NAME, 0f, 1f, _timeAlphaAnimation, "updateAlpha", "linear", base.gameObject);
 		}
 		else
 		{
@@ -235,7 +235,7 @@ public class csStoryBGImg : csStoryViewObjBase
 		_isHide = true;
 		if (isAnimation)
 		{
-			iTweenManager.PlayWithHashTable("csStoryBGImg", 1f, 0f, _timeAlphaAnimation, "updateAlpha", "linear", base.gameObject, "completeHideUpdate", base.gameObject);
+			iTweenManager.PlayWithHashTable(kANIMATION_NAME, 1f, 0f, _timeAlphaAnimation, "updateAlpha", "linear", base.gameObject, "completeHideUpdate", base.gameObject);
 		}
 		else
 		{
@@ -256,9 +256,9 @@ public class csStoryBGImg : csStoryViewObjBase
 			if (AniSprite.GetParts() != null)
 			{
 				SsPart[] parts = AniSprite.GetParts();
-				foreach (SsPart sstool in parts)
+				foreach (SsPart part in parts)
 				{
-					sstool.ForceAlpha(val);
+					part.ForceAlpha(val);
 				}
 			}
 		}
@@ -278,10 +278,9 @@ public class csStoryBGImg : csStoryViewObjBase
 		SsPart[] parts = AniSprite.GetParts();
 		if (parts != null)
 		{
-			SsPart[] array = parts;
-			foreach (SsPart sstool in array)
+			foreach (SsPart part in parts)
 			{
-				sstool.ForceAlpha(val);
+				part.ForceAlpha(val);
 			}
 		}
 	}
