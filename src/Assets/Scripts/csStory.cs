@@ -1123,7 +1123,7 @@ public class csStory : csSceneBase {
 			return null;
 		}
 
-		public List<SceneData> GetPrivySceneDatas(string key) {
+		public List<SceneData> GetSceneDatasUsingResource(string key) {
 			if (key == null) {
 				return null;
 			}

@@ -21,7 +21,7 @@ public class csStoryResourceList : csFullSCComponentBase
 		foreach (string key in keys)
 		{
 			text += key + " :";
-			foreach (SceneData data in row.GetPrivySceneDatas(key))
+			foreach (SceneData data in row.GetSceneDatasUsingResource(key))
 			{
 				text += " " + data.idx;
 			}
