@@ -642,7 +642,7 @@ public class csStory : csSceneBase {
 		public bool setCurrentDataFromSceneData(){
 
 			if (C.IsShowStoryDebugLog) {
-				MyDebug.Log("Set CurFindFindrent Data From Scene Data Index : " + _currentIndex);
+				MyDebug.Log("Set Current Data From Scene Data Index : " + _currentIndex);
 			}
 
 			if(_currentIndex >= _arrayDatas.Count){
