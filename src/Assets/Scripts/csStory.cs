@@ -617,9 +617,9 @@ public class csStory : csSceneBase {
 			}
 
 			if (_ctlType == ControllType.ADD_MESSAGE) {
-				arData.controller = 74;
+				arData.controller = (byte)ControllType.ADD_MESSAGE_DOUBT_FAIL;
 			} else {
-				arData.controller = 1;
+				arData.controller = (byte)ControllType.AUTOPLAY;
 			}
 			//0でないと表示がおかしい回があるバグ対策
 			if (!isNullCharImg) {
