@@ -1567,9 +1567,4 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
 
     public bool bDebugMode = true;
     public string testUsetID = "10000028";
-
-    private static bool A, B;
-    private static int keyCnt;
-
-    private static Dictionary<string, int> kn;
 }
