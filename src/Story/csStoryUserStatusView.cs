@@ -21,8 +21,6 @@ public class csStoryUserStatusView : MonoBehaviour
     [SerializeField] private csStoryMenuMoney _optionMoneyMenu;
     [SerializeField] private csStoryHPLabelCount		_labelHPCount;
 
-    private static csPopup.PopupActionNo nf;
-
     #endregion // 変数
 
     #region プロパティ
